@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ElroTra.Mobile.Resources.Styles
+{
+    [XamlFilePath("Resources\\Styles\\GlobalStyles.xaml")]
+    public partial class GlobalStyles : ResourceDictionary
+    {
+        public GlobalStyles()
+        {
+            // Loads the XAML-defined styles; skipping it leaves this dictionary empty.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Windows.Input;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ElroTra.Mobile.Client.UI
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class LiveSubscribersView : BaseView
+	{
+		public static readonly BindableProperty LiveSubscriberCountRefreshCommandProperty =
+			BindableProperty.Create(nameof(LiveSubscriberCountRefreshCommand), typeof(ICommand), typeof(LiveSubscribersView), null);
+		public ICommand LiveSubscriberCountRefreshCommand
+		{
+			get { return (ICommand)GetValue(LiveSubscriberCountRefreshCommandProperty); }
+			set { SetValue(LiveSubscriberCountRefreshCommandProperty, value); }
+		}
+
+		public LiveSubscribersView()
+		{
+			InitializeComponent();
+
+			LiveSubscriberCountRefreshCommand = new Command(LiveSubscriberCountRefresh);
+		}
+
+		private void LiveSubscriberCountRefresh()
+		{
+			try
+			{
+				Code.DataRefresher.Instance.LiveSubscriberCountRefresh(true);
+			}
+			catch (Exception ex)
+			{
+				Code.Logger.LogError(System.Reflection.MethodInfo.GetCurrentMethod().DeclaringType.FullName, System.Reflection.MethodInfo.GetCurrentMethod().Name, ex, false, "");
+			}
+		}
+	}
+}

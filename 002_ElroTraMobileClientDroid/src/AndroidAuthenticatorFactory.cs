@@ -1,0 +1,22 @@
+using System;
+using ElroTra.Mobile.Client.Code;
+using ElroTra.Mobile.Client.Droid.Code;
+using ElroTra.Mobile.Services;
+using Android.App;
+
+namespace ElroTra.Mobile.Client.Droid
+{
+    public class AndroidAuthenticatorFactory : Activity, IAuthenticatorFactory
+    {
+        /// <summary>
+        /// Builds a new authenticator on every call with the arguments passed through unchanged;
+        /// nothing is cached.
+        /// </summary>
+        public Authenticator GetAuthenticator(string clientId, string clientSecret, string scope, Uri authorizeUrl, Uri redirectUrl, Uri accessTokenUrl)
+        {
+            var cs = clientSecret;
+
+            return new AndroidAuthenticator(clientId, cs, scope, authorizeUrl, redirectUrl, accessTokenUrl);
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using System.IO;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Plugin.CurrentActivity;
+using ElroTra.Mobile.Client.Code;
+using Xamarin.Forms;
+using Context = AndroidX.Core.Content.ContextCompat;
+
+namespace ElroTra.Mobile.Client.Droid
+{
+    public class AndroidVectorImage :  IVectorImage
+    {
+        public ImageSource GetImage(string filename)
+        {
+            // The filename argument is ignored; the drawable is always looked up by the fixed name
+            // CheckboxChecked25 through reflection on the generated resource class.
+            var thunmbnail = (int)typeof(Resource.Drawable).GetField("CheckboxChecked25").GetValue(null);
+            var drawable = Context.GetDrawable(CrossCurrentActivity.Current.AppContext, thunmbnail);
+
+            byte[] bitmapData = null;
+
+            using (var bitmap = ((BitmapDrawable)drawable).Bitmap)
+            {
+                using (var stream = new MemoryStream())
+                {
+                    bitmap.Compress(Bitmap.CompressFormat.Png, 100, stream);
+                    // The PNG bytes are copied out before the bitmap is recycled and disposed, so
+                    // the returned stream factory never touches the native bitmap.
+                    bitmap.Recycle();
+
+                    bitmapData = stream.ToArray();
+                }
+            }
+
+            // Each call of the factory returns a new stream over the same byte array, so the image
+            // can be read more than once.
+            return ImageSource.FromStream(() => new MemoryStream(bitmapData));
+        }
+    }
+}

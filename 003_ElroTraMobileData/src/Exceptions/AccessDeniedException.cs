@@ -1,0 +1,13 @@
+using System;
+using System.Net.Http;
+
+namespace ElroTra.Mobile.Data.Exceptions
+{
+    public class AccessDeniedException : HttpErrorException
+    {
+        public AccessDeniedException(string content, string url, HttpResponseMessage response, string postData = "", Guid? serverErrorId = null)
+           : base(content, url, response, postData, serverErrorId)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace ElroTra.Mobile.Data.Exceptions
+{
+    public class BadInternetException : Exception
+    {
+        public BadInternetException() : base()
+        {
+        }
+    }
+}
