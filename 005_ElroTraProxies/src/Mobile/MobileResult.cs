@@ -262,7 +262,7 @@ namespace ElroTra.Proxies.Mobile
     }
 
     /// <summary>
-    /// A new instance has Code Unknown and MessageType Success, the zero values, so the factories
+    /// A new instance has Code Unknown and MessageType None, the zero values, so the factories
     /// set Error explicitly.
     /// </summary>
     public class MobileResultMessage

@@ -45,5 +45,20 @@ namespace ElroTra.Proxies.Mobile
         /// </summary>
         [DataMember]
         public long? TotalReplyCount { get; set; }
+
+        [DataMember]
+        public string YouTubeId { get; set; }
+
+        [DataMember]
+        public string ParentThreadId { get; set; }
+
+        [DataMember]
+        public bool IsReply { get; set; }
+
+        [DataMember]
+        public bool Hidden { get; set; }
+
+        [DataMember]
+        public string VideoThumbnailUrl { get; set; }
     }
 }
