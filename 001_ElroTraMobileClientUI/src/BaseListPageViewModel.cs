@@ -19,7 +19,7 @@ namespace ElroTra.Mobile.Client.UI
             IsBusyChange += IsBusyChangeHandler;
             // Keeps the list in step with single-item changes broadcast elsewhere in the app. The
             // subscription stays active until Dispose is called.
-            MessagingCenter.Subscribe<object, T>(Mobile.Data.Helpers.MessagingCenterHelper.MessagingObject, Mobile.Data.Helpers.MessagingCenterKeys.ItemUpdated.ToString(), (s, item) =>
+            MessagingCenter.Subscribe<object, T>(Mobile.Data.Helpers.MessagingCenterHelper.MessagingObject, Mobile.Data.Helpers.MessagingCenterKeys.ItemSaved.ToString(), (s, item) =>
             {
                 var items = Items.ToList();
 
@@ -55,7 +55,7 @@ namespace ElroTra.Mobile.Client.UI
         /// </summary>
         public void Dispose()
         {
-            MessagingCenter.Unsubscribe<object, T>(Mobile.Data.Helpers.MessagingCenterHelper.MessagingObject, Mobile.Data.Helpers.MessagingCenterKeys.ItemUpdated.ToString());
+            MessagingCenter.Unsubscribe<object, T>(Mobile.Data.Helpers.MessagingCenterHelper.MessagingObject, Mobile.Data.Helpers.MessagingCenterKeys.ItemSaved.ToString());
         }
 
         #endregion
@@ -454,7 +454,7 @@ namespace ElroTra.Mobile.Client.UI
             {
                 if (!(((Popup)SettingsPopup).PopupContent is ElroTra.Mobile.Client.Code.Interfaces.ICommentsPopUpContentView))
                 {
-                    ((BasePageViewModel)SettingsPopup.ViewModel).PopupButton1TapCommand = null;
+                    SettingsPopup.ViewModel.PopupButton1TapCommand = null;
                 }
 
                 await Code.NavigationHelper.PopPopupAsync();
@@ -467,7 +467,7 @@ namespace ElroTra.Mobile.Client.UI
             {
                 if (!(SettingsPopup.PopupContent is ElroTra.Mobile.Client.Code.Interfaces.ICommentsPopUpContentView))
                 {
-                    ((BasePageViewModel)SettingsPopup.ViewModel).PopupButton1TapCommand = new Command(SettingsDialogClosed);
+                    SettingsPopup.ViewModel.PopupButton1TapCommand = new Command(SettingsDialogClosed);
                 }
             }
         }

@@ -2,7 +2,6 @@ using FFImageLoading.Forms;
 using System;
 using System.Windows.Input;
 using Akavache;
-using Microsoft.AppCenter.Analytics;
 using ElroTra.Mobile.Client.Code;
 using ElroTra.Mobile.Data.Models;
 using Xamarin.Forms;
@@ -166,7 +165,7 @@ namespace ElroTra.Mobile.Client.UI
                         Title = video.Title
                     });
                     // Tracked only after the share request completes without throwing.
-                    EventTracker.TrackEvent(MobileActionTypes.TB_M_VID_1_Shared);
+                    EventTracker.TrackEvent(MobileActionTypes.Video_Details_ShareUrl);
                 }
             }
             catch (Exception e)
@@ -191,7 +190,7 @@ namespace ElroTra.Mobile.Client.UI
                 {
                     // Tracked before the Uri is built, so a URL that fails to parse still counts
                     // as watched.
-                    EventTracker.TrackEvent(MobileActionTypes.TB_M_VID_0_Watched);
+                    EventTracker.TrackEvent(MobileActionTypes.Video_Details_WatchVideo);
                     Device.OpenUri(new Uri(video.Url));
                 }
             }

@@ -1,7 +1,6 @@
 #pragma warning disable RECS0108 // Warns about static fields in generic types
 #pragma warning disable CS1591
 using ElroTra.Mobile.Client.Code;
-using ElroTra.Mobile.Common;
 using ElroTra.Mobile.Data.Models;
 using ElroTra.Mobile.Services;
 using Xamarin.Essentials;

@@ -7,15 +7,10 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 
 using ElroTra.Mobile.Client.Code;
-using ElroTra.Mobile.Client.Commands;
 using ElroTra.Mobile.Data.Models;
-using ElroTra.Mobile.Client.UI.Views;
-using ElroTra.Mobile.Enums;
 using ElroTra.Mobile.Services;
-using ElroTra.Mobile.Client.Rendering;
 
 using ElroTra.Proxies.Enums;
-using ElroTra.Extensions;
 using ElroTra.Proxies.Mobile;
 
 namespace ElroTra.Mobile.Client.UI
@@ -230,7 +225,7 @@ namespace ElroTra.Mobile.Client.UI
 
 				// The event is tracked whether the send returned a result or null. It is skipped
 				// only when an exception is thrown.
-				EventTracker.TrackEvent(MobileActionTypes.Best_Practices_Report_Generated);
+				EventTracker.TrackEvent(MobileActionTypes.Video_Details_SendBestPracticeReport);
             }
 			catch (Exception exc)
             {
@@ -677,7 +672,7 @@ namespace ElroTra.Mobile.Client.UI
 			{
 				return successTemplate.Replace("#TITLE#", title);
 			}
-			else if (result == BestPracticeResultsTypes.Failure)
+			else if (result == BestPracticeResultsTypes.Failed)
 			{
 				return failureTemplate.Replace("#TITLE#", title);
 			}
@@ -728,7 +723,7 @@ namespace ElroTra.Mobile.Client.UI
 			{
 				this.SuccessResultCount++;
 			}
-			else if (result == BestPracticeResultsTypes.Failure)
+			else if (result == BestPracticeResultsTypes.Failed)
 			{
 				this.FailureResultCount++;
 			}

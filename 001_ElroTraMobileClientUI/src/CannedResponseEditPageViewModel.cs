@@ -55,7 +55,7 @@ namespace ElroTra.Mobile.Client.UI
 
                 if (wasSaved)
                 {
-                    EventTracker.TrackEvent(MobileActionTypes.UpdateCannedResponse);
+                    EventTracker.TrackEvent(MobileActionTypes.CannedResponses_Edit_CreateOrUpdate);
 
                     // Item receives the edited values only after the service reports success. A
                     // failed or rejected save leaves Item unchanged and keeps the user on this
@@ -66,7 +66,7 @@ namespace ElroTra.Mobile.Client.UI
 
                     // The message is sent before popping, so listening screens receive the updated
                     // Item.
-                    MessagingCenterHelper.SendMessage(MessagingCenterKeys.UpdateCannedResponses, Item);
+                    MessagingCenterHelper.SendMessage(MessagingCenterKeys.ItemSaved, Item);
 
                     await NavigationHelper.PopAsync();
                 }

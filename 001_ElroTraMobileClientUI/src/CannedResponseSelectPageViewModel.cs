@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.WebSockets;
 using System.Threading.Tasks;
-using ElroTra.Mobile.Client.UI.Views;
 using ElroTra.Mobile.Data.Models;
 using ElroTra.Mobile.Services;
 using Xamarin.Essentials;

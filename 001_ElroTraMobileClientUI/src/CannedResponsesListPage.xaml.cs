@@ -34,7 +34,7 @@ namespace ElroTra.Mobile.Client.UI
         {
             try
             {
-                EventTracker.TrackEvent(MobileActionTypes.CannedResponsesGetAll);
+                EventTracker.TrackEvent(MobileActionTypes.CannedResponses_List_Load);
             }
             catch (Exception ex)
             {

@@ -103,7 +103,7 @@ namespace ElroTra.Mobile.Client.UI
                     // Items reference; other items keep their order.
                     Items = new System.Collections.ObjectModel.ObservableCollection<CannedResponse>(result);
                 }
-                EventTracker.TrackEvent(MobileActionTypes.CannedResponseDeleteSuccess);
+                EventTracker.TrackEvent(MobileActionTypes.CannedResponses_List_Delete);
             }
             catch (Exception ex)
             {

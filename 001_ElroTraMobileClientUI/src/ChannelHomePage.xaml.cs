@@ -90,7 +90,7 @@ namespace ElroTra.Mobile.Client.UI
                       MainThread.BeginInvokeOnMainThread(() => { DataRefresher.Instance.LiveSubscriberCountRefresh(false); });
                   });
 
-                EventTracker.TrackEvent(MobileActionTypes.ChannelOverview);
+                EventTracker.TrackEvent(MobileActionTypes.Channel_Home_Load);
             }
             catch (Exception ex)
             {
@@ -138,7 +138,7 @@ namespace ElroTra.Mobile.Client.UI
             VideosListTabPage.Dispose();
             CommentsListTabPage.Dispose();
             NewsListTabPage.Dispose();
-            VideosListTabPage.Dispose();
+            MilestonesListTabPage.Dispose();
 
             base.Dispose();
         }

@@ -5,6 +5,9 @@ namespace ElroTra.Mobile.Client.UI
 {
 	public partial class ChannelsListPage : BasePage<ChannelsListPageViewModel>
 	{
+		private ChannelsListPage SelectChannelPage;
+		private CollectionView ChannelsList;
+
 		/// <summary>
 		/// Builds the page in code; bindings resolve against the view model.
 		/// </summary>
@@ -14,7 +17,7 @@ namespace ElroTra.Mobile.Client.UI
 
 			var channelStatisticContainerStyle = new Style(typeof(StackLayout));
 			channelStatisticContainerStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = new DynamicResource("ApplicationBackgroundColor") });
-			channelStatisticContainerStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0, 5, 0, 5) });
+			channelStatisticContainerStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0, 5, 0, 5) });
 
 			var channelStatisticStyle = new Style(typeof(Label));
 			channelStatisticStyle.Setters.Add(new Setter { Property = View.HorizontalOptionsProperty, Value = LayoutOptions.Center });
@@ -49,7 +52,7 @@ namespace ElroTra.Mobile.Client.UI
 			channelsList.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Items"));
 			channelsList.SetBinding(VisualElement.IsEnabledProperty, new Binding("UpdatingInterface", converter: (IValueConverter)Application.Current.Resources["boolToNotBoolConverter"]));
 			channelsList.EmptyView = emptyView;
-			channelsList.ItemTemplate = new DataTemplate(() => new ChannelsListCellView());
+			channelsList.ItemTemplate = new DataTemplate(LoadChannelTemplate);
 
 			var refreshView = new RefreshView();
 			refreshView.SetBinding(RefreshView.IsRefreshingProperty, new Binding("IsBusy"));

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElroTra.Mobile.Client.UI
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChannelsListPage : BasePage<ChannelsListPageViewModel>
     {
         private View LoadChannelTemplate()
@@ -33,8 +32,7 @@ namespace ElroTra.Mobile.Client.UI
 
             var header = new StackLayout { Orientation = StackOrientation.Horizontal };
             Grid.SetColumnSpan(header, 3);
-            // A dynamic resource lets the header colour follow a theme change at runtime.
-            header.SetDynamicResource(VisualElement.BackgroundColorProperty, "White");
+            header.BackgroundColor = Color.White;
 
             var channelCachedImage = new CachedImage
             {

@@ -1,13 +1,8 @@
 using System;
 using System.Reflection;
-using Rg.Plugins.Popup.Extensions;
 using ElroTra.Mobile.Client.Code;
-using ElroTra.Mobile.Client.Methods;
-using ElroTra.Mobile.Client.UI.General;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static ElroTra.Mobile.Client.UI.BasePage<ElroTra.Mobile.Client.UI.AddVideosPageViewModel>;
-using static ElroTra.Mobile.Client.UI.BasePage<ElroTra.Mobile.Client.UI.WizardAddChannelPageViewModel>;
 
 namespace ElroTra.Mobile.Client.UI
 {

@@ -131,7 +131,7 @@ namespace ElroTra.Mobile.Client.UI
                 // Cleared first so the footer button has no command while sign-in starts; the
                 // finally block always puts a fresh command back.
                 FooterButton1Command = null;
-                EventTracker.TrackEvent(Proxies.Enums.MobileActionTypes.AddAccount);
+                EventTracker.TrackEvent(Proxies.Enums.MobileActionTypes.Channel_SelectChannel_Create);
                 AuthenticationHelper.AuthenticateChannel();
             }
             catch (Exception e)
@@ -173,7 +173,7 @@ namespace ElroTra.Mobile.Client.UI
                 // The context channel is changed before the event is tracked and navigation
                 // starts, so the home page opens on the selected channel.
                 await App.Instance.ChangeContextChannel(channel);
-                EventTracker.TrackEvent(Proxies.Enums.MobileActionTypes.SwitchChannel);
+                EventTracker.TrackEvent(Proxies.Enums.MobileActionTypes.Channel_SelectChannel_SelectItem);
                 NavigationHelper.NavigateToChannelHomePage();
             }
             catch (Exception e)

@@ -1,8 +1,6 @@
 using System;
 using ElroTra.Mobile.Client.Code;
 using ElroTra.Mobile.Client.UI.Controls;
-using ElroTra.Mobile.Data.Objects;
-using ElroTra.Mobile.Services.Providers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

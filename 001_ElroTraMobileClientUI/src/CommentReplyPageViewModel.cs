@@ -97,10 +97,10 @@ namespace ElroTra.Mobile.Client.UI
                 // tracked.
                 if (replyComment != null)
                 {
-                    EventTracker.TrackEvent(MobileActionTypes.Click_PostReply_Comment);
+                    EventTracker.TrackEvent(MobileActionTypes.Comments_CommentReply_Create);
                     // IsNew is set before the message is sent, so receivers see the flag.
                     replyComment.IsNew = true;
-                    MessagingCenterHelper.SendMessage(MessagingCenterKeys.CommentPosted, replyComment);
+                    MessagingCenterHelper.SendMessage(MessagingCenterKeys.ItemSaved, replyComment);
                     await NavigationHelper.PopAsync();
                 }
             }

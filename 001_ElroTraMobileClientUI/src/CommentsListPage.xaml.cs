@@ -6,8 +6,6 @@ using ElroTra.Mobile.Services;
 using ElroTra.Mobile.Data.Configuration;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static ElroTra.Mobile.Client.ItemListPageViewModel;
-using ElroTra.Mobile.Data.Entities;
 
 namespace ElroTra.Mobile.Client.UI
 {

@@ -36,6 +36,8 @@ namespace ElroTra.Mobile.Client.UI
 
 		public static readonly BindableProperty LongPressDisabledProperty = BindableProperty.Create(nameof(LongPressDisabled), typeof(bool), typeof(CommentsSettingsView));
 
+		public bool HasChanged { get; private set; }
+
 		public CommentsSettingsView()
 		{
 			// Set before InitializeComponent so the TwoWay switch bindings in the XAML resolve
@@ -70,6 +72,7 @@ namespace ElroTra.Mobile.Client.UI
 			ApplicationSettings.ContextChannelSettings.Comments_AutoIncludeChannelInReply = AutoIncludeChannelInReply;
 			ApplicationSettings.ContextChannelSettings.Comments_LongPressDisabled = LongPressDisabled;
 			ApplicationSettings.SaveContextChannelSettings();
+			HasChanged = true;
 		}
 
 		/// <summary>

@@ -105,11 +105,11 @@ namespace ElroTra.Mobile.Client.UI
 
                 if (OriginatingPage == OriginatingPages.TagExplorer)
                 {
-                    EventTracker.TrackEvent(MobileActionTypes.TagExplorer_CopyToClipboard);
+                    EventTracker.TrackEvent(MobileActionTypes.TagExplorer_Main_CopyToClipboard);
                 }
                 else
                 {
-                    EventTracker.TrackEvent(MobileActionTypes.SuggestedTag_CopyToClipboard);
+                    EventTracker.TrackEvent(MobileActionTypes.SuggestedTags_Main_CopyToClipboard);
                 }
             }
             catch (Exception ex)
@@ -185,13 +185,13 @@ namespace ElroTra.Mobile.Client.UI
                 {
                     // The returned tags are appended locally so the video reflects them without
                     // reloading.
-                    ExtensionMethods.AddRange<VideoTag>(video.TagsList, videoTags);
+                    Data.Helpers.ExtensionMethods.AddRange<VideoTag>(video.TagsList, videoTags);
 
                     await NavigationHelper.PopPopupAsync();
 
                     MessageHelper.ShowMessage($"{Tags.Count} tag(s) copied to video.", 1500L);
 
-                    EventTracker.TrackEvent(OriginatingPage == OriginatingPages.TagExplorer ? MobileActionTypes.TagExplorer_CopyToVideo : MobileActionTypes.SuggestedTag_CopyToVideo);
+                    EventTracker.TrackEvent(OriginatingPage == OriginatingPages.TagExplorer ? MobileActionTypes.TagExplorer_Main_CopyToVideo : MobileActionTypes.SuggestedTags_Main_CopyToVideo);
                 }
                 else
                 {
@@ -225,11 +225,11 @@ namespace ElroTra.Mobile.Client.UI
 
                 if (OriginatingPage == OriginatingPages.TagExplorer)
                 {
-                    EventTracker.TrackEvent(MobileActionTypes.TagExplorer_CopyToTagList);
+                    EventTracker.TrackEvent(MobileActionTypes.TagExplorer_Main_CopyToTagLists);
                 }
                 else
                 {
-                    EventTracker.TrackEvent(MobileActionTypes.SuggestedTag_CopyToTagList);
+                    EventTracker.TrackEvent(MobileActionTypes.SuggestedTags_Main_CopyToTagLists);
                 }
             }
             catch (Exception ex) 

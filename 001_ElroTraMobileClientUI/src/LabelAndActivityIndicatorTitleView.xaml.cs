@@ -1,4 +1,3 @@
-using Microsoft.AppCenter.Crashes;
 using System;
 using System.Reflection;
 using System.Windows.Input;

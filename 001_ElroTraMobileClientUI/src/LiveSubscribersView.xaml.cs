@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Input;
+using ElroTra.Mobile.Data.Configuration;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -15,6 +16,8 @@ namespace ElroTra.Mobile.Client.UI
 			get { return (ICommand)GetValue(LiveSubscriberCountRefreshCommandProperty); }
 			set { SetValue(LiveSubscriberCountRefreshCommandProperty, value); }
 		}
+
+		public ICommand ToggleUseApiForSubscriberCountCommand { get; } = new Command(() => ApplicationSettings.UseApiForSubscriberCount = !ApplicationSettings.UseApiForSubscriberCount);
 
 		public LiveSubscribersView()
 		{

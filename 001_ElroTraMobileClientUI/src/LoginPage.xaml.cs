@@ -52,7 +52,7 @@ namespace ElroTra.Mobile.Client.UI
         {
             try
             {
-                EventTracker.TrackEvent(Proxies.Enums.MobileActionTypes.LoginPage);
+                EventTracker.TrackEvent(Proxies.Enums.MobileActionTypes.MobileApplication_Login_Load);
 
                 if (Xamarin.Forms.Device.RuntimePlatform == Device.iOS)
                 {

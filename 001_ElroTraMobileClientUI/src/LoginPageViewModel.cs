@@ -104,7 +104,7 @@ namespace ElroTra.Mobile.Client.UI
 					AppCenterCrashTrackerProvider.Instance.SetUser(email: eventArgs?.User?.Email);
 				}
 
-				NavigationHelper.NavigateToChannelsListPage(onRoot: false);
+				NavigationHelper.NavigateToChannelsListPage();
 			}
 			catch (Exception ex)
 			{
@@ -159,9 +159,9 @@ namespace ElroTra.Mobile.Client.UI
 		{
 			try
 			{
-				// Opening the identification message also raises logging to Diagnostic, and
+				// Opening the identification message also raises logging to Debug, and
 				// nothing here lowers it again.
-				ApplicationSettings.LogLevel = ElroTra.Proxies.Enums.LogLevels.Diagnostic;
+				ApplicationSettings.LogLevel = ElroTra.Proxies.Enums.LogLevels.Debug;
 
 				var message = $@"Install Id: {
 						ApplicationSettings.InstallId ?? @"???"

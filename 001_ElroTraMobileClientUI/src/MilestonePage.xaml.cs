@@ -32,7 +32,7 @@ namespace ElroTra.Mobile.Client.UI
         {
             try
             {
-                EventTracker.TrackEvent(Proxies.Enums.MobileActionTypes.ChannelMilestones_Page_Opened);
+                EventTracker.TrackEvent(Proxies.Enums.MobileActionTypes.Milestones_Milestone_Load);
             }
             catch (Exception ex)
             {

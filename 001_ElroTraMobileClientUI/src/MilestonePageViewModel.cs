@@ -130,7 +130,7 @@ namespace ElroTra.Mobile.Client.UI
                 if (saved)
                 {
                     MessageHelper.ShowMessage("Saved to your Photos Library!");
-                    EventTracker.TrackEvent(MobileActionTypes.Mobile_Milestone_SaveToPhotoLibrary);
+                    EventTracker.TrackEvent(MobileActionTypes.Milestones_Milestone_SavePhoto);
                 }
                 else
                 {
@@ -165,7 +165,7 @@ namespace ElroTra.Mobile.Client.UI
 
                 // Tracking happens only after RequestAsync completes without throwing; a failed
                 // share is logged and not counted.
-                EventTracker.TrackEvent(MobileActionTypes.Mobile_Milestone_Share);
+                EventTracker.TrackEvent(MobileActionTypes.Milestones_Milestone_ShareUrl);
             }
             catch (Exception ex)
             {

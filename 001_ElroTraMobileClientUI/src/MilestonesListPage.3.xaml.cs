@@ -1,6 +1,4 @@
 using ElroTra.Mobile.Client.Code;
-using ElroTra.Mobile.Client.Resources;
-using ElroTra.Mobile.Client.Resources.Translations;
 using System;
 using FFImageLoading.Forms;
 using Xamarin.Forms;
@@ -11,8 +9,11 @@ namespace ElroTra.Mobile.Client.UI
 {
     public partial class MilestonesListPage : BasePage<MilestonesListPageViewModel>, IDisposable
     {
-        private sealed partial class ej
+        private sealed partial class ItemTemplateLoader
         {
+            internal object[] parentValues;
+            internal MilestonesListPage root;
+
             /// <summary>
             /// Builds one list row by hand: a 3x3 grid whose middle row holds the thumbnail, the
             /// text and the menu column, with thin top and fixed bottom rows as spacing.

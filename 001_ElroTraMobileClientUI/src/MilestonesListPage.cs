@@ -7,6 +7,8 @@ namespace ElroTra.Mobile.Client.UI
 {
 	public partial class MilestonesListPage : BasePage<MilestonesListPageViewModel>, IDisposable
 	{
+		private BasePage<MilestonesListPageViewModel> MilestonesList;
+
 		/// <summary>
 		/// Builds the page tree in code: live counter on top, then header, list and milestones
 		/// rows.

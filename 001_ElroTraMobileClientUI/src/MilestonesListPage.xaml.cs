@@ -56,7 +56,7 @@ namespace ElroTra.Mobile.Client.UI
 
                 ViewModel.HideBadge();
 
-                EventTracker.TrackEvent(MobileActionTypes.MilestonesListPageAppearing);
+                EventTracker.TrackEvent(MobileActionTypes.Channel_Home_ViewedMilestonesTab);
             }
             catch (Exception ex)
             {

@@ -124,21 +124,21 @@ namespace ElroTra.Mobile.Client.UI
 			// Each upcoming milestone is moved out of the list into its own property. Only the
 			// first upcoming one of each type is taken, and when none exists the property keeps
 			// whatever value it had before.
-			var _milestone = items.FirstOrDefault(m => m.IsUpcomingMilestone && m.MilestoneType == ChannelMilestoneTypes.SUBSCRIBERS);
+			var _milestone = items.FirstOrDefault(m => m.IsUpcomingMilestone && m.MilestoneType == ChannelMilestoneTypes.Subscribers);
 			if (_milestone != null)
 			{
 				UpcomingSubscribersMilestone = _milestone;
 				items.Remove(_milestone);
 			}
 
-			_milestone = items.FirstOrDefault(m => m.IsUpcomingMilestone && m.MilestoneType == ChannelMilestoneTypes.UPLOADS);
+			_milestone = items.FirstOrDefault(m => m.IsUpcomingMilestone && m.MilestoneType == ChannelMilestoneTypes.Uploads);
 			if (_milestone != null)
 			{
 				UpcomingUploadsMilestone = _milestone;
 				items.Remove(_milestone);
 			}
 
-			_milestone = items.FirstOrDefault(m => m.IsUpcomingMilestone && m.MilestoneType == ChannelMilestoneTypes.VIEWS);
+			_milestone = items.FirstOrDefault(m => m.IsUpcomingMilestone && m.MilestoneType == ChannelMilestoneTypes.Views);
 			if (_milestone != null)
 			{
 				UpcomingViewsMilestone = _milestone;
@@ -158,15 +158,15 @@ namespace ElroTra.Mobile.Client.UI
 			{
 				if (!_channelSettings.Milestones_ShowSubscribers)
 				{
-					items.RemoveAll(n => n.MilestoneType == ChannelMilestoneTypes.SUBSCRIBERS);
+					items.RemoveAll(n => n.MilestoneType == ChannelMilestoneTypes.Subscribers);
 				}
 				if (!_channelSettings.Milestones_ShowUploads)
 				{
-					items.RemoveAll(n => n.MilestoneType == ChannelMilestoneTypes.UPLOADS);
+					items.RemoveAll(n => n.MilestoneType == ChannelMilestoneTypes.Uploads);
 				}
 				if (!_channelSettings.Milestones_ShowViews)
 				{
-					items.RemoveAll(n => n.MilestoneType == ChannelMilestoneTypes.VIEWS);
+					items.RemoveAll(n => n.MilestoneType == ChannelMilestoneTypes.Views);
 				}
 			}
 
@@ -190,7 +190,7 @@ namespace ElroTra.Mobile.Client.UI
 					Title = milestone.Title
 				});
 				// The event is tracked only after RequestAsync returns without throwing.
-				Code.EventTracker.TrackEvent(MobileActionTypes.SHARE_MILESTONE);
+				Code.EventTracker.TrackEvent(MobileActionTypes.Milestones_Milestone_ShareUrl);
 			}
 			catch (Exception ex)
 			{

@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElroTra.Mobile.Client.UI
 {
-    [XamlFilePath("UI\\News\\NewsFilterView.xaml")]
     public partial class NewsFilterView : BaseView, IFilterView
     {
         public static readonly BindableProperty ToggledCommandProperty = BindableProperty.Create("ToggledCommand", typeof(ICommand), typeof(NewsFilterView), null, BindingMode.OneWay);

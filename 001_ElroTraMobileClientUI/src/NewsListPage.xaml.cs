@@ -1,5 +1,4 @@
 using ElroTra.Mobile.Client.Code;
-using ElroTra.Mobile.Client.Code.Formatter;
 using ElroTra.Mobile.Data.Models;
 using ElroTra.Proxies.Enums;
 using System;
@@ -44,7 +43,7 @@ namespace ElroTra.Mobile.Client.UI
             try
             {
                 this.ViewModel.HideBadge();
-                EventTracker.TrackEvent(MobileActionTypes.ActivityList);
+                EventTracker.TrackEvent(MobileActionTypes.Channel_Home_ViewedNewsTab);
             }
             catch (Exception ex)
             {

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Threading.Tasks;
 using ElroTra.Mobile.Client.Code;
 using ElroTra.Mobile.Client.Code.Interfaces;
-using ElroTra.Mobile.Client.Resources;
 using ElroTra.Mobile.Data.Configuration;
 using ElroTra.Mobile.Data.Models;
 using ElroTra.Mobile.Services;
@@ -86,7 +85,7 @@ namespace ElroTra.Mobile.Client.UI
                     items.RemoveAll(n => n.Source == NewsSourceTypes.TubularInsights);
 
                 if (!contextNewsSettings.News_ShowWeAreTheUnicorns)
-                    items.RemoveAll(n => n.Source == NewsSourceTypes.WeAreTheUnicorns);
+                    items.RemoveAll(n => n.Source == NewsSourceTypes.WeTheUnicorns);
             }
 
             return items;
@@ -108,7 +107,7 @@ namespace ElroTra.Mobile.Client.UI
                     Title = item.Title
                 });
 
-                EventTracker.TrackEvent(MobileActionTypes.YBShareFromNewsFeed);
+                EventTracker.TrackEvent(MobileActionTypes.Channel_Home_SharedUrl);
             }
             catch (Exception e)
             {

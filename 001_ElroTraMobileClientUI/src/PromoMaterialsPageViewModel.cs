@@ -53,27 +53,27 @@ namespace ElroTra.Mobile.Client.UI
                     {
                         case "Description":
                             await Xamarin.Essentials.Clipboard.SetTextAsync(video.Description);
-                            EventTracker.TrackEvent(MobileActionTypes.PromoMaterialsCopyDescription);
+                            EventTracker.TrackEvent(MobileActionTypes.Video_Details_CopyDescriptionToClipboard);
                             MessageHelper.ShowMessage("Description copied to clipboard", 1500);
                             break;
                         case "Tags":
                             await Xamarin.Essentials.Clipboard.SetTextAsync(video.Tags);
-                            EventTracker.TrackEvent(MobileActionTypes.PromoMaterialsCopyTags);
+                            EventTracker.TrackEvent(MobileActionTypes.Video_Details_CopyTagsToClipboard);
                             MessageHelper.ShowMessage("Tags copied to clipboard", 1500);
                             break;
                         case "Thumbnail":
                             await Xamarin.Essentials.Clipboard.SetTextAsync(video.Thumbnail);
-                            EventTracker.TrackEvent(MobileActionTypes.PromoMaterialsCopyThumbnailUrl);
+                            EventTracker.TrackEvent(MobileActionTypes.Video_Details_CopyThumbnailUrlToClipboard);
                             MessageHelper.ShowMessage("Thumbnail URL copied to clipboard", 1500);
                             break;
                         case "Title":
                             await Xamarin.Essentials.Clipboard.SetTextAsync(video.Title);
-                            EventTracker.TrackEvent(MobileActionTypes.PromoMaterialsCopyTitle);
+                            EventTracker.TrackEvent(MobileActionTypes.Video_Details_CopyTitleToClipboard);
                             MessageHelper.ShowMessage("Title copied to clipboard", 1500);
                             break;
                         case "Url":
                             await Xamarin.Essentials.Clipboard.SetTextAsync(video.Url);
-                            EventTracker.TrackEvent(MobileActionTypes.PromoMaterialsCopyVideoLink);
+                            EventTracker.TrackEvent(MobileActionTypes.Video_Details_CopyUrlToClipboard);
                             MessageHelper.ShowMessage("Url copied to clipboard", 1500);
                             break;
                         default:
@@ -118,7 +118,7 @@ namespace ElroTra.Mobile.Client.UI
                     if (saveSuccess)
                     {
                         MessageHelper.ShowMessage("Thumbnail image saved to photos!", 1500);
-                        EventTracker.TrackEvent(MobileActionTypes.PromoMaterialsSaveThumbnail);
+                        EventTracker.TrackEvent(MobileActionTypes.Video_Details_SaveThumbnailImageToPhotos);
                     }
                     else
                     {

@@ -29,7 +29,7 @@ namespace ElroTra.Mobile.Client.UI
         {
             try
             {
-                EventTracker.TrackEvent(MobileActionTypes.SuggestedTagsListViewed);
+                EventTracker.TrackEvent(MobileActionTypes.SuggestedTags_Main_Load);
             }
             catch (Exception exc)
             {

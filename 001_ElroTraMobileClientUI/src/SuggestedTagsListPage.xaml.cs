@@ -6,12 +6,10 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using ElroTra.Mobile.Client.Code;
-using ElroTra.Mobile.Client.Helpers;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using ElroTra.Mobile.Services;
 using ElroTra.Mobile.Data.Models;
-using ElroTra.Mobile.Client.Code.Enums;
 
 namespace ElroTra.Mobile.Client.UI
 {
@@ -155,7 +153,7 @@ namespace ElroTra.Mobile.Client.UI
             {
                 item.IsSelected = false;
             }
-            await base.LoadViewModel(allowRemoteData: true);            
+            await base.LoadViewModel(true);            
         }
 
         public static readonly BindableProperty SelectedItemsCountProperty = BindableProperty.Create(propertyName: "SelectedItemsCount", returnType: typeof(int), declaringType: typeof(SuggestedTagsListPageViewModel), defaultValue: default(int));

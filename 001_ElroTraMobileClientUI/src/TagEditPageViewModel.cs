@@ -87,7 +87,7 @@ namespace ElroTra.Mobile.Client.UI
                     Item.Id = TemporaryItem.Id;
                     Item.TagValue = TemporaryItem.TagValue;
                     // Sent before popping, so listeners receive the updated Item.
-                    MessagingCenterHelper.SendMessage<VideoTag>(MessagingCenterKeys.SaveVideoTag, Item);
+                    MessagingCenterHelper.SendMessage<VideoTag>(MessagingCenterKeys.ItemSaved, Item);
                     await NavigationHelper.PopAsync();
                 }
             }

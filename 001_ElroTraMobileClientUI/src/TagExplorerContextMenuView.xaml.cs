@@ -1,4 +1,3 @@
-using ElroTra.Mobile.Client.UI.TagExplorer;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

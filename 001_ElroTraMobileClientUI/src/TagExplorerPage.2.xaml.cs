@@ -6,16 +6,10 @@ using Xamarin.Forms.Xaml;
 
 namespace ElroTra.Mobile.Client.UI
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TagExplorerPage : BasePage<TagExplorerPageViewModel>, IDisposable
     {
         private TagExplorerPage TagExplorer;
         private SearchBar TempTest;
-
-        public TagExplorerPage()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Looks up the page's own resources first, then falls back to the application's. A missing
@@ -235,7 +229,7 @@ namespace ElroTra.Mobile.Client.UI
             autoCompleteList.SetBinding(ItemsView.ItemsSourceProperty, "Item.AutoCompleteTags");
             autoCompleteList.SetDynamicResource(StyleProperty, "ListPageCollectionView");
             var autoCompleteTemplate = new DataTemplate();
-            var autoCompleteTemplateLoader = new AutoCompleteTagsTemplate
+            var autoCompleteTemplateLoader = new RelatedTagsTemplate
             {
                 parentValues = new object[] { autoCompleteTemplate, autoCompleteList, autoCompleteListStack, autoCompleteStack, resultsStack, grid, this },
                 root = this

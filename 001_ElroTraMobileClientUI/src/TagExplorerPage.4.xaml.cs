@@ -6,8 +6,6 @@ using System.Runtime.CompilerServices;
 using ElroTra.Mobile.Client.Code;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ElroTra.Mobile.Client.Extensions;
-using ElroTra.Mobile.Data.Enums;
 using ElroTra.Mobile.Data.Models;
 using FFImageLoading.Forms;
 
@@ -15,7 +13,7 @@ namespace ElroTra.Mobile.Client.UI
 {
     public partial class TagExplorerPage : BasePage<TagExplorerPageViewModel>
     {
-        private sealed partial class gc
+        private sealed partial class RelatedTagsTemplate
         {
             /// <summary>
             /// Builds one tag row: checkbox image and tag text in the middle column select the tag,

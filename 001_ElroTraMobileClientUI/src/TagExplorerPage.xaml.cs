@@ -27,7 +27,7 @@ namespace ElroTra.Mobile.Client.UI {
             // A tracking failure is logged and swallowed so it never stops the page from
             // appearing.
             try {
-                EventTracker.TrackEvent(MobileActionTypes.TagExplorerPageView);
+                EventTracker.TrackEvent(MobileActionTypes.TagExplorer_Main_Load);
             } catch (Exception ex) {
                 Logger.LogError(MethodBase.GetCurrentMethod().DeclaringType.FullName, MethodBase.GetCurrentMethod().Name, ex);
             }

@@ -434,7 +434,7 @@ public class TagExplorerPageViewModel : BasePageViewModel, IPageOrientationAware
             App.Instance.IsBackgroundProcessing = true;
 
             // Tag Explorer exceptions are caught so users can be warned when YouTube blocks searches
-            EventTracker.TrackEvent(MobileActionTypes.SearchAListedQuantitativeTag, SearchPhrase);
+            EventTracker.TrackEvent(MobileActionTypes.TagExplorer_Main_Explore, SearchPhrase);
             TagExplorer result =
                 await TagExplorerService.ExploreTagAsync(SearchPhrase, App.Instance.ContextUser.MobileLicenseType);
 

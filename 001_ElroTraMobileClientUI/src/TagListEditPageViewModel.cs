@@ -79,7 +79,7 @@ namespace ElroTra.Mobile.Client.UI
 					this.Item.Name = this.TemporaryItem.Name;
 
 					// This is sent before leaving the page, so listeners receive the updated Item.
-					MessagingCenterHelper.SendMessage(MessagingCenterKeys.SettingsTagListEdit, this.Item);
+					MessagingCenterHelper.SendMessage(MessagingCenterKeys.ItemSaved, this.Item);
 
 					await NavigationHelper.PopAsync();
 				}

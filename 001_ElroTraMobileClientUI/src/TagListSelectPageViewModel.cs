@@ -59,7 +59,7 @@ namespace ElroTra.Mobile.Client.UI
 							DateCreated = DateTime.UtcNow,
 							DateModified = DateTime.UtcNow,
 							IsNew = true,
-							ChanneYouTubelId = App.Instance.ContextChannel.YouTubeId
+							ChannelYouTubeId = App.Instance.ContextChannel.YouTubeId
 						});
 
 					}

@@ -28,7 +28,7 @@ namespace ElroTra.Mobile.Client.UI
         {
             try
             {
-                EventTracker.TrackEvent(MobileActionTypes.TagList);
+                EventTracker.TrackEvent(MobileActionTypes.TagLists_List_Load);
             }
             catch (Exception ex)
             {

@@ -6,7 +6,6 @@ namespace ElroTra.Mobile.Client.UI
 	using System.Reflection;
 	using System.Threading.Tasks;
 	using ElroTra.Mobile.Client.Code;
-	using ElroTra.Mobile.Client.UI.UserControls;
 	using ElroTra.Mobile.Data.Models;
 	using ElroTra.Mobile.Services;
 	using ElroTra.Proxies.Enums;
@@ -60,7 +59,7 @@ namespace ElroTra.Mobile.Client.UI
 							DateCreated = DateTime.UtcNow,
 							DateModified = DateTime.UtcNow,
 							IsNew = true,
-							ChanneYouTubelId = App.Instance.ContextChannel.YouTubeId
+							ChannelYouTubeId = App.Instance.ContextChannel.YouTubeId
 						};
 						await NavigationHelper.NavigateToTagListEditPage(cannedResponse);
 					}
@@ -104,7 +103,7 @@ namespace ElroTra.Mobile.Client.UI
 					this.Items = new System.Collections.ObjectModel.ObservableCollection<TagList>(newItems);
 				}
 
-				EventTracker.TrackEvent(MobileActionTypes.TagList_Deleted);
+				EventTracker.TrackEvent(MobileActionTypes.TagLists_List_Delete);
 			}
 			catch (Exception e)
 			{

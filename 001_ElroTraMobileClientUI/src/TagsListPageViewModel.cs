@@ -97,7 +97,7 @@ namespace ElroTra.Mobile.Client.UI
                 // deleted.
                 item.IsDeleted = true;
 
-                MessagingCenterHelper.SendMessage(MessagingCenterKeys.VideoTagDeleted, item);
+                MessagingCenterHelper.SendMessage(MessagingCenterKeys.ItemSaved, item);
             }
             catch (Exception ex)
             {

@@ -16,8 +16,6 @@ using ElroTra.Mobile.Data.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using CrossMedia = Plugin.Media.CrossMedia;
-using MediaOptions = Plugin.Media.Abstractions.MediaOptions;
-using PickMediaOptions = Plugin.Media.Abstractions.PickMediaOptions;
 
 namespace ElroTra.Mobile.Client.UI
 {

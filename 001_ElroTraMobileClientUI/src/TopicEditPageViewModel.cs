@@ -137,7 +137,7 @@ namespace ElroTra.Mobile.Client.UI
 
                     // Listeners receive Item, not TemporaryItem, and the message is sent before
                     // leaving the page.
-                    MessagingCenterHelper.SendMessage<Topic>(Data.Helpers.MessagingCenterKeys.TopicSaved, this.Item);
+                    MessagingCenterHelper.SendMessage<Topic>(Data.Helpers.MessagingCenterKeys.ItemSaved, this.Item);
                     await NavigationHelper.PopAsync();
                 }
 

@@ -34,9 +34,9 @@ namespace ElroTra.Mobile.Client.UI
             {
                 _filterByOption = value;
                 // Set visibility of check marks
-                imgAllTopicsCheck.IsVisible = _filterByOption == VideoTopicsFilterOptions.All;
-                imgCompletedTopicsCheck.IsVisible = _filterByOption == VideoTopicsFilterOptions.Complete;
-                imgIncompleteTopicsCheck.IsVisible = _filterByOption == VideoTopicsFilterOptions.Incomplete;
+                imgAllTopicsCheck.IsVisible = _filterByOption == VideoTopicsFilterOptions.AllTopics;
+                imgCompletedTopicsCheck.IsVisible = _filterByOption == VideoTopicsFilterOptions.CompletedTopics;
+                imgIncompleteTopicsCheck.IsVisible = _filterByOption == VideoTopicsFilterOptions.IncompleteTopics;
             }
         }
 
@@ -82,11 +82,11 @@ namespace ElroTra.Mobile.Client.UI
                 gesture.Tapped -= FilterBy_Tapped;
                 // Any label other than the complete and incomplete ones falls back to All.
                 if (sender == lblFilterByComplete)
-                    FilterByOption = VideoTopicsFilterOptions.Complete;
+                    FilterByOption = VideoTopicsFilterOptions.CompletedTopics;
                 else if (sender == lblFilterByIncomplete)
-                    FilterByOption = VideoTopicsFilterOptions.Incomplete;
+                    FilterByOption = VideoTopicsFilterOptions.IncompleteTopics;
                 else
-                    FilterByOption = VideoTopicsFilterOptions.All;
+                    FilterByOption = VideoTopicsFilterOptions.AllTopics;
 
                 // The choice is written to the channel settings and saved on every tap, not when
                 // the panel closes, so HasChanged reads the stored value rather than the property.

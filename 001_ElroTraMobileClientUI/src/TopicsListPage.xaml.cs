@@ -37,7 +37,7 @@ namespace ElroTra.Mobile.Client.UI
             try
             {
                 // Track event
-                EventTracker.TrackEvent(MobileActionTypes.ViewPage_TopicPlannerIdeas);
+                EventTracker.TrackEvent(MobileActionTypes.VideoTopics_List_Load);
             }
             catch (System.Exception ex)
             {

@@ -5,7 +5,6 @@ namespace ElroTra.Mobile.Client.UI
 	using Data;
 	using Data.Configuration;
 	using Data.Models;
-	using Extensions;
 	using Proxies.Enums;
 	using Services;
 	using System;
@@ -116,7 +115,7 @@ namespace ElroTra.Mobile.Client.UI
                     // and bindings refresh.
                     Items = new ObservableCollection<Topic>(temp);
                 }
-                EventTracker.TrackEvent(MobileActionTypes.VIDEO_TOPIC_DELETE);
+                EventTracker.TrackEvent(MobileActionTypes.VideoTopics_List_Delete);
             }
             catch (Exception ex)
             {
@@ -155,13 +154,13 @@ namespace ElroTra.Mobile.Client.UI
         /// </summary>
         protected override bool MeetsFilterCriteria(Topic item)
         {
-            if (ApplicationSettings.ContextChannelSettings.TopicsListFilterOption == VideoTopicsFilterOptions.All)
+            if (ApplicationSettings.ContextChannelSettings.TopicsListFilterOption == VideoTopicsFilterOptions.AllTopics)
                 return true;
 
-            if (ApplicationSettings.ContextChannelSettings.TopicsListFilterOption == VideoTopicsFilterOptions.Complete && item.IsComplete)
+            if (ApplicationSettings.ContextChannelSettings.TopicsListFilterOption == VideoTopicsFilterOptions.CompletedTopics && item.IsComplete)
                 return true;
 
-            if (ApplicationSettings.ContextChannelSettings.TopicsListFilterOption == VideoTopicsFilterOptions.Incomplete && !item.IsComplete)
+            if (ApplicationSettings.ContextChannelSettings.TopicsListFilterOption == VideoTopicsFilterOptions.IncompleteTopics && !item.IsComplete)
                 return true;
             return false;
         }
@@ -225,9 +224,9 @@ namespace ElroTra.Mobile.Client.UI
 
             if (channelSettings != null)
             {
-                if (channelSettings.TopicsListFilterOption == VideoTopicsFilterOptions.Complete)
+                if (channelSettings.TopicsListFilterOption == VideoTopicsFilterOptions.CompletedTopics)
                     items.RemoveAll(t => !t.IsComplete);
-                else if (channelSettings.TopicsListFilterOption == VideoTopicsFilterOptions.Incomplete)
+                else if (channelSettings.TopicsListFilterOption == VideoTopicsFilterOptions.IncompleteTopics)
                     items.RemoveAll(t => t.IsComplete);
             }
 
@@ -242,10 +241,10 @@ namespace ElroTra.Mobile.Client.UI
             {
                 // The sorts are ascending, so lower Priority values and older DateCreated values
                 // come first. Any other option sorts by Title.
-                if (channelSettings.TopicsListSortOption == VideoTopicsSortOptions.Priority)
+                if (channelSettings.TopicsListSortOption == VideoTopicsSortOptions.ManualOrder)
                     return items.OrderBy(i => i.Priority).ToList();
 
-                if (channelSettings.TopicsListSortOption == VideoTopicsSortOptions.DateAdded)
+                if (channelSettings.TopicsListSortOption == VideoTopicsSortOptions.DateCreated)
                     return items.OrderBy(i => i.DateCreated).ToList();
 
                 return items.OrderBy(t => t.Title).ToList();

@@ -34,7 +34,7 @@ namespace ElroTra.Mobile.Client.UI
         {
             try
             {
-                EventTracker.TrackEvent(Proxies.Enums.MobileActionTypes.PromotionClicked);
+                EventTracker.TrackEvent(Proxies.Enums.MobileActionTypes.MobileApplication_Upgrade_Load);
             }
             catch (Exception ex){ Logger.LogError(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName, System.Reflection.MethodBase.GetCurrentMethod().Name, ex, true); }
         }

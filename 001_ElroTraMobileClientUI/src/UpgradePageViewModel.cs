@@ -4,7 +4,6 @@ using System.Windows.Input;
 using ElroTra.Mobile.Client.Code;
 using ElroTra.Mobile.Data.Configuration;
 using ElroTra.Mobile.Data.Models;
-using ElroTra.Mobile.Data.Services;
 using ElroTra.Mobile.Services;
 using ElroTra.Proxies;
 using ElroTra.Proxies.Enums;
@@ -139,7 +138,7 @@ namespace ElroTra.Mobile.Client.UI
                     MessageHelper.ShowMessage("Thank you for your purchase!\n\nYou now have UNLIMITED access to ElroTra Mobile for all of your channels.", 10000);
                     // The event is tracked only after a successful purchase, never after a failure
                     // or a restore.
-                    EventTracker.TrackEvent(MobileActionTypes.OurApp_Instagram_IPhonePurchaseFinished);
+                    EventTracker.TrackEvent(MobileActionTypes.MobileApplication_Upgrade_Upgraded);
                 }
                 else
                 {

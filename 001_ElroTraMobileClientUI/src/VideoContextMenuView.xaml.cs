@@ -1,8 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using ElroTra.Mobile.Data.ViewModels;
-
 namespace ElroTra.Mobile.Client.UI
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
@@ -12,7 +10,7 @@ namespace ElroTra.Mobile.Client.UI
 		{
 			InitializeComponent ();
 
-			// The XAML bindings read ContextMenuItem, Privacy and both commands from this view
+			// The XAML bindings read ContextMenuItem (with its Privacy) and both commands from this view
 			// model.
 			BindingContext = viewModel;
 		}

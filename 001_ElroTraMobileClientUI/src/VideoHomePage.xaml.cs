@@ -58,7 +58,7 @@ namespace ElroTra.Mobile.Client.UI
 
             object unSelectedTabColor;
             // If the resource is missing the platform default unselected color stays.
-            Application.Current.Resources.TryGetValue("TextColorLight_ApplicationBackgroundColor", out unSelectedTabColor);
+            Xamarin.Forms.Application.Current.Resources.TryGetValue("TextColorLight_ApplicationBackgroundColor", out unSelectedTabColor);
             if (unSelectedTabColor != null)
             {
                 UnselectedTabColor = (Color)unSelectedTabColor;
@@ -118,7 +118,7 @@ namespace ElroTra.Mobile.Client.UI
         {
             try
             {
-                EventTracker.TrackEvent(MobileActionTypes.MobileVideoHomePageAppearing);
+                EventTracker.TrackEvent(MobileActionTypes.Video_Details_Load);
 
                 // BB-8015 user tapped switching to background mode while analyzing...
                 App.Instance.IsBackgroundProcessing = false;

@@ -273,7 +273,7 @@ namespace ElroTra.Mobile.Client.UI
 			// With nothing added, no event is tracked and no service call is made.
 			if (_addedVideoTags.Count > 0)
 			{
-				EventTracker.TrackEvent(MobileActionTypes.MobileMetadataAddTags);
+				EventTracker.TrackEvent(MobileActionTypes.TagsEdit_Details_AddVideoTag);
 				var contextVideo = App.Instance.ContextVideoForBinding;
 				var taglist = _addedVideoTags.ConvertAll(x => x.TagValue);
 				await VideoTagsService.AddTagsToVideo(contextVideo, taglist);

@@ -2,8 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using Xamarin.Forms.Xaml;
 
-using ElroTra.Mobile.Client.Data;
-
 namespace ElroTra.Mobile.Client.UI
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElroTra.Mobile.Client.UI
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class VideosListPage : BasePage<VideosListPageViewModel>
     {
         /// <summary>

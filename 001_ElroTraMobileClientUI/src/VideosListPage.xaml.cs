@@ -17,6 +17,7 @@ namespace ElroTra.Mobile.Client.UI
         public VideosListPage()
         {
             InitializeComponent();
+            VideosCollection.ItemTemplate = new DataTemplate(LoadDataTemplate);
             Appearing += VideosListPage_Appearing;
         }
 

@@ -13,7 +13,6 @@ using System.Collections.ObjectModel;
 using Xamarin.Essentials;
 using ElroTra.Mobile.Data.Models;
 using ElroTra.Proxies.Mobile;
-using ElroTra.Mobile.Client.Code.Bindings;
 using ElroTra.Proxies.Enums;
 
 namespace ElroTra.Mobile.Client.UI
@@ -119,7 +118,7 @@ namespace ElroTra.Mobile.Client.UI
                     Title = video.Title
                 });
 
-                EventTracker.TrackEvent(MobileActionTypes.General_Share);
+                EventTracker.TrackEvent(MobileActionTypes.Video_Details_ShareUrl);
             }
             catch (Exception ex)
             {
@@ -221,7 +220,7 @@ namespace ElroTra.Mobile.Client.UI
             await base.LoadViewModel(isBackgroundProcess);
 
             // Items is serialized in full only at DEBUG log level.
-            if (Items != null && ApplicationSettings.LogLevel == LogLevels.DEBUG)
+            if (Items != null && ApplicationSettings.LogLevel == LogLevels.Debug)
             {
                 Logger.LogDebug(MethodBase.GetCurrentMethod().DeclaringType.FullName,
                     MethodBase.GetCurrentMethod().Name,

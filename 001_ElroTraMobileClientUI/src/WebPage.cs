@@ -197,7 +197,7 @@ namespace ElroTra.Mobile.Client.UI
 
                 // Records every appearance, so returning to this page logs it again. An empty
                 // string is sent when there is no view model or Url.
-                EventTracker.TrackEvent(Proxies.Enums.MobileActionTypes.Web_Page_Loaded, ViewModel?.Url ?? "");
+                EventTracker.TrackEvent(Proxies.Enums.MobileActionTypes.MobileApplication_WebPage_Load, ViewModel?.Url ?? "");
             }
             catch (System.Exception ex)
             {

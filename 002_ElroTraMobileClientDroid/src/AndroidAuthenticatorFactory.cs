@@ -4,6 +4,7 @@ using ElroTra.Mobile.Client.Droid.Code;
 using ElroTra.Mobile.Services;
 using Android.App;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ElroTra.Mobile.Client.Droid.AndroidAuthenticatorFactory))]
 namespace ElroTra.Mobile.Client.Droid
 {
     public class AndroidAuthenticatorFactory : Activity, IAuthenticatorFactory

@@ -9,6 +9,7 @@ using Android.Provider;
 using Android.Runtime;
 using ElroTra.Mobile.Client.Code;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ElroTra.Mobile.Client.Droid.AndroidDeviceProperties))]
 namespace ElroTra.Mobile.Client.Droid
 {
     public class AndroidDeviceProperties : IDeviceProperties

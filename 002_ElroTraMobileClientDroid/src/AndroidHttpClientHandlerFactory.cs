@@ -3,6 +3,7 @@ using ElroTra.Mobile.Client.Droid.Code;
 using ElroTra.Mobile.Services;
 using Xamarin.Android.Net;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ElroTra.Mobile.Client.Droid.AndroidHttpClientHandlerFactory))]
 namespace ElroTra.Mobile.Client.Droid
 {
 	public class AndroidHttpClientHandlerFactory : IHttpClientHandlerFactory

@@ -3,6 +3,7 @@ using ElroTra.Mobile.Client.Code;
 using ElroTra.Mobile.Client.Droid.Code;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ElroTra.Mobile.Client.Droid.AndroidSavePhoto))]
 namespace ElroTra.Mobile.Client.Droid
 {
     public class AndroidSavePhoto : Android.App.Activity, ISavePhoto

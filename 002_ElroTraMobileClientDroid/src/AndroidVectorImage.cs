@@ -6,6 +6,7 @@ using ElroTra.Mobile.Client.Code;
 using Xamarin.Forms;
 using Context = AndroidX.Core.Content.ContextCompat;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ElroTra.Mobile.Client.Droid.AndroidVectorImage))]
 namespace ElroTra.Mobile.Client.Droid
 {
     public class AndroidVectorImage :  IVectorImage

@@ -142,6 +142,21 @@ namespace ElroTra.Mobile.Client.Droid
             }
         }
 
+        /// <summary>
+        /// The hardware back button closes the top popup or page; on the root page it does nothing.
+        /// </summary>
+        public override async void OnBackPressed()
+        {
+            try
+            {
+                await NavigationHelper.BackPressed();
+            }
+            catch (Exception ex)
+            {
+                Logger.LogError(MethodBase.GetCurrentMethod().DeclaringType.FullName, MethodBase.GetCurrentMethod().Name, ex);
+            }
+        }
+
         static void InitUnknownCalendarCrashFix()
         {
             try
@@ -183,14 +198,14 @@ namespace ElroTra.Mobile.Client.Droid
 
             // Both subscriptions are bound to this activity as subscriber; messages of either key
             // from any sender change the requested orientation.
-            MessagingCenter.Subscribe<object>(this, MessagingCenterKeys.UnlockLandscape.ToString(), (sender) =>
+            MessagingCenter.Subscribe<object>(this, MessagingCenterKeys.LandscapeOrPortrait.ToString(), (sender) =>
             {
                 // Unspecified hands the orientation back to the system so the device can rotate
                 // freely.
                 this.RequestedOrientation = ScreenOrientation.Unspecified;
             });
 
-            MessagingCenter.Subscribe<object>(this, MessagingCenterKeys.LockPortrait.ToString(), (sender) =>
+            MessagingCenter.Subscribe<object>(this, MessagingCenterKeys.PortraitOnly.ToString(), (sender) =>
             {
                 this.RequestedOrientation = ScreenOrientation.Portrait;
             });

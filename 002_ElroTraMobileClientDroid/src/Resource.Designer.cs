@@ -4,6 +4,21 @@ namespace ElroTra.Mobile.Client.Droid
 {
 	public partial class Resource
 	{
+		public partial class Drawable
+		{
+			// aapt resource value: 0x7F080000
+			public const int CheckboxChecked25 = 2131230720;
+		}
+
+		public partial class Layout
+		{
+			// aapt resource value: 0x7F0B0000
+			public const int Tabbar = 2131427328;
+
+			// aapt resource value: 0x7F0B0001
+			public const int Toolbar = 2131427329;
+		}
+
 		public partial class Style
 		{
 

@@ -65,6 +65,11 @@ namespace ElroTra.Mobile.Services
 			return localChannel;
 		}
 
+		public static async Task<Channel> GetLiveSubscriberCountAsync(Channel channel)
+		{
+			return await GetSubscriberCountScrapedAsync(channel.YouTubeId).ConfigureAwait(false);
+		}
+
 		public static async Task<Channel> GetSubscriberCountScrapedAsync(string channelYouTubeId)
 		{
 			//Explicitly setting these as empty string in case exception happens after assignment and we want to log parsed string

@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
 using Plugin.InAppBilling;
-using SkiaSharp;
-using Polly.Timeout;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +8,6 @@ using System.Threading.Tasks;
 using ElroTra.Mobile.Data;
 using ElroTra.Mobile.Data.Configuration;
 using ElroTra.Mobile.Data.Models;
-using ElroTra.Proxies;
 using ElroTra.Proxies.Enums;
 using ElroTra.Proxies.Mobile;
 using Xamarin.Essentials;
@@ -31,7 +28,7 @@ namespace ElroTra.Mobile.Services
                     Id=new Guid("a971957e-18e9-43e1-9c4a-bafeb200d0c9"),
                     ProductId= "TBMU_SUB_1M_FREE",
                     Name="ElroTra Mobile Unlimited",
-                    BillingCycle= BillingCycleTypes.monthly,
+                    BillingCycle= BillingCycleTypes.Monthly,
                     Price=2.99,
                     SubscriptionLengthDays= 30
                 },
@@ -40,7 +37,7 @@ namespace ElroTra.Mobile.Services
                     Id=new Guid("D3133CAE-B52C-45F7-BD3D-980D0F5468DC"),
                     ProductId= "4974033667645228060",
                     Name="ElroTra Mobile Unlimited",
-                    BillingCycle= BillingCycleTypes.monthly,
+                    BillingCycle= BillingCycleTypes.Monthly,
                     Price=2.99,
                     SubscriptionLengthDays= 30
                 }
@@ -264,7 +261,7 @@ namespace ElroTra.Mobile.Services
                     {
                         //Update local user's object so it syncs
                         var u = await UsersService.GetLocalAsync(contextUserId).ConfigureAwait(false);
-                        u.MobileLicenseType = MobileLicenseTypes.PaidUser;
+                        u.MobileLicenseType = MobileLicenseTypes.UnlimitedSubscription;
                         await DataStore.InsertObject<User>(u);
                     }
                     else
@@ -331,7 +328,7 @@ namespace ElroTra.Mobile.Services
                     {
                         //Update local user's object so it syncs
                         var u = await UsersService.GetLocalAsync(userId).ConfigureAwait(false);
-                        u.MobileLicenseType = MobileLicenseTypes.PaidUser;
+                        u.MobileLicenseType = MobileLicenseTypes.UnlimitedSubscription;
                         await DataStore.InsertObject<User>(u);
                     }
                     else

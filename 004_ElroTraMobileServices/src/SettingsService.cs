@@ -28,8 +28,8 @@ namespace ElroTra.Mobile.Services
                 Videos_ShowPrivate = true,
                 Videos_ShowPublic = true,
                 Videos_ShowUnlisted = true,
-                TopicsListFilterOption = ElroTra.Proxies.Enums.VideoTopicsFilterOptions.thisYear,
-                TopicsListSortOption = ElroTra.Proxies.Enums.VideoTopicsSortOptions.viewsDESC,
+                TopicsListFilterOption = ElroTra.Proxies.Enums.VideoTopicsFilterOptions.AllTopics,
+                TopicsListSortOption = ElroTra.Proxies.Enums.VideoTopicsSortOptions.Alphabetical,
             };
 
             await DataStore.InsertObject<Setting>(settings);

@@ -93,7 +93,7 @@ namespace ElroTra.Mobile.Services
                 }
             }
 
-            if (licenseType == MobileLicenseTypes.FreeUser)
+            if (licenseType == MobileLicenseTypes.Limited)
             {
                 //just return first3 for now for free members
                 return allTags.Take(3).ToList();

@@ -25,9 +25,9 @@ namespace ElroTra.Mobile.Services
             if (result == null) return null;
             var tagExplorer = new TagExplorer(result);
             var autoCompleteResult = await autoCompleteTask.ConfigureAwait(false);
-            // Any license at or below Free gets only the first three scores and the first three
-            // suggestions.
-            if (licenseType <= MobileLicenseTypes.Free)
+            // Any license at or below Limited (free) gets only the first three scores and the first
+            // three suggestions.
+            if (licenseType <= MobileLicenseTypes.Limited)
             {
                 tagExplorer.TagScores = new ObservableCollection<TagScore>(tagExplorer.TagScores.Take(3).ToList());
                 tagExplorer.AutoCompleteTags = new ObservableCollection<TagScore>(ParseAutoCompleteResult(autoCompleteResult).Take(3));

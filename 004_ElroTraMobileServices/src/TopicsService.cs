@@ -1,6 +1,5 @@
 using ElroTra.Mobile.Data.Helpers;
 using ElroTra.Mobile.Data.Models;
-using ElroTra.Mobile.Data.Modules;
 using ElroTra.Proxies.Mobile;
 using System.Collections.Generic;
 using System.Linq;

@@ -97,7 +97,7 @@ namespace ElroTra.Mobile.Data.Configuration
         {
             get
             {
-                var logLevelString = Preferences.Get(nameof(LogLevel), LogLevels.Exceptions.ToString(), _preferencesSharedName);
+                var logLevelString = Preferences.Get(nameof(LogLevel), LogLevels.Error.ToString(), _preferencesSharedName);
                 return (LogLevels)Enum.Parse(typeof(LogLevels), logLevelString);
             }
             set => Preferences.Set(nameof(LogLevel), value.ToString(), _preferencesSharedName);

@@ -4,12 +4,15 @@ namespace ElroTra.Mobile.Data.Helpers
 {
     public enum MessagingCenterKeys
     {
+        AppLaunched,
         CaptchaException,
         CorruptDatabase,
         ItemSaved,
         OAuthException,
         LandscapeOrPortrait,
         PortraitOnly,
+        HideTabBar,
+        ShowTabBar,
         Unauthorized
     }
 

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using ElroTra.Proxies.Entities;
 using Xamarin.Essentials;
 
 namespace ElroTra.Mobile.Data.Models
@@ -211,18 +210,18 @@ namespace ElroTra.Mobile.Data.Models
             return results;
         }
 
-        public static async Task<T> GetObject<T>(string keyFragment) where T : BaseModel
+        public static async Task<T> GetObject<T>(string key) where T : BaseModel
         {
-            var results = await GetObjects<T>(keyFragment);
+            var results = await GetObjects<T>(key);
 
             // When several keys match the fragment, which one comes first depends on the order
             // GetObjects returns.
             return results.FirstOrDefault();
         }
 
-        public static async Task<List<T>> GetObjects<T>(string keyFragment) where T : BaseModel
+        public static async Task<List<T>> GetObjects<T>(string key) where T : BaseModel
         {
-            var keys = await GetKeysByFragment<T>(keyFragment);
+            var keys = await GetKeysByFragment<T>(key);
             return await GetObjects<T>(keys);
         }
 

@@ -157,7 +157,7 @@ namespace ElroTra.Mobile.Data.Models
             }
             else if (Device.RuntimePlatform == Device.iOS)
             {
-                return MobilePlatforms.Apple;
+                return MobilePlatforms.iOS;
             }
             return MobilePlatforms.Other;
         }

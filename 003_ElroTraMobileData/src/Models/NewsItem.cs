@@ -90,7 +90,7 @@ namespace ElroTra.Mobile.Data.Models
                     case NewsSourceTypes.TubularInsights:
                         return "Tubular Insights";
 
-                    case NewsSourceTypes.WeAreTheUnicorns:
+                    case NewsSourceTypes.WeTheUnicorns:
                         return "We The Unicorns";
 
                     case NewsSourceTypes.YouTubeCreatorsBlog:
@@ -123,7 +123,7 @@ namespace ElroTra.Mobile.Data.Models
                     case NewsSourceTypes.TubularInsights:
                         return "Tubular Insights";
 
-                    case NewsSourceTypes.WeAreTheUnicorns:
+                    case NewsSourceTypes.WeTheUnicorns:
                         return "We the Unicorns";
 
                     case NewsSourceTypes.YouTubeCreatorsBlog:
@@ -155,7 +155,7 @@ namespace ElroTra.Mobile.Data.Models
                     case NewsSourceTypes.TubularInsights:
                         return "resource://ElroTra.Mobile.Client.Resources.Images.News.TubularInsights48.png";
 
-                    case NewsSourceTypes.WeAreTheUnicorns:
+                    case NewsSourceTypes.WeTheUnicorns:
                         return "resource://ElroTra.Mobile.Client.Resources.Images.News.WeTheUnicorns48.png";
 
                     case NewsSourceTypes.YouTubeCreatorsBlog:

@@ -289,11 +289,11 @@ namespace ElroTra.Mobile.Data.Models
             get
             {
                 // Any option other than All and Complete reads as "Incomplete Topics".
-                if (TopicsListFilterOption == VideoTopicsFilterOptions.All)
+                if (TopicsListFilterOption == VideoTopicsFilterOptions.AllTopics)
                 {
                     return "Showing: All Topics";
                 }
-                else if (TopicsListFilterOption == VideoTopicsFilterOptions.Complete)
+                else if (TopicsListFilterOption == VideoTopicsFilterOptions.CompletedTopics)
                 {
                     return "Showing: Complete Topics";
                 }

@@ -362,6 +362,8 @@ namespace ElroTra.Proxies.Enums
         /// EnumDescription holds the shown tier name. FreeTrial and FreeLifetime display text that
         /// differs from their member names.
         /// </summary>
+        [EnumDescription("None")]
+        None = -1,
         [EnumDescription("Starter")]
         Starter = 0,
         [EnumDescription("Network")]

@@ -56,6 +56,12 @@ namespace ElroTra.Proxies.Mobile
         public string ScoreDescription { get; set; }
 
         [DataMember]
+        public string SearchVolumeDescription { get; set; }
+
+        [DataMember]
+        public string CompetitionDescription { get; set; }
+
+        [DataMember]
         public string ScoreRating { get; set; }
     }    
 }

@@ -84,7 +84,7 @@ namespace ElroTra.Mobile.Client
         }
 
         public readonly static BindableProperty ContextUserForBindingProperty =
-            BindableProperty.Create("ContextUserForBinding", typeof(User), typeof(App), defaultValue: new User() { MobileLicenseType = MobileLicenseTypes.FREE },
+            BindableProperty.Create("ContextUserForBinding", typeof(User), typeof(App), defaultValue: new User() { MobileLicenseType = MobileLicenseTypes.Limited },
             defaultBindingMode: BindingMode.TwoWay
             );
 
@@ -231,16 +231,16 @@ namespace ElroTra.Mobile.Client
         }
 
 
-        public async Task ChangeContextUser(User user)
+        public async Task ChangeContextUser(User user = null)
         {
-            // A null user always wipes stored credentials and sets the log level to NONE, even
-            // when no user was set.
+            // A null user always wipes stored credentials and turns logging Off, even when no user
+            // was set.
             if (user == null)
             {
                 ApplicationSettings.ContextUserId = null;
                 ApplicationSettings.ContextUserEmail = null;
                 ApplicationSettings.ContextUserToken = null;
-                ApplicationSettings.LogLevel = LogLevels.NONE;
+                ApplicationSettings.LogLevel = LogLevels.Off;
 
             }
             // A user with the same Id is ignored, so a newer token or email for that user is not

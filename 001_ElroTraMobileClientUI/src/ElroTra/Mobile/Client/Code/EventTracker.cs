@@ -23,8 +23,8 @@ namespace ElroTra.Mobile.Client.Code
                 {
                     // Null or whitespace data is stored as an empty string.
                     data = string.IsNullOrWhiteSpace(data) ? "" : data;
-                    // With no signed-in user the event is recorded under the Free license.
-                    var currentUserLicenseType = App.Instance.ContextUser?.MobileLicenseType ?? MobileLicenseTypes.Free;
+                    // With no signed-in user the event is recorded under the free (Limited) license.
+                    var currentUserLicenseType = App.Instance.ContextUser?.MobileLicenseType ?? MobileLicenseTypes.Limited;
                     await MobileActionsService.SaveMobileActionAsync(eventType, data, currentUserLicenseType).ConfigureAwait(false);
                 }
                 catch (Exception ex)

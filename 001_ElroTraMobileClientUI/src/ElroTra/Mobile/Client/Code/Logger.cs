@@ -23,9 +23,18 @@ namespace ElroTra.Mobile.Client.Code
             Log(className, methodName, LogLevels.Error, logMessage, userMessage, null, showMessage);
         }
 
-        public static void LogError(string className, string methodName, Exception ex, bool showMessage, string userMessage = "")
+        public static void LogError(string className, string methodName, Exception ex, bool showMessage = false, string userMessage = "", bool isFatal = false)
         {
-            Log(className, methodName, LogLevels.Error, null, userMessage, ex, showMessage);
+            Log(className, methodName, isFatal ? LogLevels.Fatal : LogLevels.Error, null, userMessage, ex, showMessage);
+        }
+
+        /// <summary>
+        /// Named form (sender:, method:, ex:, includeInAnalytics:, parameters:). The parameters go
+        /// with the logged text; nothing is shown. Every logged error is sent to the error service.
+        /// </summary>
+        public static void LogError(object sender, string method, Exception ex, bool includeInAnalytics, string parameters = null)
+        {
+            Log(sender?.ToString(), method, LogLevels.Error, parameters, null, ex, false);
         }
 
         /// <summary>

@@ -16,8 +16,8 @@ namespace ElroTra.Mobile.Client.Code
     {
         private static Popup popup;
         /// <summary>
-        /// Built on first use. It also subscribes to ContextUserChanged, so that subscription
-        /// exists only once something has shown or closed a message.
+        /// Built on first use. It also subscribes to CaptchaException, so that subscription exists
+        /// only once something has shown or closed a message.
         /// </summary>
         private static Popup popupInstance
         {
@@ -32,9 +32,9 @@ namespace ElroTra.Mobile.Client.Code
                     // and sets a new one when done, so a double tap cannot pop twice.
                     popup.ViewModel.PopupButton1TapCommand = new Command(ClosePopup);
                     popup.PopupContent = new MessageView();
-                    MessagingCenter.Subscribe<Object>(MessagingCenterHelper.MessagingObject, MessagingCenterKeys.ContextUserChanged.ToString(), (sender) =>
+                    MessagingCenter.Subscribe<Object>(MessagingCenterHelper.MessagingObject, MessagingCenterKeys.CaptchaException.ToString(), (sender) =>
                     {
-                        // Shows the wait notice once per context user change, then holds back
+                        // Shows the wait notice once per captcha message, then holds back
                         // further notices for 60 seconds.
                         if (_showCaptchaMessage)
                         {

@@ -52,7 +52,9 @@ namespace ElroTra.Mobile.Client.Code
                 });
             });
 
-            MessagingCenter.Subscribe<Object>(MessagingCenterHelper.MessagingObject, MessagingCenterKeys.ForceReauthenticate.ToString(), (sender) =>
+            // A user or channel no longer authenticated with the server means signing in again.
+            foreach (var key in new[] { MessagingCenterKeys.Unauthorized, MessagingCenterKeys.OAuthException })
+            MessagingCenter.Subscribe<Object>(MessagingCenterHelper.MessagingObject, key.ToString(), (sender) =>
             {
                 MainThread.BeginInvokeOnMainThread(async () =>
                 {

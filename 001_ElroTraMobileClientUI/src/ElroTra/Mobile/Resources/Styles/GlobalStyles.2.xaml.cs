@@ -51,7 +51,7 @@ namespace ElroTra.Mobile.Resources.Styles
             Add("subtypeListToTagListConverter", new SubtypeListToTagListConverter());
             Add("timespanToFriendlyStringConverter", new TimespanToFriendlyStringConverter());
             Add("webViewStringSourceConverter", new WebViewStringSourceConverter());
-            Add("inverseBoolConverter", new InverseBoolConverter());
+            Add("inverseBoolConverter", new BoolToNotBoolConverter());
 
             Add("ApplicationBackgroundColor", Color.FromHex("#EDF1F3"));
             Add("ActionButtonBackgroundColor_ApplicationBackgroundColor", Color.FromHex("#5398E5"));

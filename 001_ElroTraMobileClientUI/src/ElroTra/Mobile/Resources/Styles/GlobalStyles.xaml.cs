@@ -6,10 +6,5 @@ namespace ElroTra.Mobile.Resources.Styles
     [XamlFilePath("Resources\\Styles\\GlobalStyles.xaml")]
     public partial class GlobalStyles : ResourceDictionary
     {
-        public GlobalStyles()
-        {
-            // Loads the XAML-defined styles; skipping it leaves this dictionary empty.
-            InitializeComponent();
-        }
     }
 }

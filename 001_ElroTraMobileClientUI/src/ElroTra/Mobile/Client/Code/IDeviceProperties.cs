@@ -1,0 +1,7 @@
+namespace ElroTra.Mobile.Client.Code
+{
+    public interface IDeviceProperties
+    {
+        string GetDeviceId();
+    }
+}

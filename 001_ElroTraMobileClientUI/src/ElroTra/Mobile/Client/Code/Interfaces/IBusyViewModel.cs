@@ -1,0 +1,7 @@
+namespace ElroTra.Mobile.Client.Code.Interfaces
+{
+    public interface IBusyViewModel
+    {
+        bool IsBusy { get; set; }
+    }
+}

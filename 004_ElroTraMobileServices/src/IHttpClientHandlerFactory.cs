@@ -1,0 +1,9 @@
+using System.Net.Http;
+
+namespace ElroTra.Mobile.Services
+{
+    public interface IHttpClientHandlerFactory
+    {
+        HttpClientHandler GetHttpClientHandler(bool isElroTraUrl);
+    }
+}

@@ -1,0 +1,45 @@
+// Stands in for Android's Activity: a screen the system creates and drives through its lifecycle callbacks.
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using Xamarin.Forms.Platform.Android;
+
+namespace Android.App
+{
+    public class Activity : Context
+    {
+        public virtual ScreenOrientation RequestedOrientation { get; set; }
+
+        public bool IsFinishing { get; private set; }
+
+        /// <summary>
+        /// The system's calls into the activity; like Android, they run on the main thread.
+        /// </summary>
+        public void PerformCreate(Bundle savedInstanceState) => MainLooper.Run(() => OnCreate(savedInstanceState));
+
+        public void PerformPause() => MainLooper.Run(OnPause);
+
+        public void PerformResume() => MainLooper.Run(OnResume);
+
+        protected virtual void OnCreate(Bundle savedInstanceState)
+        {
+        }
+
+        protected virtual void OnPause()
+        {
+        }
+
+        protected virtual void OnResume()
+        {
+        }
+
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+        {
+        }
+
+        public virtual void OnBackPressed() => Finish();
+
+        public void Finish() => IsFinishing = true;
+    }
+}

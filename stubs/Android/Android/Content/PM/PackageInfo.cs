@@ -1,0 +1,7 @@
+// Stands in for Android's PackageInfo (an installed package).
+namespace Android.Content.PM
+{
+    public class PackageInfo
+    {
+    }
+}

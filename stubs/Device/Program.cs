@@ -1,0 +1,117 @@
+// Stands in for the phone: Android starts the app's MainActivity, the user touches the screen (commands read from
+// standard input) and the screen is printed as text once the app has settled after each command.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using ElroTra.Mobile.Client.Droid;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace ElroTra.Device
+{
+    public static class Program
+    {
+        static bool sleeping;
+
+        public static void Main()
+        {
+            var activity = new MainActivity();
+            activity.PerformCreate(null);
+            Settle();
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                {
+                    continue;
+                }
+                Console.WriteLine("> " + line);
+                var space = line.IndexOf(' ');
+                var command = (space < 0 ? line : line.Substring(0, space)).ToLowerInvariant();
+                var argument = space < 0 ? "" : line.Substring(space + 1).Trim();
+                try
+                {
+                    if (!Run(activity, command, argument))
+                    {
+                        break;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Console.WriteLine("! " + ex.Message);
+                }
+                Settle();
+            }
+            // Leaving the app sends it to the background first, as Android does before it ends the process.
+            if (!sleeping)
+            {
+                activity.PerformPause();
+                MainLooper.WaitIdle(TimeSpan.FromSeconds(10));
+            }
+        }
+
+        static bool Run(MainActivity activity, string command, string argument)
+        {
+            switch (command)
+            {
+                case "screen":
+                    break;
+                case "tap":
+                case "hold":
+                    MainLooper.Run(() => new Screen().Touch(argument, command == "hold")());
+                    break;
+                case "type":
+                    MainLooper.Run(() => new Screen().Type(argument));
+                    break;
+                case "swipe":
+                    MainLooper.Run(() => Swipe(argument == "right" ? -1 : 1));
+                    break;
+                case "back":
+                    MainLooper.Run(activity.OnBackPressed);
+                    break;
+                case "sleep":
+                    sleeping = true;
+                    activity.PerformPause();
+                    break;
+                case "resume":
+                    sleeping = false;
+                    activity.PerformResume();
+                    break;
+                case "wait":
+                    Thread.Sleep(TimeSpan.FromSeconds(double.Parse(argument, CultureInfo.InvariantCulture)));
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    throw new InvalidOperationException("commands: screen, tap TEXT, hold TEXT, type FIELD TEXT, swipe [right], back, sleep, resume, wait SECONDS, quit");
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// A swipe turns the carousel on screen one page on (to the left) or back (to the right).
+        /// </summary>
+        static void Swipe(int step)
+        {
+            var carousel = Screen.Pages().OfType<CarouselPage>().LastOrDefault() ?? throw new InvalidOperationException("nothing to swipe");
+            var index = carousel.Children.IndexOf(carousel.CurrentPage) + step;
+            if (index >= 0 && index < carousel.Children.Count)
+            {
+                carousel.CurrentPage = carousel.Children[index];
+            }
+        }
+
+        /// <summary>
+        /// Waits for the main thread, timers and network to go quiet, then prints the screen.
+        /// </summary>
+        static void Settle()
+        {
+            MainLooper.WaitIdle(TimeSpan.FromSeconds(30));
+            string text = null;
+            MainLooper.Run(() => text = new Screen().Text);
+            Console.Write(text);
+        }
+    }
+}

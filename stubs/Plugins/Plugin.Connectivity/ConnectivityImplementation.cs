@@ -1,0 +1,31 @@
+// Stands in for Plugin.Connectivity's implementation: a TCP connect through the phone's network (ELROTRA_NETWORK when set).
+using System;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+
+namespace Plugin.Connectivity
+{
+    public class ConnectivityImplementation : IConnectivity
+    {
+        public async Task<bool> IsRemoteReachable(string host, int port, int msTimeout)
+        {
+            var network = Environment.GetEnvironmentVariable("ELROTRA_NETWORK");
+            if (!string.IsNullOrEmpty(network))
+            {
+                var uri = new Uri(network);
+                host = uri.Host;
+                port = uri.Port;
+            }
+
+            using (var client = new TcpClient())
+            {
+                var connect = client.ConnectAsync(host, port);
+                return await Task.WhenAny(connect, Task.Delay(msTimeout)) == connect && client.Connected;
+            }
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+}
