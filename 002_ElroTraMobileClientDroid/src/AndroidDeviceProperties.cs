@@ -2,8 +2,6 @@ using System;
 using System.Reflection;
 using Android.App;
 using Android.Content;
-using Android.Database;
-using Android.Hardware;
 using Android.OS;
 using Android.Provider;
 using Android.Runtime;

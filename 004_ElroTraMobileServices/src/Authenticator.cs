@@ -48,17 +48,20 @@ namespace ElroTra.Mobile.Services
         }
 
         /// <summary>
-        /// Pages other than the redirect URI are ignored.
+        /// Pages other than the redirect URI are ignored. URIs are compared as written, since a
+        /// custom-scheme redirect such as "com.example.app_id:/oauth2redirect" is only a relative Uri
+        /// in .NET (no "_" is allowed in an absolute URI's scheme).
         /// </summary>
         public async Task OnPageLoading(Uri url)
         {
-            if (!url.AbsoluteUri.StartsWith(_redirectUrl.AbsoluteUri, StringComparison.OrdinalIgnoreCase))
+            var original = url.OriginalString;
+            if (!original.StartsWith(_redirectUrl.OriginalString, StringComparison.OrdinalIgnoreCase))
                 return;
 
             var account = new Account();
             try
             {
-                var query = HttpUtility.ParseQueryString(url.Query);
+                var query = HttpUtility.ParseQueryString(original.Contains("?") ? original.Substring(original.IndexOf('?')) : "");
                 if (query["error"] != null)
                     throw new Exception("Sign-in was refused: " + query["error"]);
                 if (query["state"] != _state || query["code"] == null)

@@ -262,7 +262,7 @@ namespace ElroTra.Device
         }
 
         /// <summary>
-        /// What takes a tap: a button, a switch, a tap gesture, the app's Gesture.TapCommand, or a list row.
+        /// What takes a tap: a button, a switch, a tap gesture (the app's Gesture.TapCommand adds one), or a list row.
         /// </summary>
         static Action TapOf(Element e)
         {
@@ -279,10 +279,6 @@ namespace ElroTra.Device
                 case ViewCell cell when cell.Parent is ListView listView:
                     return () => listView.NotifyRowTapped(((ITemplatedItemsView<Cell>)listView).TemplatedItems.GetGlobalIndexOfItem(cell.BindingContext), cell);
             }
-            if (e.GetValue(Gesture.TapCommandProperty) is ICommand command)
-            {
-                return () => command.Execute(e.GetValue(Gesture.TapCommandParameterProperty));
-            }
             if (e.Parent is SelectableItemsView list && list.SelectionMode != SelectionMode.None)
             {
                 return () => list.SelectedItem = e.BindingContext;
@@ -296,7 +292,7 @@ namespace ElroTra.Device
             {
                 if (e.GetValue(Gesture.LongPressCommandProperty) is ICommand command)
                 {
-                    return () => command.Execute(e.BindingContext);
+                    return () => command.Execute(e.GetValue(Gesture.LongPressCommandParameterProperty));
                 }
             }
             return null;

@@ -186,9 +186,10 @@ namespace ElroTra.Mobile.Data.Models
         {
             string type = typeof(T).Name;
 
-            // Adding the type name limits matches to keys holding it. The name is appended to the
-            // list the caller passed in.
-            keyFragments.Add(type);
+            // Adding the type name, wrapped in "_" as in every key, limits matches to keys of that
+            // type ("_Video_" does not match "_VideoTag_" keys). The name is appended to the list
+            // the caller passed in.
+            keyFragments.Add("_" + type + "_");
 
             var keys = await _cache.GetAllKeys();
 

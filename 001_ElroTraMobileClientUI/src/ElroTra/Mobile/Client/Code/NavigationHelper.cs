@@ -190,15 +190,16 @@ namespace ElroTra.Mobile.Client.Code
             await Navigate(page, "Milestone");
         }
 
-        public static void NavigateToStartPage()
+        public static void NavigateToStartPage(bool whatsNewShown = false)
         {
             // Order matters: welcome on first launch, then what's new after an update that has new
-            // features, then login, then channel choice, then channel home.
+            // features (unless the what's new page is going on), then login, then channel choice,
+            // then channel home.
             if (VersionTracking.IsFirstLaunchEver)
             {
                 NavigateToWelcomePage();
             }
-            else if (!VersionTracking.IsFirstLaunchEver && VersionTracking.IsFirstLaunchForCurrentVersion && FeaturesService.HasNewFeatures())
+            else if (!whatsNewShown && !VersionTracking.IsFirstLaunchEver && VersionTracking.IsFirstLaunchForCurrentVersion && FeaturesService.HasNewFeatures())
             {
                 NavigateToWhatsNewPage();
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using ElroTra.Mobile.Services;
 using Xamarin.Forms;
 
 namespace ElroTra.Mobile.Client.Code
