@@ -195,7 +195,7 @@ namespace ElroTra.Stubs.Server
                 return Ok(new EmailReport { Video = b.Video, Message = b.Message, Email = u.Email });
             }));
 
-            // Nothing is verified here, so a purchase is recorded unverified and refused; no call grants a paid licence.
+            // Nothing is verified here, so a purchase is recorded unverified and refused, and no subscription is ever found.
             api.MapPost("/payments/ProcessIPhonePayment_v2", (HttpRequest r, MobileSubscriptionProxy b) => Run(s, r, Need.User, (u, _) =>
             {
                 b.UserId = u.Id;
@@ -204,7 +204,7 @@ namespace ElroTra.Stubs.Server
                 return Fail(200, "Purchase recorded but not verified.");
             }));
             api.MapPost("/payments/GetUserSubscription_v2", (HttpRequest r, MobileSubscriptionProxy b) => Run(s, r, Need.User, (u, _) =>
-                Ok(s.Purchases.LastOrDefault(p => p.Verified && p.Claim.UserId == u.Id)?.Claim ?? new MobileSubscriptionProxy { UserId = u.Id })));
+                Ok(new MobileSubscriptionProxy { UserId = u.Id })));
 
             api.MapGet("/youtubecomments/getall_v2", (HttpRequest r, string channelId) => Run(s, r, Need.User, (u, _) =>
             {

@@ -67,7 +67,6 @@ namespace ElroTra.Stubs.Server
         public class Purchase
         {
             public MobileSubscriptionProxy Claim { get; set; }
-            public bool Verified { get; set; }
         }
 
         public class Mail
