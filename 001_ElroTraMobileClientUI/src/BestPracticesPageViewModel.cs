@@ -148,6 +148,11 @@ namespace ElroTra.Mobile.Client.UI
             set => SetValue(UpgradeRequiredCommandProperty, value);
         }
 
+		/// <summary>
+		/// The empty panel's swipe-down runs the checks again.
+		/// </summary>
+		public ICommand RefreshCommand => new Command(LoadViewModel);
+
 		#endregion
 
 

@@ -10,7 +10,7 @@ namespace ElroTra.Mobile.Client.UI
     public partial class FilterView : BaseView
     {
         public static readonly BindableProperty FilterDescriptionProperty =
-        BindableProperty.Create(nameof(FilterDescription), typeof(string), typeof(FilterView), defaultBindingMode: BindingMode.TwoWay);
+        BindableProperty.Create(nameof(FilterDescription), typeof(string), typeof(FilterView));
         public string FilterDescription
         {
             get => (string)GetValue(FilterDescriptionProperty);

@@ -97,6 +97,11 @@ namespace ElroTra.Mobile.Client.UI
             get { return (decimal)GetValue(ViewsPerCommentProperty); }
             set { SetValue(ViewsPerCommentProperty, value); }
         }
+
+        /// <summary>
+        /// The empty panel's swipe-down computes the figures again.
+        /// </summary>
+        public System.Windows.Input.ICommand RefreshCommand => new Command(LoadViewModel);
         #endregion
 
         #region Constructor

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using ElroTra.Mobile.Data.Helpers;
 using ElroTra.Mobile.Data.Models;
 
 namespace ElroTra.Mobile.Services
@@ -18,7 +19,7 @@ namespace ElroTra.Mobile.Services
 
         public static List<Feature> GetFeatures()
         {
-            return _releaseNotes.Select(d => new Feature { Description = d }).ToList();
+            return _releaseNotes.Select(d => new Feature { Id = d.ConvertToGuid(), Description = d }).ToList();
         }
 
         public static bool HasNewFeatures()

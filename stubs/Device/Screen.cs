@@ -41,7 +41,10 @@ namespace ElroTra.Device
             {
                 title.Add(titled.Title);
             }
-            Line((navigation?.Navigation.NavigationStack.Count > 1 ? "< " : "") + "== " + string.Join(" ", title) + " ==");
+            if (title.Count > 0)
+            {
+                Line((navigation?.Navigation.NavigationStack.Count > 1 ? "< " : "") + "== " + string.Join(" ", title) + " ==");
+            }
             var toolbar = pages.SelectMany(p => p.ToolbarItems).Distinct().ToList();
             if (toolbar.Count > 0)
             {
@@ -186,18 +189,18 @@ namespace ElroTra.Device
                     }
                     return;
                 case ItemsView items:
-                    Walk((items as StructuredItemsView)?.Header as View, output);
+                    Walk(Attach((items as StructuredItemsView)?.Header, items), output);
                     var list = items.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
                     if (list.Count == 0)
                     {
                         Show(items.EmptyView as string, items, output);
-                        Walk(items.EmptyView as View, output);
+                        Walk(Attach(items.EmptyView, items), output);
                     }
                     foreach (var item in list)
                     {
                         ShowRow(RowView(items, item), output);
                     }
-                    Walk((items as StructuredItemsView)?.Footer as View, output);
+                    Walk(Attach((items as StructuredItemsView)?.Footer, items), output);
                     return;
                 case ListView listView:
                     foreach (Cell cell in ((ITemplatedItemsView<Cell>)listView).TemplatedItems)
@@ -226,6 +229,19 @@ namespace ElroTra.Device
             var texts = new List<string>();
             Walk(row, texts);
             output.Add("- " + string.Join(" | ", texts));
+        }
+
+        /// <summary>
+        /// As the renderer does for a list's header, footer and empty views: they take the list's binding context.
+        /// </summary>
+        static View Attach(object content, ItemsView items)
+        {
+            if (content is View view)
+            {
+                view.Parent = view.Parent ?? items;
+                BindableObject.SetInheritedBindingContext(view, items.BindingContext);
+            }
+            return content as View;
         }
 
         static View RowView(ItemsView items, object item)

@@ -176,6 +176,7 @@ namespace ElroTra.Stubs.Server
             BannerUrl = c.BannerUrl,
             SubscriberCount = c.SubscriberCount,
             HasSubscriberCountHidden = c.HasSubscriberCountHidden,
+            UploadsCount = VideosOf(c).Count(),
             VideoViewsCount = VideosOf(c).Sum(v => v.Views)
         };
 

@@ -29,6 +29,8 @@ namespace ElroTra.Mobile.Data.Models
 
         public Guid Token { get; set; }
 
+        public long UploadsCount { get; set; }
+
         public long VideoViewsCount { get; set; }
 
         public LicenseTypes LicenseType { get; set; }
@@ -85,6 +87,7 @@ namespace ElroTra.Mobile.Data.Models
             Token = fromProxy.Token;
             SubscriberCount = fromProxy.SubscriberCount;
             HasSubscriberCountHidden = fromProxy.HasSubscriberCountHidden;
+            UploadsCount = fromProxy.UploadsCount;
             VideoViewsCount = fromProxy.VideoViewsCount;
             LicenseType = fromProxy.LicenseType;
         }

@@ -41,6 +41,9 @@ namespace ElroTra.Proxies.Mobile
         public bool HasSubscriberCountHidden { get; set; }
 
         [DataMember]
+        public long UploadsCount { get; set; }
+
+        [DataMember]
         public long VideoViewsCount { get; set; }
 
         [DataMember]

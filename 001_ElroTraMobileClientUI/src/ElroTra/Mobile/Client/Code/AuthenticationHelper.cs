@@ -41,12 +41,14 @@ namespace ElroTra.Mobile.Client.Code
             _isUserAuthenticator = false;
             // Channel sign-in asks for the YouTube and analytics scopes; the user sign-in below
             // asks only for openid and email.
+            // The redirect is kept as written (RelativeOrAbsolute): the placeholder client id's
+            // underscore is not valid in a URI scheme.
             Authenticator = DependencyService.Get<IAuthenticatorFactory>().GetAuthenticator(
                 clientId: "YOUR_GOOGLE_CLIENT_ID.apps.googleusercontent.com",
                 clientSecret: "",
                 scope: "openid https://www.googleapis.com/auth/youtube https://www.googleapis.com/auth/yt-analytics.readonly https://www.googleapis.com/auth/youtube.force-ssl",
                 authorizeUrl: new Uri("https://accounts.google.com/o/oauth2/auth"),
-                redirectUrl: new Uri("com.googleusercontent.apps.YOUR_GOOGLE_CLIENT_ID:/oauth2redirect"),
+                redirectUrl: new Uri("com.googleusercontent.apps.YOUR_GOOGLE_CLIENT_ID:/oauth2redirect", UriKind.RelativeOrAbsolute),
                 accessTokenUrl: new Uri("https://www.googleapis.com/oauth2/v4/token")
             );
 
@@ -66,7 +68,7 @@ namespace ElroTra.Mobile.Client.Code
                 clientSecret: "",
                 scope: "openid email",
                 authorizeUrl: new Uri("https://accounts.google.com/o/oauth2/auth"),
-                redirectUrl: new Uri("com.googleusercontent.apps.YOUR_GOOGLE_CLIENT_ID:/oauth2redirect"),
+                redirectUrl: new Uri("com.googleusercontent.apps.YOUR_GOOGLE_CLIENT_ID:/oauth2redirect", UriKind.RelativeOrAbsolute),
                 accessTokenUrl: new Uri("https://www.googleapis.com/oauth2/v4/token")
             );
 

@@ -68,7 +68,7 @@ namespace Xamarin.Forms.Platform.Android
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) =>
             new HttpClient(new AndroidClientHandler()).GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => null;
+        public IIsolatedStorageFile GetUserStoreForApplication() => new AndroidIsolatedStorage();
 
         /// <summary>
         /// The phone's browser is not drawn; the address it would show is written out.
