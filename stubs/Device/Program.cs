@@ -104,14 +104,25 @@ namespace ElroTra.Device
         }
 
         /// <summary>
-        /// Waits for the main thread, timers and network to go quiet, then prints the screen.
+        /// Waits for the main thread, timers and network to go quiet, and looks again a second later for work the app
+        /// began on the thread pool; the screen is printed once two looks agree.
         /// </summary>
         static void Settle()
         {
-            MainLooper.WaitIdle(TimeSpan.FromSeconds(30));
-            string text = null;
-            MainLooper.Run(() => text = new Screen().Text);
-            Console.Write(text);
+            string shown = null;
+            for (int look = 0; look < 10; look++)
+            {
+                MainLooper.WaitIdle(TimeSpan.FromSeconds(30));
+                string text = null;
+                MainLooper.Run(() => text = new Screen().Text);
+                if (text == shown)
+                {
+                    break;
+                }
+                shown = text;
+                Thread.Sleep(1000);
+            }
+            Console.Write(shown);
         }
     }
 }

@@ -22,6 +22,7 @@ namespace ElroTra.Device
         readonly List<(string Text, Element Element, Action Action)> spots = new List<(string, Element, Action)>();
         readonly List<(InputView Input, string[] Names)> fields = new List<(InputView, string[])>();
         string lastLabel;
+        bool inRow;
 
         /// <summary>
         /// Reads the screen: the page, then the popups over it; only the top popup takes touches.
@@ -128,7 +129,6 @@ namespace ElroTra.Device
                         field.Text = string.Join(" ", words.Skip(count));
                         (field as Entry)?.SendCompleted();
                         (field as Editor)?.SendCompleted();
-                        (field as SearchBar)?.OnSearchButtonPressed();
                         return;
                     }
                 }
@@ -171,7 +171,7 @@ namespace ElroTra.Device
                     Show("[" + caption + "]", button, output, caption);
                     return;
                 case InputView input:
-                    var placeholder = (input as Entry)?.Placeholder ?? (input as Editor)?.Placeholder ?? (input as SearchBar)?.Placeholder;
+                    var placeholder = (input as Entry)?.Placeholder ?? (input as Editor)?.Placeholder;
                     output.Add("<" + (placeholder ?? lastLabel ?? input.StyleId) + ": " + input.Text + ">");
                     fields.Add((input, new[] { placeholder, lastLabel, input.StyleId }));
                     return;
@@ -180,6 +180,10 @@ namespace ElroTra.Device
                     spots.Add((lastLabel, toggle, null));
                     return;
                 case Image image when image.Source is FileImageSource file:
+                    if (inRow && TapOf(image) == null && TapOf(image.Parent) == null)
+                    {
+                        return;
+                    }
                     Show("(image " + file.File + ")", image, output, file.File);
                     return;
                 case ActivityIndicator busy:
@@ -193,7 +197,6 @@ namespace ElroTra.Device
                     var list = items.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
                     if (list.Count == 0)
                     {
-                        Show(items.EmptyView as string, items, output);
                         Walk(Attach(items.EmptyView, items), output);
                     }
                     foreach (var item in list)
@@ -205,7 +208,7 @@ namespace ElroTra.Device
                 case ListView listView:
                     foreach (Cell cell in ((ITemplatedItemsView<Cell>)listView).TemplatedItems)
                     {
-                        ShowRow((cell as ViewCell)?.View ?? new Label { Text = (cell as TextCell)?.Text, Parent = cell }, output);
+                        ShowRow(((ViewCell)cell).View, output);
                     }
                     return;
             }
@@ -214,20 +217,21 @@ namespace ElroTra.Device
             {
                 Walk(child, output);
             }
-            if (output.Count == before && TapOf(element) != null)
+            if (output.Count == before && element.StyleId != null && TapOf(element) != null)
             {
-                var name = element.StyleId ?? element.GetType().Name;
-                Show("[" + name + "]", element, output, name);
+                Show("[" + element.StyleId + "]", element, output, element.StyleId);
             }
         }
 
         /// <summary>
-        /// A list row shows as one line, its texts joined.
+        /// A list row shows as one line, its texts joined; its pictures only where they take a tap.
         /// </summary>
         void ShowRow(View row, List<string> output)
         {
             var texts = new List<string>();
+            inRow = true;
             Walk(row, texts);
+            inRow = false;
             output.Add("- " + string.Join(" | ", texts));
         }
 
@@ -252,8 +256,7 @@ namespace ElroTra.Device
             }
             if (!made.Views.TryGetValue(item, out var view))
             {
-                var content = items.ItemTemplate == null ? new Label { Text = item?.ToString() } : items.ItemTemplate.CreateContent(item, items);
-                view = content as View ?? ((ViewCell)content).View;
+                view = (View)items.ItemTemplate.CreateContent(item, items);
                 view.BindingContext = item;
                 view.Parent = items;
                 made.Views[item] = view;
@@ -286,8 +289,6 @@ namespace ElroTra.Device
             {
                 case Button button:
                     return button.IsEnabled ? button.SendClicked : null;
-                case ImageButton imageButton:
-                    return imageButton.SendClicked;
                 case Switch toggle:
                     return () => toggle.IsToggled = !toggle.IsToggled;
                 case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().Any():

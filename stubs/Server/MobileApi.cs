@@ -59,9 +59,7 @@ namespace ElroTra.Stubs.Server
                 var g = s.FindGrant("access", b.AccessToken);
                 if (g == null)
                     return Fail(200, "Google sign-in could not be verified.");
-                var u = s.Users.FirstOrDefault(x => x.Email == g.Email);
-                if (u == null)
-                    s.Users.Add(u = new Store.User { Id = Guid.NewGuid(), Token = Guid.NewGuid(), Email = g.Email });
+                var u = s.UserOf(g.Email);
                 u.TimeZoneId = b.TimeZoneId;
                 u.GoogleRefreshToken = b.RefreshToken ?? u.GoogleRefreshToken;
                 return Ok(s.UserProxy(u));
@@ -83,7 +81,7 @@ namespace ElroTra.Stubs.Server
                     return Fail(200, "Channel not found, please select a channel with at least 1 uploaded video.");
                 var channel = owned.FirstOrDefault(c => !c.Tokens.ContainsKey(u.Id)) ?? owned[0];
                 if (!channel.Tokens.ContainsKey(u.Id))
-                    channel.Tokens[u.Id] = Guid.NewGuid();
+                    s.Link(u, channel);
                 channel.GoogleRefreshToken = b.RefreshToken ?? channel.GoogleRefreshToken;
                 return Ok(s.ChannelProxy(channel, u.Id));
             }));

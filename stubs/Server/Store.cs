@@ -116,9 +116,13 @@ namespace ElroTra.Stubs.Server
         public List<MobileErrorProxy> MobileErrors { get; } = new List<MobileErrorProxy>();
         public List<Analysis> Thumbnails { get; } = new List<Analysis>();
 
+        // Fixed per seed (the seed file's bytes): the key of the user and channel tokens, so that they outlive a restart.
+        byte[] secret;
+
         public static Store Load(string path)
         {
             var s = JsonSerializer.Deserialize<Store>(File.ReadAllText(path), ServerHost.Json);
+            s.secret = File.ReadAllBytes(path);
             var now = DateTime.UtcNow;
             foreach (var v in s.Videos)
             {
@@ -159,7 +163,27 @@ namespace ElroTra.Stubs.Server
         public Grant FindGrant(string kind, string token) =>
             token != null && Grants.TryGetValue(token, out var g) && g.Kind == kind && g.Expires > DateTime.UtcNow ? g : null;
 
-        public User FindUser(Guid id, Guid token) => Users.FirstOrDefault(u => u.Id == id && u.Token == token && token != Guid.Empty);
+        Guid Sign(string text) => new Guid(HMACSHA256.HashData(secret, Encoding.UTF8.GetBytes(text))[..16]);
+
+        // A seeded account's user signed in before a restart is made again when first seen.
+        public User FindUser(Guid id, Guid token) => token != Sign(id.ToString()) ? null :
+            Users.FirstOrDefault(u => u.Id == id) ?? Accounts.Where(a => ToGuid("user:" + a.Email) == id).Select(a => UserOf(a.Email)).FirstOrDefault();
+
+        // Finds or makes the (Limited) user of a Google e-mail, with the channels that e-mail owns linked.
+        public User UserOf(string email)
+        {
+            var u = Users.FirstOrDefault(x => x.Email == email);
+            if (u == null)
+            {
+                var id = ToGuid("user:" + email);
+                Users.Add(u = new User { Id = id, Token = Sign(id.ToString()), Email = email });
+                foreach (var c in Channels.Where(c => c.Owner == email))
+                    Link(u, c);
+            }
+            return u;
+        }
+
+        public void Link(User u, Channel c) => c.Tokens[u.Id] = Sign(u.Id + ":" + c.YouTubeId);
 
         public Channel LinkedChannel(User u, string youTubeId) => Channels.FirstOrDefault(c => c.YouTubeId == youTubeId && c.Tokens.ContainsKey(u.Id));
 

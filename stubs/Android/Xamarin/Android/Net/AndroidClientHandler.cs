@@ -2,6 +2,7 @@
 // goes to that address with its own host kept in the Host header.
 using System;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -39,7 +40,9 @@ namespace Xamarin.Android.Net
                         timeout.CancelAfter(ConnectTimeout);
                         response = await base.SendAsync(request, timeout.Token);
                     }
-                    var next = response.Headers.Location == null ? null : new Uri(uri, response.Headers.Location);
+                    // A relative reference whose first segment has a ':' is a URI of its own scheme (an app's redirect): not followed.
+                    var location = response.Headers.Location;
+                    var next = location == null || !location.IsAbsoluteUri && Regex.IsMatch(location.OriginalString, "^[^/?#]*:") ? null : new Uri(uri, location);
                     if (hop == 10 || request.Method != HttpMethod.Get || (int)response.StatusCode / 100 != 3 || next == null || !next.Scheme.StartsWith("http"))
                     {
                         return response;
