@@ -244,7 +244,7 @@ namespace ElroTra.Mobile.Client.UI
                     if (parentComment != null)
                     {
                         comment.ParentComment = parentComment;
-                        comment.IsMostRecentInThread = !items.Any(i => i.ParentThreadId == comment.ParentThreadId && i.CommentDate < comment.CommentDate && i.IsReply);
+                        comment.IsMostRecentInThread = !items.Any(i => i.ParentThreadId == comment.ParentThreadId && i.CommentDate > comment.CommentDate && i.IsReply);
                     }
                     else
                     {

@@ -80,6 +80,7 @@ namespace ElroTra.Mobile.Client.UI
 
 			ItemSelectedCommand = new Command<Milestone>(ViewItem);
 			ShareCommand = new Command<Milestone>(ShareItem);
+			ItemLongPressedCommand = new Command<Milestone>(ShareItem);
 
 			EmptyPanelNote = "No milestones in the last 30 days.";
 			EmptyPanelTip = "TIP: Use the filter to make sure all milestones visible.";

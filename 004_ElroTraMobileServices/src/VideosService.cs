@@ -180,7 +180,14 @@ namespace ElroTra.Mobile.Services
                     // ViewChange is the view delta since the last cached copy; 1200 now versus
                     // 1000 cached gives 200.
                     if (existing != null)
+                    {
                         video.ViewChange = video.Views - existing.Views;
+                        // Tag ranks and their refresh time stay with the cached copy, so they are
+                        // looked up at most once a day.
+                        video.DateTagRanksRefreshed = existing.DateTagRanksRefreshed;
+                        foreach (var tag in video.TagsList)
+                            tag.TagRank = existing.TagsList.FirstOrDefault(t => t.Id == tag.Id)?.TagRank ?? 0;
+                    }
                 }
 
 

@@ -195,6 +195,8 @@ namespace ElroTra.Stubs.Server
             YouTubeId = c.YouTubeId,
             UserId = userId,
             Token = c.Tokens.TryGetValue(userId, out var t) ? t : Guid.Empty,
+            // Google access for a linked channel: without one the app signs the channel in again when it is tapped.
+            AccessToken = c.Tokens.ContainsKey(userId) ? NewToken("access", new Grant("access", c.Owner, "https://www.googleapis.com/auth/youtube", null, null, DateTime.UtcNow.AddHours(1))) : null,
             Title = c.Title,
             ThumbnailUrl = c.ThumbnailUrl,
             BannerUrl = c.BannerUrl,

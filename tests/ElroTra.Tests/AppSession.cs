@@ -26,10 +26,11 @@ namespace ElroTra.Tests
 
         public MainActivity Activity { get; } = new MainActivity();
 
-        AppSession()
+        AppSession(Action beforeStart)
         {
             Environment.SetEnvironmentVariable("ELROTRA_NETWORK", Server.Url);
             Environment.SetEnvironmentVariable("ELROTRA_DEVICE_DIR", Directory.CreateTempSubdirectory("elrotra-device-").FullName);
+            beforeStart?.Invoke();
             // DependencyService reads the head's [assembly: Dependency] list at its first use, which another test may have
             // made before the head was loaded; other tests also register their own network.
             DependencyService.Register<IHttpClientHandlerFactory, AndroidHttpClientHandlerFactory>();
@@ -41,9 +42,10 @@ namespace ElroTra.Tests
         }
 
         /// <summary>
-        /// A fresh install, started: the welcome tour is on screen.
+        /// A fresh install, started: the welcome tour is on screen. <paramref name="beforeStart"/> runs on the new device
+        /// folder first, to leave there what an earlier install or version left.
         /// </summary>
-        public static AppSession Start() => new AppSession();
+        public static AppSession Start(Action beforeStart = null) => new AppSession(beforeStart);
 
         /// <summary>
         /// Signed in with the seeded account and on the home of its channel <paramref name="channelTitle"/>.
@@ -110,9 +112,15 @@ namespace ElroTra.Tests
         }
 
         /// <summary>
-        /// Waits until the app has settled: nothing queued on the main thread, no request in flight.
+        /// Waits until the app has settled: nothing queued on the main thread, no request in flight, twice, since work
+        /// between a reply and the main thread (reading it, writing the store) runs on the thread pool unseen.
         /// </summary>
-        public void Idle() => Assert.True(MainLooper.WaitIdle(TimeSpan.FromSeconds(30)), "the app did not settle");
+        public void Idle()
+        {
+            Assert.True(MainLooper.WaitIdle(TimeSpan.FromSeconds(30)), "the app did not settle");
+            System.Threading.Thread.Sleep(300);
+            Assert.True(MainLooper.WaitIdle(TimeSpan.FromSeconds(30)), "the app did not settle");
+        }
 
         /// <summary>
         /// Idle, then idle again after a while: pages start some loads after a delay of their own (the channel home's tabs

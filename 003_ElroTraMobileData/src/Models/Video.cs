@@ -14,7 +14,7 @@ namespace ElroTra.Mobile.Data.Models
     public class Video : BaseModel
     {
         /// <summary>
-        /// YouTube's limit on the characters of all tags of a video, commas included.
+        /// YouTube's limit on the characters of all tags of a video, commas and the quotes around tags with spaces included.
         /// </summary>
         public const int MaxTagsLength = 500;
 
@@ -105,7 +105,7 @@ namespace ElroTra.Mobile.Data.Models
         public bool CanAddTags(List<string> tags, out string reason)
         {
             var all = TagsList.Select(t => t.TagValue).Union(tags, StringComparer.OrdinalIgnoreCase);
-            var length = string.Join(",", all).Length;
+            var length = string.Join(",", all.Select(t => t.Contains(' ') ? "\"" + t + "\"" : t)).Length;
             reason = length > MaxTagsLength ? $"YouTube allows up to {MaxTagsLength} characters of tags per video; with these tags the video would have {length}." : null;
             return reason == null;
         }
