@@ -23,9 +23,10 @@ namespace ElroTra.Mobile.Client.UI
             {
                 var items = Items.ToList();
 
-                // A new item is shown only if it passes the page filter. IsNew is cleared either
+                // A new item, or one this list does not hold yet (another list may have cleared its
+                // IsNew first), is shown only if it passes the page filter. IsNew is cleared either
                 // way, so a later message for the same item is handled as an update.
-                if (item.IsNew && !item.IsDeleted)
+                if ((item.IsNew || !items.Any(i => i.Id == item.Id)) && !item.IsDeleted)
                 {
                     if (MeetsFilterCriteria(item))
                     {
