@@ -79,13 +79,16 @@ namespace ElroTra.Device
                     sleeping = false;
                     activity.PerformResume();
                     break;
+                case "account":
+                    Xamarin.Essentials.Browser.Account = argument;
+                    break;
                 case "wait":
                     Thread.Sleep(TimeSpan.FromSeconds(double.Parse(argument, CultureInfo.InvariantCulture)));
                     break;
                 case "quit":
                     return false;
                 default:
-                    throw new InvalidOperationException("commands: screen, tap TEXT, hold TEXT, type FIELD TEXT, swipe [right], back, sleep, resume, wait SECONDS, quit");
+                    throw new InvalidOperationException("commands: screen, tap TEXT, hold TEXT, type FIELD TEXT, swipe [right], back, sleep, resume, account EMAIL, wait SECONDS, quit");
             }
             return true;
         }

@@ -1,4 +1,4 @@
-// Stand-in for Google's sign-in (accounts.google.com authorize, www.googleapis.com token): consents at once for the seeded account.
+// Stand-in for Google's sign-in (accounts.google.com authorize, www.googleapis.com token): consents at once for the account the browser asks for (login_hint), else the first seeded one.
 using System;
 using System.Linq;
 using System.Text.Json;

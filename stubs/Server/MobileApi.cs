@@ -171,6 +171,8 @@ namespace ElroTra.Stubs.Server
                     Competition = e.Competition,
                     Score = e.Score,
                     ScoreDescription = Rating(e.Score),
+                    SearchVolumeDescription = Rating(e.Volume),
+                    CompetitionDescription = Rating(e.Competition),
                     ScoreRating = Rating(e.Score),
                     TagScores = related,
                     Results = e.Exact.Select((v, i) => new SearchResultProxy { Id = v.Id, Order = i + 1, SearchResultType = SearchResultProxyTypes.Video, Video = v }).ToList(),

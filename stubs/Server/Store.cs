@@ -24,6 +24,7 @@ namespace ElroTra.Stubs.Server
             public string BannerUrl { get; set; }
             public long SubscriberCount { get; set; }
             public bool HasSubscriberCountHidden { get; set; }
+            public LicenseTypes LicenseType { get; set; }
             public string GoogleRefreshToken { get; set; }
             public Dictionary<Guid, Guid> Tokens { get; } = new Dictionary<Guid, Guid>(); // user id -> channel token
             public Guid Id => ToGuid(YouTubeId);
@@ -202,6 +203,7 @@ namespace ElroTra.Stubs.Server
             BannerUrl = c.BannerUrl,
             SubscriberCount = c.SubscriberCount,
             HasSubscriberCountHidden = c.HasSubscriberCountHidden,
+            LicenseType = c.LicenseType,
             UploadsCount = VideosOf(c).Count(),
             VideoViewsCount = VideosOf(c).Sum(v => v.Views)
         };

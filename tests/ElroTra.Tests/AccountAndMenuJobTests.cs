@@ -8,7 +8,6 @@ using ElroTra.Mobile.Data.Configuration;
 using ElroTra.Mobile.Services;
 using ElroTra.Proxies.Enums;
 using ElroTra.Proxies.Mobile;
-using ElroTra.Stubs.Server;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
@@ -81,29 +80,22 @@ namespace ElroTra.Tests
         public void AddingAChannelLinksItAndOpensItsHome()
         {
             using var app = AppSession.Start().FinishWelcomeTour().SignIn();
-            var s = app.Server.Store;
-            lock (s)
-            {
-                s.Channels.Add(new Store.Channel { YouTubeId = "UCWeekendBakesStandIn004", Owner = "creator@example.com", Title = "Weekend Bakes", SubscriberCount = 40 });
-                s.Videos.Add(new Store.Video { Id = "wBcinnamon1", ChannelId = "UCWeekendBakesStandIn004", Title = "Cinnamon Rolls", Tags = new List<string>(), Privacy = VideoPrivacyProxyTypes.Public, DatePublished = DateTime.UtcNow });
-            }
+            Browser.Account = "homechef@example.com";
 
             app.Run(() => app.Page<ChannelsListPage>().ViewModel.FooterButton1Command.Execute(null));
             app.Settle();
 
             app.Run(() => app.Page<ChannelHomePage>());
-            Assert.Equal("Weekend Bakes", App.Instance.ContextChannel.Title);
-            Assert.Contains(App.Instance.ContextUser.Id, s.Channels.Single(c => c.Title == "Weekend Bakes").Tokens.Keys);
+            Assert.Equal("Home Chef Daily", App.Instance.ContextChannel.Title);
+            Menu(app, "Channels");
+            app.Run(() => Assert.Contains("Home Chef Daily", app.Page<ChannelsListPage>().ViewModel.Items.Select(c => c.Title)));
         }
 
         [Fact]
         public void AddingAChannelWhenTheAccountHasNoneWithVideosSaysSo()
         {
             using var app = AppSession.Start().FinishWelcomeTour().SignIn();
-            lock (app.Server.Store)
-            {
-                app.Server.Store.Videos.Clear();
-            }
+            Browser.Account = "viewer@example.com";
 
             Do(app, () => app.Page<ChannelsListPage>().ViewModel.FooterButton1Command.Execute(null));
 

@@ -134,7 +134,8 @@ namespace ElroTra.Tests
         }
 
         /// <summary>
-        /// The app goes to the background, which writes its store out, before the server stops.
+        /// The app goes to the background, which writes its store out, before the server stops; the phone's browser
+        /// forgets the Google account chosen in it.
         /// </summary>
         public void Dispose()
         {
@@ -142,6 +143,7 @@ namespace ElroTra.Tests
             MainLooper.WaitIdle(TimeSpan.FromSeconds(30));
             Run(() => PopupNavigation.Instance.PopAllAsync());
             Server.Dispose();
+            Xamarin.Essentials.Browser.Account = null;
         }
 
         public class PopupPageOnTop
