@@ -114,7 +114,7 @@ namespace ElroTra.Mobile.Client.UI
                 // The finally block also runs after the empty-text return, a failed post and a
                 // successful post, so the command is always restored.
                 SaveCommand = new Command(Save);
-                SaveButtonText = " Save ";
+                SaveButtonText = " Post ";
                 App.Instance.IsBackgroundProcessing = false;
             }
         }

@@ -144,7 +144,7 @@ namespace ElroTra.Mobile.Client.UI
 
                 await CommentsService.DeleteAsync(comment);
 
-                var deletedComments = Items.Where(i => i.Id != comment.Id).ToList();
+                var deletedComments = Items.Where(i => i.Id != comment.Id && i.ParentThreadId != comment.YouTubeId).ToList();
 
                 Items = new System.Collections.ObjectModel.ObservableCollection<Comment>(deletedComments);
             }

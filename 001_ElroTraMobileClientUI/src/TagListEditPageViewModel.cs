@@ -67,7 +67,7 @@ namespace ElroTra.Mobile.Client.UI
 
 				if (string.IsNullOrWhiteSpace(this.TemporaryItem.Name))
 				{
-					MessageHelper.ShowError("Please enter a Name before saving this canned response.", "");
+					MessageHelper.ShowError("Please enter a Name before saving this tag list.", "");
 					return;
 				}
 

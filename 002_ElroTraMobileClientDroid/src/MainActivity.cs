@@ -143,13 +143,17 @@ namespace ElroTra.Mobile.Client.Droid
         }
 
         /// <summary>
-        /// The hardware back button closes the top popup or page; on the root page it does nothing.
+        /// The hardware back button closes the top popup or page; on the root page Android's own back
+        /// runs and the app goes to the background.
         /// </summary>
         public override async void OnBackPressed()
         {
             try
             {
-                await NavigationHelper.BackPressed();
+                if (!await NavigationHelper.BackPressed())
+                {
+                    base.OnBackPressed();
+                }
             }
             catch (Exception ex)
             {

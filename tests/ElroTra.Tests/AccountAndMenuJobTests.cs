@@ -271,6 +271,22 @@ namespace ElroTra.Tests
         }
 
         [Fact]
+        public void ReopeningACannedResponseAfterBackShowsTheSavedName()
+        {
+            using var app = AppSession.OnChannelHome();
+            Seed(app, "CannedResponses", ("Thanks", false, 1));
+            Menu(app, "CannedResponses");
+            var list = app.Run(() => app.Page<CannedResponsesListPage>().ViewModel);
+
+            Do(app, () => list.ItemSelectedCommand.Execute(list.Items.Single()));
+            Do(app, () => app.Page<CannedResponseEditPage>().ViewModel.TemporaryItem.Name = "Thanks a lot");
+            Do(app, () => app.Activity.OnBackPressed());
+            Do(app, () => list.ItemSelectedCommand.Execute(list.Items.Single()));
+
+            Assert.Equal("Thanks", app.Run(() => app.Page<CannedResponseEditPage>().ViewModel.TemporaryItem.Name));
+        }
+
+        [Fact]
         public void RenamingAndDeletingATagListChangesItOnTheServer()
         {
             using var app = AppSession.OnChannelHome();

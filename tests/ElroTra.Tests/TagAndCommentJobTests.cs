@@ -200,6 +200,39 @@ namespace ElroTra.Tests
         }
 
         [Fact]
+        public void ACannedResponseAddedAfterTheSelectPageWasOpenedIsListed()
+        {
+            using var app = AppSession.OnChannelHome();
+            var comments = OpenComments(app);
+            app.Run(() => comments.ItemLongPressedCommand.Execute(comments.Items.First()));
+            app.Idle();
+            var select = app.Run(() => app.Page<CannedResponseSelectPage>().ViewModel);
+            app.Run(() => app.Activity.OnBackPressed());
+            app.Idle();
+            app.Run(() =>
+            {
+                var home = app.Page<ChannelHomePage>();
+                home.CurrentPage = home.Children.Last();
+                app.Page<MenuPage>().ViewModel.MenuItemTappedCommand.Execute("CannedResponses");
+            });
+            app.Idle();
+            var list = app.Run(() => app.Page<CannedResponsesListPage>().ViewModel);
+            app.Run(() => list.FooterButton1Command.Execute(null));
+            app.Idle();
+            app.Run(() =>
+            {
+                var response = app.Page<CannedResponseEditPage>().ViewModel;
+                response.TemporaryItem.Name = "Thanks";
+                response.TemporaryItem.Template = "Thanks {N}!";
+                response.SaveCommand.Execute(null);
+            });
+            app.Idle();
+
+            app.Run(() => Assert.Equal("Thanks", list.Items.Single().Name));
+            app.Run(() => Assert.Equal("Thanks", select.Items.Single().Name));
+        }
+
+        [Fact]
         public void HidingACommentIsRefusedToTheFreeLicenceWithTheUpgradeMessage()
         {
             using var app = AppSession.OnChannelHome();
@@ -219,12 +252,12 @@ namespace ElroTra.Tests
             using var app = AppSession.OnChannelHome();
             var vm = OpenComments(app);
 
-            app.Run(() => vm.DeleteItemCommand.Execute(vm.Items.Single(c => c.YouTubeId == "UgxKL2")));
+            app.Run(() => vm.DeleteItemCommand.Execute(vm.Items.Single(c => c.YouTubeId == "UgxKL1")));
             app.Idle();
 
-            Assert.True(app.Server.Store.Comments.Single(c => c.YouTubeId == "UgxKL2").IsDeleted);
-            Assert.DoesNotContain(vm.Items, c => c.YouTubeId == "UgxKL2");
-            Assert.DoesNotContain(await app.Run(() => CommentsService.GetLocalAsync()), c => c.YouTubeId == "UgxKL2");
+            Assert.True(app.Server.Store.Comments.Single(c => c.YouTubeId == "UgxKL1").IsDeleted);
+            Assert.Equal(new[] { "UgxKL2", "UgxKL3", "UgxKL3.r1", "UgxKL4" }, vm.Items.Select(c => c.YouTubeId));
+            Assert.DoesNotContain(await app.Run(() => CommentsService.GetLocalAsync()), c => c.YouTubeId == "UgxKL1");
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 // Stands in for Android's Activity: a screen the system creates and drives through its lifecycle callbacks.
+using System;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
@@ -40,6 +41,15 @@ namespace Android.App
 
         public virtual void OnBackPressed() => Finish();
 
-        public void Finish() => IsFinishing = true;
+        /// <summary>
+        /// As on Android, the finishing activity is paused next and the phone shows its home screen: the app is in the
+        /// background.
+        /// </summary>
+        public void Finish()
+        {
+            IsFinishing = true;
+            Console.WriteLine("[home] the app went to the background");
+            MainLooper.Post(OnPause);
+        }
     }
 }

@@ -76,10 +76,10 @@ namespace ElroTra.Mobile.Client.Code
         /// <summary>
         /// Handles hardware back button behavior.
         /// </summary>
-        public static async Task BackPressed()
+        public static async Task<bool> BackPressed()
         {
-            // Open popups are closed before any page is popped. The root page is never popped,
-            // which leaves the platform's default back handling to the caller.
+            // Open popups are closed before any page is popped. The root page is never popped:
+            // false leaves the platform's default back handling to the caller.
             if (Rg.Plugins.Popup.Services.PopupNavigation.Instance?.PopupStack?.Count > 0)
             {
                 await PopPopupAsync();
@@ -88,11 +88,17 @@ namespace ElroTra.Mobile.Client.Code
             {
                 await PopAsync();
             }
+            else
+            {
+                return false;
+            }
+
+            return true;
         }
 
         public static async Task NavigateToCannedResponseEditPage(CannedResponse cannedResponse)
         {
-            var page = GetPage<CannedResponseEditPage>();
+            var page = GetPage<CannedResponseEditPage>(false);
             if (cannedResponse.IsNew)
             {
                 page.ViewModel.Title = "Add Canned Response";
@@ -226,7 +232,7 @@ namespace ElroTra.Mobile.Client.Code
 
         public static async Task NavigateToTagEditPage(VideoTag tag)
         {
-            var page = GetPage<TagEditPage>();
+            var page = GetPage<TagEditPage>(false);
             if (tag.IsNew)
             {
                 page.ViewModel.Title = "Add Tag";
@@ -259,7 +265,7 @@ namespace ElroTra.Mobile.Client.Code
 
         public static async Task NavigateToTagListEditPage(TagList tagList)
         {
-            var page = GetPage<TagListEditPage>();
+            var page = GetPage<TagListEditPage>(false);
             if (tagList.IsNew)
             {
                 page.ViewModel.Title = "Add Tag List";
@@ -311,7 +317,7 @@ namespace ElroTra.Mobile.Client.Code
 
         public static async Task NavigateToTopicEditPage(Topic topic)
         {
-            var page = GetPage<TopicEditPage>();
+            var page = GetPage<TopicEditPage>(false);
             if (topic.IsNew)
             {
                 page.ViewModel.Title = "Add Topic";

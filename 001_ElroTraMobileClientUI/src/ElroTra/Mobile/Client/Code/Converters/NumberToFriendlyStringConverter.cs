@@ -5,8 +5,8 @@ using Xamarin.Forms;
 namespace ElroTra.Mobile.Client.Code
 {
     /// <summary>
-    /// A number to short text: 1,234,567 gives 1.2M, 45,600 gives 45.6K. Below a thousand the
-    /// number is formatted with the parameter (N0 when none).
+    /// A number to short text: 1,234,567 gives 1.2M, 45,600 gives 45.6K, below a thousand N0. A
+    /// format given as the parameter is used for every value instead (N0: 1,284).
     /// </summary>
     public class NumberToFriendlyStringConverter : IValueConverter
     {
@@ -24,6 +24,10 @@ namespace ElroTra.Mobile.Client.Code
         protected static (string Number, string Suffix) Split(object value, string format, CultureInfo culture)
         {
             var number = System.Convert.ToDouble(value);
+            if (format != null)
+            {
+                return (number.ToString(format, culture), "");
+            }
             var size = Math.Abs(number);
             if (size >= 1e9)
             {
@@ -37,7 +41,7 @@ namespace ElroTra.Mobile.Client.Code
             {
                 return ((number / 1e3).ToString("0.#", culture), "K");
             }
-            return (number.ToString(format ?? "N0", culture), "");
+            return (number.ToString("N0", culture), "");
         }
     }
 }
