@@ -60,7 +60,7 @@ public class TagExplorerPageViewModel : BasePageViewModel, IPageOrientationAware
         typeof(TagExplorerPageViewModel), new List<string>(), BindingMode.TwoWay);
 
     /// <summary>
-    /// Must be set before CopyToVideo runs. Otherwise the null access is caught and only logged.
+    /// The Tags tab the page was opened from; null when it was opened from the Menu.
     /// </summary>
     public VideoTagsPageViewModel _videoTagsPageViewModel;
 
@@ -187,7 +187,7 @@ public class TagExplorerPageViewModel : BasePageViewModel, IPageOrientationAware
             // Compares against the string form of TagValue. For example, if the video has "cat"
             // and Tags is ["cat", "dog"], only "dog" is added and listed in the toast.
             IEnumerable<string> tagsNotOnVideo =
-                Tags.Where(item => _videoTagsPageViewModel._addedVideoTags.All(x => x.TagValue.ToString() != item));
+                Tags.Where(item => video.TagsList.All(x => x.TagValue.ToString() != item));
             List<VideoTag> videoTagsToAdd = new List<VideoTag>();
             foreach (var t in tagsNotOnVideo)
             {
@@ -218,8 +218,8 @@ public class TagExplorerPageViewModel : BasePageViewModel, IPageOrientationAware
     }
 
     /// <summary>
-    /// Sends the selected tags to the context video when there is one. Otherwise it opens the copy
-    /// popup.
+    /// Sends the selected tags to the video whose Tags tab opened the page. Otherwise it opens the
+    /// copy popup.
     /// </summary>
     private async void CopyTags()
     {
@@ -231,8 +231,8 @@ public class TagExplorerPageViewModel : BasePageViewModel, IPageOrientationAware
             var tagsToCopy = Item.TagScores.Where(i => i.IsSelected).ToList();
             tagsToCopy.AddRange(Item.AutoCompleteTags.Where(i => i.IsSelected).ToList());
 
-            // With a video in context, copy the tags straight to the video
-            if (App.Instance.ContextVideo != null)
+            // Opened from a video's Tags tab, copy the tags straight to the video
+            if (_videoTagsPageViewModel != null)
             {
                 // Distinct keeps a tag only once, even if it is selected in both lists or added
                 // more than once.
@@ -299,17 +299,17 @@ public class TagExplorerPageViewModel : BasePageViewModel, IPageOrientationAware
 
             tagScore.IsSelected = !tagScore.IsSelected;
 
-            // The label depends on the count and on whether a video is in context. For example, 3
-            // with a video gives "COPY (3) TAGS TO VIDEO".
+            // The label depends on the count and on whether a video's Tags tab opened the page. For
+            // example, 3 with a video gives "COPY (3) TAGS TO VIDEO".
             if (SelectedItemsCount == 0)
             {
                 FooterButton1Text = "NO TAGS SELECTED";
             }
-            else if (App.Instance.ContextVideo != null && SelectedItemsCount == 1)
+            else if (_videoTagsPageViewModel != null && SelectedItemsCount == 1)
             {
                 FooterButton1Text = "Copy (1) TAG TO VIDEO";
             }
-            else if (App.Instance.ContextVideo != null)
+            else if (_videoTagsPageViewModel != null)
             {
                 FooterButton1Text = "COPY (" + SelectedItemsCount + ") TAGS TO VIDEO";
             }

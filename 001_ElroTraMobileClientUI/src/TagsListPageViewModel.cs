@@ -92,7 +92,7 @@ namespace ElroTra.Mobile.Client.UI
                 var list = Items.Where(i => i.Id != item.Id).ToList();
                 Items = new ObservableCollection<VideoTag>(list);
 
-                contextVideo.TagsList.Remove(item);
+                contextVideo.TagsList.RemoveAll(t => t.TagValue == item.TagValue);
                 // The flag is set before the message is sent, so receivers already see the tag as
                 // deleted.
                 item.IsDeleted = true;

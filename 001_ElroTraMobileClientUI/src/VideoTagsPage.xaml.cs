@@ -78,6 +78,7 @@ namespace ElroTra.Mobile.Client.UI
                     context.ReloadAction = new Action(Reload);
                     context.DeleteTagAction = new Action<VideoTag>(DeleteTag);
                     UnRankedTagsView.TagRemoveAction = new Action<object>(context.RemoveTag);
+                    RankedTagsView.ForceReload();
                 }
             }
             catch (Exception ex)

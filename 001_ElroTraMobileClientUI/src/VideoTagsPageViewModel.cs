@@ -320,6 +320,7 @@ namespace ElroTra.Mobile.Client.UI
 				// Matching is by TagValue, so every local entry with a deleted value is removed.
 				var removeTags = contextVideo.TagsList.Where(x=> _deletedVideoTags.Exists(y => y.TagValue == x.TagValue));
 				contextVideo.TagsList.RemoveRange(removeTags.ToList());
+				_deletedVideoTags = new List<VideoTag>();
 			}
 		}
 

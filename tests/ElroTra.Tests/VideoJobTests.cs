@@ -37,6 +37,53 @@ namespace ElroTra.Tests
         }
 
         /// <summary>
+        /// Opens the video and taps its Tags tab.
+        /// </summary>
+        static VideoTagsPage OpenTags(AppSession app, string youTubeId)
+        {
+            var page = OpenVideo(app, youTubeId);
+            app.Run(() => page.CurrentPage = page.Children.Single(p => p is VideoTagsPage));
+            app.Idle();
+            return (VideoTagsPage)app.Run(() => page.CurrentPage);
+        }
+
+        /// <summary>
+        /// Taps the button with that text on the page.
+        /// </summary>
+        static void Tap(AppSession app, Page page, string text)
+        {
+            app.Run(() => page.Descendants().OfType<Button>().Single(b => b.Text == text && b.IsVisible).SendClicked());
+            app.Idle();
+        }
+
+        static void Back(AppSession app)
+        {
+            app.Run(() => app.Activity.OnBackPressed());
+            app.Idle();
+        }
+
+        /// <summary>
+        /// The tags the Tags tab shows, ranked and unranked.
+        /// </summary>
+        static List<string> Chips(AppSession app, VideoTagsPage page, bool? ranked = null) => app.Run(() =>
+            page.Descendants().OfType<TagsView>().Where(v => ranked == null || v.IsRanked == ranked).SelectMany(v => v.Descendants().OfType<TagView>())
+                .Select(t => ((Tag)t.BindingContext).TagValue).ToList());
+
+        /// <summary>
+        /// Types the tag on the tag edit page on screen and saves it.
+        /// </summary>
+        static void SaveTag(AppSession app, string tag)
+        {
+            app.Run(() =>
+            {
+                var edit = app.Page<TagEditPage>().ViewModel;
+                edit.TemporaryItem.TagValue = tag;
+                edit.SaveCommand.Execute(null);
+            });
+            app.Idle();
+        }
+
+        /// <summary>
         /// What the phone printed (its share sheet and browser) while the action ran.
         /// </summary>
         static string Printed(AppSession app, Action action)
@@ -203,11 +250,12 @@ namespace ElroTra.Tests
         public async Task TheTagsTabShowsWhereTheVideoRanksForEachTag()
         {
             using var app = AppSession.OnChannelHome();
-            var vm = OpenVideo(app, "kLsourdough").ViewModel.ViewModelForVideoTags;
+            var page = OpenTags(app, "kLsourdough");
 
             var video = App.Instance.ContextVideo;
             Assert.All(video.TagsList, t => Assert.True(t.TagRank > 0, t.TagValue));
-            Assert.False(vm.ShowNoTagsLink);
+            Assert.Equal(video.TagsList.Select(t => t.TagValue), Chips(app, page, true));
+            Assert.False(page.ViewModel.ShowNoTagsLink);
             var saved = (await VideosService.GetLocalAsync()).Single(v => v.YouTubeId == "kLsourdough");
             Assert.NotNull(saved.DateTagRanksRefreshed);
             Assert.Equal(video.TagsList.Select(t => t.TagRank), saved.TagsList.Select(t => t.TagRank));
@@ -261,6 +309,84 @@ namespace ElroTra.Tests
 
             Assert.Equal(new[] { "pizza dough" }, app.Server.Store.Videos.Single(v => v.Id == "kLdraftPriv").Tags);
             Assert.Equal(new[] { "pizza dough" }, App.Instance.ContextVideo.TagsList.Select(t => t.TagValue));
+        }
+
+        /// <summary>
+        /// Remove a tag and save, put it back and save, add another and save: the tag put back stays.
+        /// </summary>
+        [Fact]
+        public void ATagRemovedAndSavedIsNotDeletedAgainByTheNextSave()
+        {
+            using var app = AppSession.OnChannelHome();
+            var vm = OpenTags(app, "kLdraftPriv").ViewModel;
+            void SaveAfter(Action edit)
+            {
+                app.Run(() =>
+                {
+                    edit();
+                    vm.Saved();
+                });
+                app.Idle();
+            }
+            void Add(string tag)
+            {
+                vm.KeywordText = tag;
+                vm.AddKeywordCommand.Execute(null);
+            }
+
+            SaveAfter(() => vm.RemoveTag(App.Instance.ContextVideo.TagsList.Single(t => t.TagValue == "sourdough pizza")));
+            SaveAfter(() => Add("sourdough pizza"));
+            SaveAfter(() => Add("pizza dough"));
+
+            Assert.Equal(new[] { "sourdough pizza", "pizza dough" }, app.Server.Store.Videos.Single(v => v.Id == "kLdraftPriv").Tags);
+        }
+
+        [Fact]
+        public void CopyingASuggestedTagToTheVideoAddsItOnYouTube()
+        {
+            using var app = AppSession.OnChannelHome();
+            Tap(app, OpenTags(app, "kLsourdough"), "SUGGEST");
+            var vm = app.Run(() => app.Page<SuggestedTagsListPage>().ViewModel);
+
+            app.Run(() =>
+            {
+                vm.ItemSelectedCommand.Execute(vm.Items.Single(t => t.TagValue == "no knead bread"));
+                vm.FooterButton1Command.Execute(null);
+            });
+            app.Idle();
+            app.Run(() => ((CopyTagsPopup)app.Popup.Page).ViewModel.CopyToVideoCommand.Execute(null));
+            app.Idle();
+
+            Assert.Contains("no knead bread", app.Server.Store.Videos.Single(v => v.Id == "kLsourdough").Tags);
+        }
+
+        /// <summary>
+        /// After another video's tag list: ADD a tag, rename one, delete the renamed one; the Tags tab shows the result.
+        /// </summary>
+        [Fact]
+        public void AddingRenamingAndDeletingTagsOneAtATimeSavesThemOnYouTube()
+        {
+            using var app = AppSession.OnChannelHome();
+            Tap(app, OpenTags(app, "kLpastaNite"), "Edit Tags");
+            Back(app);
+            Back(app);
+            var tags = OpenTags(app, "kLknifeSkil");
+            Tap(app, tags, "Edit Tags");
+            var list = app.Run(() => app.Page<TagsListPage>().ViewModel);
+
+            Tap(app, app.Run(() => app.Page<TagsListPage>()), "ADD");
+            SaveTag(app, "knife sharpening");
+            app.Run(() => list.ItemSelectedCommand.Execute(list.Items.Single(t => t.TagValue == "chef knife")));
+            app.Idle();
+            SaveTag(app, "chef knives");
+            app.Run(() => list.DeleteItemCommand.Execute(list.Items.Single(t => t.TagValue == "chef knives")));
+            app.Idle();
+            Back(app);
+
+            var expected = new[] { "knife skills", "how to chop onions", "kitchen basics", "knife sharpening" };
+            Assert.Equal(expected, app.Server.Store.Videos.Single(v => v.Id == "kLknifeSkil").Tags);
+            Assert.Equal(expected.OrderBy(t => t), app.Run(() => list.Items.Select(t => t.TagValue).ToList()));
+            Assert.Equal(expected.OrderBy(t => t), Chips(app, tags).OrderBy(t => t));
         }
 
         [Theory]

@@ -220,7 +220,8 @@ namespace ElroTra.Mobile.Client.Code
         public static async Task NavigateToSuggestedTagsPage()
         {
             var page = GetPage<SuggestedTagsListPage>();
-            await page.ViewModel.LoadViewModel(true);
+            // The cast calls the page's own load, not the base LoadViewModel(bool).
+            ((BasePageViewModel)page.ViewModel).LoadViewModel();
             await Navigate(page, "SuggestedTags");
         }
 
@@ -290,7 +291,8 @@ namespace ElroTra.Mobile.Client.Code
         public static async Task NavigateToTagsListPage()
         {
             var page = GetPage<TagsListPage>();
-            await page.ViewModel.LoadViewModel(true);
+            // The cast calls the page's own load, not the base LoadViewModel(bool).
+            ((BasePageViewModel)page.ViewModel).LoadViewModel();
             await Navigate(page, "TagsList");
         }
 
