@@ -4,7 +4,9 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
+using Android.Net;
 using ElroTra.Mobile.Client.Droid;
+using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
@@ -18,6 +20,14 @@ namespace ElroTra.Device
         {
             var activity = new MainActivity();
             activity.PerformCreate(null);
+            // A popup's text is printed as it opens, as a short message may close before the screen is printed.
+            Application.Current.PageAppearing += (sender, page) =>
+            {
+                if (page is PopupPage popup)
+                {
+                    Console.WriteLine("-- message -- " + new Screen(popup).Text.Trim());
+                }
+            };
             Settle();
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -68,6 +78,12 @@ namespace ElroTra.Device
                 case "swipe":
                     MainLooper.Run(() => Swipe(argument == "right" ? -1 : 1));
                     break;
+                case "refresh":
+                    MainLooper.Run(Refresh);
+                    break;
+                case "network":
+                    MainLooper.Run(() => ConnectivityManager.SetConnected(argument == "on"));
+                    break;
                 case "back":
                     MainLooper.Run(activity.OnBackPressed);
                     break;
@@ -85,7 +101,7 @@ namespace ElroTra.Device
                 case "quit":
                     return false;
                 default:
-                    throw new InvalidOperationException("commands: screen, tap TEXT, hold TEXT, type FIELD TEXT, swipe [right], back, sleep, resume, wait SECONDS, quit");
+                    throw new InvalidOperationException("commands: screen, tap TEXT, hold TEXT, type FIELD TEXT, swipe [right], refresh, network off|on, back, sleep, resume, wait SECONDS, quit");
             }
             return true;
         }
@@ -101,6 +117,16 @@ namespace ElroTra.Device
             {
                 carousel.CurrentPage = carousel.Children[index];
             }
+        }
+
+        /// <summary>
+        /// Pulls the list on screen down: its RefreshView refreshes, which runs the page's refresh command.
+        /// </summary>
+        static void Refresh()
+        {
+            var page = Screen.Pages().LastOrDefault();
+            var list = page?.Descendants().OfType<RefreshView>().FirstOrDefault(v => v.IsVisible) ?? throw new InvalidOperationException("nothing to refresh");
+            ((IElementController)list).SetValueFromRenderer(RefreshView.IsRefreshingProperty, true);
         }
 
         /// <summary>

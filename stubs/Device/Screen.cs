@@ -5,6 +5,8 @@ using System.Linq;
 using System.Text;
 using System.Windows.Input;
 using ElroTra.Mobile.Client.Code;
+using Plugin.Badge.Abstractions;
+using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -64,7 +66,7 @@ namespace ElroTra.Device
             content.ForEach(Line);
             foreach (var tabbed in pages.OfType<TabbedPage>())
             {
-                Line("tabs: " + string.Join(" ", tabbed.Children.Select(t => "[" + t.Title + (t == tabbed.CurrentPage ? "*" : "") + "]")));
+                Line("tabs: " + string.Join(" ", tabbed.Children.Select(t => "[" + t.Title + Badge(t) + (t == tabbed.CurrentPage ? "*" : "") + "]")));
                 spots.AddRange(tabbed.Children.Select(t => (t.Title, (Element)t, (Action)(() => tabbed.CurrentPage = t))));
             }
             foreach (var popup in PopupNavigation.Instance.PopupStack)
@@ -76,6 +78,16 @@ namespace ElroTra.Device
                 Walk(popup.Content, content);
                 content.ForEach(Line);
             }
+        }
+
+        /// <summary>
+        /// Reads one popup only, on one line: what it shows as it opens.
+        /// </summary>
+        public Screen(PopupPage popup)
+        {
+            var content = new List<string>();
+            Walk(popup.Content, content);
+            Line(string.Join(" ", content));
         }
 
         public string Text => text.ToString();
@@ -129,6 +141,7 @@ namespace ElroTra.Device
                         field.Text = string.Join(" ", words.Skip(count));
                         (field as Entry)?.SendCompleted();
                         (field as Editor)?.SendCompleted();
+                        (field as ISearchBarController)?.OnSearchButtonPressed();
                         return;
                     }
                 }
@@ -179,12 +192,12 @@ namespace ElroTra.Device
                     output.Add("<" + lastLabel + ": " + (toggle.IsToggled ? "on" : "off") + ">");
                     spots.Add((lastLabel, toggle, null));
                     return;
-                case Image image when image.Source is FileImageSource file:
+                case Image image when ImageName(image) is string name:
                     if (inRow && TapOf(image) == null && TapOf(image.Parent) == null)
                     {
                         return;
                     }
-                    Show("(image " + file.File + ")", image, output, file.File);
+                    Show("(image " + name + ")", image, output, name);
                     return;
                 case ActivityIndicator busy:
                     if (busy.IsRunning)
@@ -222,6 +235,33 @@ namespace ElroTra.Device
                 Show("[" + element.StyleId + "]", element, output, element.StyleId);
             }
         }
+
+        /// <summary>
+        /// A file image by its file; another by its x:Name, else its embedded resource's file or its URL's last part.
+        /// </summary>
+        static string ImageName(Image image)
+        {
+            switch (image.Source)
+            {
+                case FileImageSource file:
+                    return file.File;
+                case ImageSource _ when image.StyleId != null:
+                    return image.StyleId;
+                case StreamImageSource stream when ResourceName(stream.Stream) is string resource:
+                    return string.Join(".", resource.Split('.').TakeLast(2));
+                case UriImageSource uri:
+                    return uri.Uri.Segments.Last();
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// ImageSource.FromResource keeps the resource's name in the function that opens its stream.
+        /// </summary>
+        static string ResourceName(Delegate function) =>
+            function?.Target?.GetType().GetFields().Select(f => f.GetValue(function.Target)).Select(v => v as string ?? ResourceName(v as Delegate)).FirstOrDefault(n => n != null);
+
+        static string Badge(Page page) => string.IsNullOrEmpty(TabBadge.GetBadgeText(page)) ? "" : " (" + TabBadge.GetBadgeText(page) + ")";
 
         /// <summary>
         /// A list row shows as one line, its texts joined; its pictures only where they take a tap.

@@ -25,15 +25,28 @@ namespace ElroTra.Tests
         [Fact]
         public void AfterAnUpdateWhatsNewListsTheNewFeaturesAndContinuesToLogin()
         {
-            // The update keeps what the earlier version's VersionTracking recorded.
-            using var app = AppSession.Start(() => Preferences.Set("Versions", "0.9", "xamarin.essentials.versiontracking"));
+            string deviceFolder;
+            using (AppSession.Start())
+            {
+                deviceFolder = Environment.GetEnvironmentVariable("ELROTRA_DEVICE_DIR");
+            }
+            // The update: a higher version starts on the same device folder.
+            Environment.SetEnvironmentVariable("ELROTRA_APP_VERSION", "1.1");
+            try
+            {
+                using var app = AppSession.Start(deviceFolder);
 
-            var shown = app.Run(() => app.Page<WhatsNewPage>().ViewModel.Items.Select(f => f.Description).ToList());
-            Assert.NotEmpty(shown);
-            Assert.Equal(FeaturesService.GetFeatures().Select(f => f.Description), shown);
+                var shown = app.Run(() => app.Page<WhatsNewPage>().ViewModel.Items.Select(f => f.Description).ToList());
+                Assert.NotEmpty(shown);
+                Assert.Equal(FeaturesService.GetFeatures().Select(f => f.Description), shown);
 
-            Do(app, () => app.Page<WhatsNewPage>().ViewModel.FooterButton1Command.Execute(null));
-            app.Run(() => app.Page<LoginPage>());
+                Do(app, () => app.Page<WhatsNewPage>().ViewModel.FooterButton1Command.Execute(null));
+                app.Run(() => app.Page<LoginPage>());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ELROTRA_APP_VERSION", null);
+            }
         }
 
         [Fact]

@@ -26,11 +26,10 @@ namespace ElroTra.Tests
 
         public MainActivity Activity { get; } = new MainActivity();
 
-        AppSession(Action beforeStart)
+        AppSession(string deviceFolder)
         {
             Environment.SetEnvironmentVariable("ELROTRA_NETWORK", Server.Url);
-            Environment.SetEnvironmentVariable("ELROTRA_DEVICE_DIR", Directory.CreateTempSubdirectory("elrotra-device-").FullName);
-            beforeStart?.Invoke();
+            Environment.SetEnvironmentVariable("ELROTRA_DEVICE_DIR", deviceFolder ?? Directory.CreateTempSubdirectory("elrotra-device-").FullName);
             // DependencyService reads the head's [assembly: Dependency] list at its first use, which another test may have
             // made before the head was loaded; other tests also register their own network.
             DependencyService.Register<IHttpClientHandlerFactory, AndroidHttpClientHandlerFactory>();
@@ -42,10 +41,10 @@ namespace ElroTra.Tests
         }
 
         /// <summary>
-        /// A fresh install, started: the welcome tour is on screen. <paramref name="beforeStart"/> runs on the new device
-        /// folder first, to leave there what an earlier install or version left.
+        /// A fresh install, started: the welcome tour is on screen; or, given the device folder an earlier start left, the
+        /// app started again on it.
         /// </summary>
-        public static AppSession Start(Action beforeStart = null) => new AppSession(beforeStart);
+        public static AppSession Start(string deviceFolder = null) => new AppSession(deviceFolder);
 
         /// <summary>
         /// Signed in with the seeded account and on the home of its channel <paramref name="channelTitle"/>.
@@ -112,13 +111,10 @@ namespace ElroTra.Tests
         }
 
         /// <summary>
-        /// Waits until the app has settled: nothing queued on the main thread, no request in flight, twice, since work
-        /// between a reply and the main thread (reading it, writing the store) runs on the thread pool unseen.
+        /// Waits until the app has settled: nothing queued on the main thread, no request in flight.
         /// </summary>
         public void Idle()
         {
-            Assert.True(MainLooper.WaitIdle(TimeSpan.FromSeconds(30)), "the app did not settle");
-            System.Threading.Thread.Sleep(300);
             Assert.True(MainLooper.WaitIdle(TimeSpan.FromSeconds(30)), "the app did not settle");
         }
 

@@ -131,6 +131,7 @@ namespace ElroTra.Tests
 
             var web = app.Run(() => app.Page<WebPage>());
             Assert.Equal(article.Url, ((UrlWebViewSource)web.ViewModel.MainWebView.Source).Url);
+            Assert.False(web.ViewModel.IsBusy);
             Assert.Equal(article.NewsSourceTitle, NavigationHelper.CurrentNavigationPage.TitleView.Title);
             Eventually(app, () => app.Server.Store.MobileActions.Any(a => a.ActionType == (int)MobileActionTypes.MobileApplication_WebPage_Load && a.Data == article.Url));
         }

@@ -8,6 +8,7 @@ using ElroTra.Mobile.Services;
 using ElroTra.Proxies.Mobile;
 using ElroTra.Stubs.Server;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using Xunit;
 
 namespace ElroTra.Tests
@@ -45,7 +46,7 @@ namespace ElroTra.Tests
             app.Run(() => app.Page<VideoHomePage>().ViewModel.ViewModelForVideoTags.OpenExploreTagsCommand.Execute(null));
             app.Idle();
             var vm = app.Run(() => app.Page<TagExplorerPage>().ViewModel);
-            Search(app, vm, "sourdough");
+            Search(app, "sourdough");
 
             app.Run(() => vm.ItemSelectedCommand.Execute(vm.Item.AutoCompleteTags.Single(t => t.Tag == "sourdough for beginners")));
             app.Run(() => vm.FooterButton1Command.Execute(null));
@@ -288,13 +289,21 @@ namespace ElroTra.Tests
             });
             app.Idle();
             var vm = app.Run(() => app.Page<TagExplorerPage>().ViewModel);
-            Search(app, vm, tag);
+            Search(app, tag);
             return vm;
         }
 
-        static void Search(AppSession app, TagExplorerPageViewModel vm, string tag)
+        /// <summary>
+        /// Types the tag into the search bar and presses its search button.
+        /// </summary>
+        static void Search(AppSession app, string tag)
         {
-            app.Run(() => vm.SearchCommand.Execute(tag));
+            app.Run(() =>
+            {
+                var searchBar = app.Page<TagExplorerPage>().Descendants().OfType<SearchBar>().Single();
+                searchBar.Text = tag;
+                ((ISearchBarController)searchBar).OnSearchButtonPressed();
+            });
             app.Idle();
         }
 

@@ -1,7 +1,9 @@
-// Stands in for Plugin.Connectivity's implementation: a TCP connect through the phone's network (ELROTRA_NETWORK when set).
+// Stands in for Plugin.Connectivity's implementation: a TCP connect through the phone's network (ELROTRA_NETWORK when set);
+// nothing is reachable while the phone has no network.
 using System;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using Android.Net;
 
 namespace Plugin.Connectivity
 {
@@ -9,6 +11,10 @@ namespace Plugin.Connectivity
     {
         public async Task<bool> IsRemoteReachable(string host, int port, int msTimeout)
         {
+            if (!ConnectivityManager.IsConnected)
+            {
+                return false;
+            }
             var network = Environment.GetEnvironmentVariable("ELROTRA_NETWORK");
             if (!string.IsNullOrEmpty(network))
             {

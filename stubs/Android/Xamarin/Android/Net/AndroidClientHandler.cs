@@ -1,10 +1,11 @@
 // Stands in for Xamarin.Android's AndroidClientHandler: the phone's network. With ELROTRA_NETWORK set, every request
-// goes to that address with its own host kept in the Host header.
+// goes to that address with its own host kept in the Host header; while the phone has no network, requests fail.
 using System;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
+using Android.Net;
 
 namespace Xamarin.Android.Net
 {
@@ -28,6 +29,10 @@ namespace Xamarin.Android.Net
                 for (int hop = 0; ; hop++)
                 {
                     var uri = request.RequestUri;
+                    if (!ConnectivityManager.IsConnected)
+                    {
+                        throw new HttpRequestException("Unable to resolve host \"" + uri.Host + "\": No address associated with hostname");
+                    }
                     var network = Environment.GetEnvironmentVariable("ELROTRA_NETWORK");
                     if (!string.IsNullOrEmpty(network))
                     {
@@ -38,7 +43,7 @@ namespace Xamarin.Android.Net
                     using (var timeout = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken))
                     {
                         timeout.CancelAfter(ConnectTimeout);
-                        response = await base.SendAsync(request, timeout.Token);
+                        response = await base.SendAsync(request, timeout.Token).ConfigureAwait(false);
                     }
                     // A relative reference whose first segment has a ':' is a URI of its own scheme (an app's redirect): not followed.
                     var location = response.Headers.Location;

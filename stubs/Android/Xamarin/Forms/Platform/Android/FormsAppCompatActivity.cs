@@ -1,5 +1,5 @@
 // Stands in for Xamarin.Forms' FormsAppCompatActivity: hosts the app, starts it and, as no renderer does it here,
-// sends page Appearing/Disappearing and lays the pages out on the phone's screen.
+// sends page Appearing/Disappearing, lays the pages out on the phone's screen and loads the web views that come on it.
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -27,7 +27,14 @@ namespace Xamarin.Forms.Platform.Android
             this.application = application;
             Application.Current = application;
             EnablePlatform(application);
-            application.DescendantAdded += (sender, e) => EnablePlatform(e.Element);
+            application.DescendantAdded += (sender, e) =>
+            {
+                EnablePlatform(e.Element);
+                if (e.Element is WebView webView)
+                {
+                    FormsWebViewClient.Show(webView);
+                }
+            };
             application.PropertyChanged += OnPropertyChanged;
             application.SendStart();
             ShowPages();

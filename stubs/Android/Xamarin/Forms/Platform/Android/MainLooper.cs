@@ -1,11 +1,13 @@
 // Stands in for Android's main looper: the app's one UI thread, on which posts, timers and animation frames run in turn.
-// No SynchronizationContext is installed on it: the app blocks it with .Wait()/GetResult(), so awaits begun here resume
-// on the thread pool instead of waiting for this blocked thread.
+// As on Android, it has a SynchronizationContext that posts here, so an await begun on it resumes on it and the settle
+// check sees that work. Where the app blocks it with .Wait()/GetResult(), the work waited on runs off it (Task.Run,
+// ConfigureAwait(false), the phone's network), as on Android.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Android.App;
 using Android.Runtime;
 using Xamarin.Android.Net;
 
@@ -105,6 +107,7 @@ namespace Xamarin.Forms.Platform.Android
 
         static void Loop()
         {
+            SynchronizationContext.SetSynchronizationContext(new SyncContext());
             while (true)
             {
                 Action next;
