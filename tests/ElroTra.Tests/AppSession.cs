@@ -36,6 +36,7 @@ namespace ElroTra.Tests
             DependencyService.Register<IAuthenticatorFactory, AndroidAuthenticatorFactory>();
             DependencyService.Register<IDeviceProperties, AndroidDeviceProperties>();
             DependencyService.Register<IDarkModeDetector, AndroidDarkModeDetector>();
+            DependencyService.Register<ISavePhoto, AndroidSavePhoto>();
             Activity.PerformCreate(null);
             Idle();
         }
@@ -111,10 +112,13 @@ namespace ElroTra.Tests
         }
 
         /// <summary>
-        /// Waits until the app has settled: nothing queued on the main thread, no request in flight.
+        /// Waits until the app has settled: nothing queued on the main thread, no request in flight, twice, since work
+        /// between a reply and the main thread (reading it, writing the store) runs on the thread pool unseen.
         /// </summary>
         public void Idle()
         {
+            Assert.True(MainLooper.WaitIdle(TimeSpan.FromSeconds(30)), "the app did not settle");
+            System.Threading.Thread.Sleep(300);
             Assert.True(MainLooper.WaitIdle(TimeSpan.FromSeconds(30)), "the app did not settle");
         }
 
