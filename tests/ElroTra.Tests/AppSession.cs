@@ -26,26 +26,26 @@ namespace ElroTra.Tests
 
         public MainActivity Activity { get; } = new MainActivity();
 
-        AppSession(Action beforeStart)
+        AppSession(string deviceFolder)
         {
             Environment.SetEnvironmentVariable("ELROTRA_NETWORK", Server.Url);
-            Environment.SetEnvironmentVariable("ELROTRA_DEVICE_DIR", Directory.CreateTempSubdirectory("elrotra-device-").FullName);
-            beforeStart?.Invoke();
+            Environment.SetEnvironmentVariable("ELROTRA_DEVICE_DIR", deviceFolder ?? Directory.CreateTempSubdirectory("elrotra-device-").FullName);
             // DependencyService reads the head's [assembly: Dependency] list at its first use, which another test may have
             // made before the head was loaded; other tests also register their own network.
             DependencyService.Register<IHttpClientHandlerFactory, AndroidHttpClientHandlerFactory>();
             DependencyService.Register<IAuthenticatorFactory, AndroidAuthenticatorFactory>();
             DependencyService.Register<IDeviceProperties, AndroidDeviceProperties>();
             DependencyService.Register<IDarkModeDetector, AndroidDarkModeDetector>();
+            DependencyService.Register<ISavePhoto, AndroidSavePhoto>();
             Activity.PerformCreate(null);
             Idle();
         }
 
         /// <summary>
-        /// A fresh install, started: the welcome tour is on screen. <paramref name="beforeStart"/> runs on the new device
-        /// folder first, to leave there what an earlier install or version left.
+        /// A fresh install, started: the welcome tour is on screen; or, given the device folder an earlier start left, the
+        /// app started again on it.
         /// </summary>
-        public static AppSession Start(Action beforeStart = null) => new AppSession(beforeStart);
+        public static AppSession Start(string deviceFolder = null) => new AppSession(deviceFolder);
 
         /// <summary>
         /// Signed in with the seeded account and on the home of its channel <paramref name="channelTitle"/>.
