@@ -10,7 +10,8 @@ namespace ElroTra.Mobile.Services
     /// <summary>
     /// OAuth 2 authorization-code sign-in: the browser opens GetInitialUrlAsync, and when it lands on
     /// the redirect URI the platform calls OnPageLoading with that URI. The code is exchanged at the
-    /// token URL and Completed is raised with the token reply as the Account, or Error on failure.
+    /// token URL and Completed is raised, on the caller's thread, with the token reply as the Account,
+    /// or Error on failure.
     /// </summary>
     public class Authenticator
     {
@@ -77,9 +78,9 @@ namespace ElroTra.Mobile.Services
                 if (!string.IsNullOrEmpty(_clientSecret))
                     form.Add("client_secret", _clientSecret);
 
-                using (var response = await BaseService.GetClient(false).PostAsync(_accessTokenUrl, new FormUrlEncodedContent(form)).ConfigureAwait(false))
+                using (var response = await BaseService.GetClient(false).PostAsync(_accessTokenUrl, new FormUrlEncodedContent(form)))
                 {
-                    var content = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+                    var content = await response.Content.ReadAsStringAsync();
                     if (!response.IsSuccessStatusCode)
                         throw new Exception("Token request failed (" + (int)response.StatusCode + "): " + content);
                     foreach (var property in JObject.Parse(content).Properties())
