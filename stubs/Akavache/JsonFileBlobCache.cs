@@ -95,10 +95,12 @@ namespace Akavache
         {
             lock (_lock)
             {
-                if (_values == null)
+                // Read again after a Flush, or when the device folder is another one (another install).
+                var dir = Environment.GetEnvironmentVariable("ELROTRA_DEVICE_DIR");
+                var path = Path.Combine(string.IsNullOrEmpty(dir) ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".elrotra-device") : dir, _fileName);
+                if (_values == null || path != _path)
                 {
-                    var dir = Environment.GetEnvironmentVariable("ELROTRA_DEVICE_DIR");
-                    _path = Path.Combine(string.IsNullOrEmpty(dir) ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".elrotra-device") : dir, _fileName);
+                    _path = path;
                     _values = File.Exists(_path) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(_path)) : new Dictionary<string, string>();
                 }
                 return use(_values);
