@@ -417,7 +417,7 @@ namespace ElroTra.Tests
         /// <summary>
         /// Opens the menu tab and taps its item.
         /// </summary>
-        static void Menu(AppSession app, string item)
+        internal static void Menu(AppSession app, string item)
         {
             Do(app, () =>
             {

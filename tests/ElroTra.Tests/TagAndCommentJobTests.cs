@@ -210,13 +210,7 @@ namespace ElroTra.Tests
             var select = app.Run(() => app.Page<CannedResponseSelectPage>().ViewModel);
             app.Run(() => app.Activity.OnBackPressed());
             app.Idle();
-            app.Run(() =>
-            {
-                var home = app.Page<ChannelHomePage>();
-                home.CurrentPage = home.Children.Last();
-                app.Page<MenuPage>().ViewModel.MenuItemTappedCommand.Execute("CannedResponses");
-            });
-            app.Idle();
+            AccountAndMenuJobTests.Menu(app, "CannedResponses");
             var list = app.Run(() => app.Page<CannedResponsesListPage>().ViewModel);
             app.Run(() => list.FooterButton1Command.Execute(null));
             app.Idle();
@@ -314,13 +308,7 @@ namespace ElroTra.Tests
 
         static TagExplorerPageViewModel Explore(AppSession app, string tag)
         {
-            app.Run(() =>
-            {
-                var home = app.Page<ChannelHomePage>();
-                home.CurrentPage = home.Children.Last();
-                app.Page<MenuPage>().ViewModel.MenuItemTappedCommand.Execute("TagExplorer");
-            });
-            app.Idle();
+            AccountAndMenuJobTests.Menu(app, "TagExplorer");
             var vm = app.Run(() => app.Page<TagExplorerPage>().ViewModel);
             Search(app, tag);
             return vm;
