@@ -18,8 +18,8 @@ namespace ElroTra.Mobile.Client.UI
             RefreshCommand = new Command(Refresh);
             IsBusyChange += IsBusyChangeHandler;
             // Keeps the list in step with single-item changes broadcast elsewhere in the app. The
-            // subscription stays active until Dispose is called.
-            MessagingCenter.Subscribe<object, T>(Mobile.Data.Helpers.MessagingCenterHelper.MessagingObject, Mobile.Data.Helpers.MessagingCenterKeys.ItemSaved.ToString(), (s, item) =>
+            // subscription is this list's own and stays active until Dispose is called.
+            MessagingCenter.Subscribe<object, T>(this, Mobile.Data.Helpers.MessagingCenterKeys.ItemSaved.ToString(), (s, item) =>
             {
                 var items = Items.ToList();
 
@@ -35,18 +35,19 @@ namespace ElroTra.Mobile.Client.UI
 
                     item.IsNew = false;
                 }
-                else if (item.IsDeleted && items.Contains(item))
+                else if (item.IsDeleted && items.Any(i => i.Id == item.Id))
                 {
-                    items.Remove(item);
+                    items.RemoveAll(i => i.Id == item.Id);
                 }
                 else if (!MeetsFilterCriteria(item))
                 {
-                    items.Remove(item);
+                    items.RemoveAll(i => i.Id == item.Id);
                 }
 
-                // The edited list is merged back through UpdateItems, which also replaces matching
-                // rows by Id, sorts them and rebuilds the collection.
-                UpdateItems(items, true);
+                // The edited list, with the message's item in place of its row, replaces the rows
+                // through UpdateItems, which sorts them and rebuilds the collection.
+                Items = new ObservableCollection<T>();
+                UpdateItems(items.Select(i => i.Id == item.Id ? item : i).ToList(), true);
             });
         }
 
@@ -56,7 +57,7 @@ namespace ElroTra.Mobile.Client.UI
         /// </summary>
         public void Dispose()
         {
-            MessagingCenter.Unsubscribe<object, T>(Mobile.Data.Helpers.MessagingCenterHelper.MessagingObject, Mobile.Data.Helpers.MessagingCenterKeys.ItemSaved.ToString());
+            MessagingCenter.Unsubscribe<object, T>(this, Mobile.Data.Helpers.MessagingCenterKeys.ItemSaved.ToString());
         }
 
         #endregion
@@ -658,6 +659,7 @@ namespace ElroTra.Mobile.Client.UI
                             this.Items = new ObservableCollection<T>();
 
                             var shouldAppendPreloadedItems = false;
+                            var preloadedItems = new List<T>();
                             // Taking the flag under the lock settles the race with
                             // PreloadViewModel. Once it is cleared here, any background result
                             // that finishes later is sent straight to UpdateItems instead of being
@@ -668,6 +670,7 @@ namespace ElroTra.Mobile.Client.UI
                                 {
                                     IsPreloading = false;
                                     shouldAppendPreloadedItems = true;
+                                    preloadedItems = PreloadedItems.ToList();
                                 }
                             }
 
@@ -677,7 +680,7 @@ namespace ElroTra.Mobile.Client.UI
                             if (shouldAppendPreloadedItems)
                             {
                                 // Preloaded some data and haven't loaded remote data yet, just display the preloaded data.
-                                await UpdateItems(PreloadedItems, true);
+                                await UpdateItems(preloadedItems, true);
                                 // The list is wrapped in a fresh collection instance so the bound
                                 // view sees a replaced Items value.
                                 this.Items = new ObservableCollection<T>(Items.ToList());

@@ -20,7 +20,7 @@ namespace ElroTra.Mobile.Client.UI
             get
             {
                 // Created lazily under the lock, so every caller gets the same Task until the page
-                // disappears.
+                // disappears; the next showing of the page gets a new one.
                 lock (taskCompletionSourceLock)
                 {
                     if (taskCompletionSource == null)
@@ -35,8 +35,8 @@ namespace ElroTra.Mobile.Client.UI
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            // SetResult throws if the source already completed, as on a second disappearance; that
-            // exception is swallowed here.
+            // The completed source is dropped, so a page shown again is awaited until it closes
+            // again. Any exception from SetResult is swallowed here.
             try
             {
                 lock (taskCompletionSourceLock)
@@ -44,6 +44,7 @@ namespace ElroTra.Mobile.Client.UI
                     if (taskCompletionSource != null)
                     {
                         taskCompletionSource.SetResult(true);
+                        taskCompletionSource = null;
                     }
                 }
             }

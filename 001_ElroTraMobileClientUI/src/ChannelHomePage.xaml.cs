@@ -78,8 +78,8 @@ namespace ElroTra.Mobile.Client.UI
         {
             try
             {
-                if (Device.RuntimePlatform == Device.iOS && await DependencyService.Get<IDarkModeDetector>().IsInDarkMode())
-                    this.SelectedTabColor = Color.FromHex("#FFFFFF");
+                if (Device.RuntimePlatform == Device.iOS)
+                    this.SelectedTabColor = await DependencyService.Get<IDarkModeDetector>().IsInDarkMode() ? Color.FromHex("#FFFFFF") : Color.FromHex("#C32729");
 
 
                 // Fire-and-forget: the refresh starts one second after appearing and is marshalled

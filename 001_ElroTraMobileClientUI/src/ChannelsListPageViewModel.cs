@@ -17,6 +17,8 @@ namespace ElroTra.Mobile.Client.UI
     /// </summary>
     public class ChannelsListPageViewModel : BaseListPageViewModel<Channel>, IDisposable
     {
+        private bool _isDisposed;
+
         public static readonly BindableProperty ForceReauthProperty = BindableProperty.Create(
             nameof(ForceReauth),
             typeof(bool),
@@ -96,9 +98,10 @@ namespace ElroTra.Mobile.Client.UI
                         if (contextChannel != null)
                         {
                             var items = this.Items.ToList();
+                            items.RemoveAll(c => c.Id == contextChannel.Id);
                             items.Add(contextChannel);
                             // A new collection replaces the old one instead of adding in place.
-                            // The context channel is appended without a duplicate check, and the
+                            // A channel already listed is replaced by the context channel, and the
                             // list is not re-sorted here.
                             this.Items = new System.Collections.ObjectModel.ObservableCollection<Channel>(items);
                             NavigationHelper.NavigateToChannelHomePage();
@@ -120,7 +123,10 @@ namespace ElroTra.Mobile.Client.UI
             }
             finally
             {
-                AuthenticationHelper.OnChannelAuthenticationSucceeded += AuthenticationHelper_OnAuthenticationSucceeded;
+                if (!_isDisposed)
+                {
+                    AuthenticationHelper.OnChannelAuthenticationSucceeded += AuthenticationHelper_OnAuthenticationSucceeded;
+                }
             }
         }
 
@@ -146,6 +152,7 @@ namespace ElroTra.Mobile.Client.UI
 
         public void Dispose()
         {
+            _isDisposed = true;
             AuthenticationHelper.OnChannelAuthenticationFailed -= AuthenticationHelper_OnAuthenticationFailed;
             AuthenticationHelper.OnChannelAuthenticationSucceeded -= AuthenticationHelper_OnAuthenticationSucceeded;
             base.Dispose();

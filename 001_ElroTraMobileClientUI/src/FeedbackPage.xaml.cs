@@ -29,12 +29,13 @@ namespace ElroTra.Mobile.Client.UI
         {
             try
             {
-                // SystemPreferred uses the platform's in-app browser where available. Any failure
-                // is swallowed.
+                // SystemPreferred uses the platform's in-app browser where available. A failure
+                // is logged and shown.
                 await Browser.OpenAsync(uri, BrowserLaunchMode.SystemPreferred);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Logger.LogError(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName, System.Reflection.MethodBase.GetCurrentMethod().Name, ex, true);
             }
         }
 

@@ -180,9 +180,10 @@ namespace ElroTra.Mobile.Client.UI
 
 			try
 			{
-				// The command is cleared while the share runs and restored in finally, so the
-				// handler is replaced even when sharing throws.
+				// The commands are cleared while the share runs and restored in finally, so the
+				// handlers are replaced even when sharing throws.
 				ItemLongPressedCommand = null;
+				ShareCommand = null;
 				await NavigationHelper.PopAllPopupsAsync();
 
 				await Share.RequestAsync(new ShareTextRequest
@@ -200,6 +201,7 @@ namespace ElroTra.Mobile.Client.UI
 			finally
 			{
 				ItemLongPressedCommand = new Command<Milestone>(ShareItem);
+				ShareCommand = new Command<Milestone>(ShareItem);
 			}
 		}
 

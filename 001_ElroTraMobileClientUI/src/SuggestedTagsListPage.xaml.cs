@@ -147,8 +147,11 @@ namespace ElroTra.Mobile.Client.UI
         {
             IsBusy = true;
             // A fresh collection is assigned first, so this loop runs over an empty list and
-            // resets nothing; selection is cleared only because the old items are replaced.
+            // resets nothing; selection is cleared because the old items are replaced, and the
+            // count and footer start again from none.
             Items = new ObservableCollection<VideoTag>();
+            SelectedItemsCount = 0;
+            FooterButton1Text = "NO TAGS SELECTED";
             foreach (var item in Items)
             {
                 item.IsSelected = false;

@@ -413,8 +413,9 @@ public class TagExplorerPageViewModel : BasePageViewModel, IPageOrientationAware
 
             if (Item != null && Item.TagScores != null)
             {
-                // Only the scored tags are deselected here, to match the counter reset above.
-                foreach (TagScore tagScore in Item.TagScores.Where(ts => ts.IsSelected))
+                // The scored and the related tags are deselected here, to match the counter reset
+                // above.
+                foreach (TagScore tagScore in Item.TagScores.Concat(Item.AutoCompleteTags ?? new()).Where(ts => ts.IsSelected))
                 {
                     tagScore.IsSelected = false;
                 }

@@ -63,7 +63,7 @@ namespace ElroTra.Mobile.Client.UI
                 {
 
 
-                    byte[] image = ImageService.DownloadImage(viewModel._video.Thumbnail).GetAwaiter().GetResult();
+                    byte[] image = await ImageService.DownloadImage(viewModel._video.Thumbnail);
                     viewModel.ThumbnailAnalyzers.Add(new ThumbnailAnalyzerModel
                     {
                         Id = "0",
@@ -135,7 +135,8 @@ namespace ElroTra.Mobile.Client.UI
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex);
+                Code.Logger.LogError(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName, System.Reflection.MethodBase.GetCurrentMethod().Name, ex, true);
+                ViewModel.IsBusy = false;
             }
 
 

@@ -307,9 +307,9 @@ namespace ElroTra.Mobile.Client.UI
                     IsBusy = false;
                 }
             }
-            // PushDelete is posted to the main thread and not awaited. The following heatmap
-            // refresh can therefore run before the delete finishes.
-            Device.BeginInvokeOnMainThread(async () => await PushDelete());
+            // PushDelete runs on the main thread and is awaited, so the following heatmap refresh
+            // starts once the delete has finished.
+            await MainThread.InvokeOnMainThreadAsync(PushDelete);
             // Passing true re-applies the current heatmap or plain-image choice without toggling
             // it.
             await ShowHeatMapAsync(true);
@@ -519,8 +519,8 @@ namespace ElroTra.Mobile.Client.UI
                 try
                 {
                     // Scores are stored relative to the thumbnail flagged IsCurrent. If no item is
-                    // current, FirstOrDefault returns null and the exception is swallowed by the
-                    // catch below, so nothing is added.
+                    // current, FirstOrDefault returns null and the catch below logs and shows the
+                    // error, so nothing is added.
                     var currentScore = GetRelativeScore(result.Score,
                         ThumbnailAnalyzers.FirstOrDefault(x => x.IsCurrent).Score);
                     // The magnitude is used only for display text, since the sign is conveyed by
@@ -575,8 +575,9 @@ namespace ElroTra.Mobile.Client.UI
                     ThumbnailAnalyzers = ThumbnailAnalyzers.OrderByDescending(x => x.OrganizerScore)
                         .ToObservableCollection();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Logger.LogError(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName, System.Reflection.MethodBase.GetCurrentMethod().Name, ex, true);
                 }
             });
 

@@ -126,13 +126,9 @@ namespace ElroTra.Mobile.Client.UI
                 // BB-8064 detect when changing from default colors when the user changes from light/dark mode back and forth
                 if (Device.RuntimePlatform == Device.iOS)
                 {
-                    // Only ever sets white; it never switches back to the red selected color when
-                    // leaving dark mode.
+                    // White in dark mode, back to the red selected color when leaving it.
                     var isInDarkMode = await DependencyService.Get<IDarkModeDetector>().IsInDarkMode();
-                    if (isInDarkMode)
-                    {
-                        SelectedTabColor = Color.FromHex("#FFFFFF");
-                    }
+                    SelectedTabColor = isInDarkMode ? Color.FromHex("#FFFFFF") : Color.FromHex("#C32729");
                 }
             }
             catch(Exception ex)

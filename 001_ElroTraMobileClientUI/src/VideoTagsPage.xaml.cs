@@ -50,6 +50,11 @@ namespace ElroTra.Mobile.Client.UI
                         List<string> textList = new List<string>();
                         foreach (string text in splits)
                         {
+                            if (string.IsNullOrWhiteSpace(text))
+                            {
+                                continue;
+                            }
+
                             textList.Add(text.Trim());
 
                             context._addedVideoTags.Add(new VideoTag { TagValue = text.Trim() });

@@ -427,15 +427,26 @@ namespace ElroTra.Mobile.Client.UI
 
 		public async void Saved()
 		{
-			IsBusy = true;
-			// Deletes must run before adds. A tag that is removed and then added again is on both
-			// lists, and deleting afterwards would strip the re-added entry from TagsList by
-			// value.
-			await ApplyDeletedChanges();
-			await ApplyAddedChanges();
-			IsEdited = false;
-			IsBusy = false;
-			MessageHelper.ShowMessage("Tag changes were saved.", 1500);
+			try
+			{
+				IsBusy = true;
+				// Deletes must run before adds. A tag that is removed and then added again is on
+				// both lists, and deleting afterwards would strip the re-added entry from TagsList
+				// by value.
+				await ApplyDeletedChanges();
+				await ApplyAddedChanges();
+				IsEdited = false;
+				MessageHelper.ShowMessage("Tag changes were saved.", 1500);
+			}
+			catch (Exception ex)
+			{
+				Logger.LogError(MethodBase.GetCurrentMethod().DeclaringType.FullName,
+					MethodBase.GetCurrentMethod().Name, ex, true);
+			}
+			finally
+			{
+				IsBusy = false;
+			}
 		}
 
 		private bool _isEdited;
@@ -539,7 +550,7 @@ namespace ElroTra.Mobile.Client.UI
 										Logger.LogError(MethodBase.GetCurrentMethod().DeclaringType.FullName,
 											MethodBase.GetCurrentMethod().Name, ex, false);
 									}
-								}).ConfigureAwait(false);
+								});
 							}
 							catch (Exception exc)
 							{
@@ -549,7 +560,7 @@ namespace ElroTra.Mobile.Client.UI
 						}
 						// Saving the video keeps the new ranks and refresh time across app
 						// restarts.
-						await VideosService.SaveVideoLocal(contextVideo).ConfigureAwait(false);
+						await VideosService.SaveVideoLocal(contextVideo);
 						return;
 					}
 				}

@@ -40,7 +40,7 @@ namespace ElroTra.Mobile.Client.UI
             CachedImage VideoCachedImageExtended = new CachedImage();
             nameScope.RegisterName("VideoCachedImage", VideoCachedImageExtended);
             VideoCachedImageExtended.StyleId = "VideoCachedImage";
-            VideoCachedImageExtended.SetValue(Grid.RowProperty, 1);
+            ElroTraGestureThumbIamge.SetValue(Grid.RowProperty, 1);
             VideoCachedImageExtended.WidthRequest = 59;
             VideoCachedImageExtended.HorizontalOptions = LayoutOptions.Center;
             VideoCachedImageExtended.VerticalOptions = LayoutOptions.Start;

@@ -20,7 +20,9 @@ namespace ElroTra.Mobile.Client.Droid
 
             byte[] bitmapData = null;
 
-            using (var bitmap = ((BitmapDrawable)drawable).Bitmap)
+            // The drawable's bitmap is shared with every other use of the resource, so a copy of
+            // it is compressed, recycled and disposed here.
+            using (var bitmap = ((BitmapDrawable)drawable).Bitmap.Copy(Bitmap.Config.Argb8888, false))
             {
                 using (var stream = new MemoryStream())
                 {

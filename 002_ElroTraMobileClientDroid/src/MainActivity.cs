@@ -106,6 +106,17 @@ namespace ElroTra.Mobile.Client.Droid
             }
         }
 
+        /// <summary>
+        /// The crash handlers hooked in OnCreate are static events; they are released here so a
+        /// destroyed activity is not kept alive and logs no exception twice.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
+            AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironment_UnhandledExceptionRaiser;
+            base.OnDestroy();
+        }
+
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] global::Android.Content.PM.Permission[] grantResults)
         {
             try

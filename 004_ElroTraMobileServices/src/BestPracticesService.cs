@@ -54,12 +54,12 @@ namespace ElroTra.Mobile.Services
             else
             {
                 int count = 0;
-                foreach (var tag in video.TagsList.Where(t => !String.IsNullOrWhiteSpace(t.TagValue)))
+                foreach (var tag in video.TagsList.Where(t => !String.IsNullOrWhiteSpace(t.TagValue)).Select(t => t.TagValue.ToLower()).Distinct())
                 {
                     //If more than 300 chars keep first 300
                     var desc = video.Description.Length > 300 ? video.Description.Substring(0, 300) : video.Description;
 
-                    if (desc.ToLower().Contains(tag.TagValue.ToLower()))
+                    if (desc.ToLower().Contains(tag))
                         count++;
                 }
 
@@ -86,7 +86,7 @@ namespace ElroTra.Mobile.Services
 
         public static string ConvertUnicodeChars(string value)
         {
-            return Regex.Replace(value, @"\\u(?<Value>[a-zA-Z0-9]{4})", m =>
+            return Regex.Replace(value, @"\\u(?<Value>[a-fA-F0-9]{4})", m =>
             {
                 return ((char)int.Parse(m.Groups["Value"].Value, System.Globalization.NumberStyles.HexNumber)).ToString();
             });

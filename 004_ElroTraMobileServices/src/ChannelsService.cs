@@ -104,6 +104,9 @@ namespace ElroTra.Mobile.Services
 
 				int header = aboutHtml.IndexOf("c4TabbedHeaderRenderer");
 				int channelMetadataLoc = aboutHtml.IndexOf("channelMetadataRenderer");
+				// Without channelMetadataRenderer the range runs to the end of the page.
+				if (channelMetadataLoc == -1)
+					channelMetadataLoc = aboutHtml.Length;
 				// A count is taken only if it lies between the header renderer and
 				// channelMetadataRenderer; a missing marker or one past that range is treated as a
 				// hidden count and saved. If the header is absent, IndexOf returns -1, which

@@ -86,7 +86,7 @@ namespace ElroTra.Mobile.Services
                     //Remove duplicate tags that are already on the video
                     allTags.RemoveAt(i);
                 }
-                else if (allTags.Count(t => t.ToLower() == loweredTag) > 1)
+                else if (allTags.Count(t => (t ?? "").ToLower() == loweredTag) > 1)
                 {
                     //Remove duplicate tags already in the list
                     allTags.RemoveAt(i);

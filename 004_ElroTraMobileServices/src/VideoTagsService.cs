@@ -68,7 +68,7 @@ namespace ElroTra.Mobile.Services
                
                 // Expands \xNN escapes and unescapes slashes and quotes so the watch URLs can be
                 // matched as plain text.
-                source = Regex.Replace(source, @"\\x[0-9a-fA-Z]{2}", ConvertHex).Replace("\\/", @"/").Replace("\\\"", "\"");
+                source = Regex.Replace(source, @"\\x[0-9a-fA-F]{2}", ConvertHex).Replace("\\/", @"/").Replace("\\\"", "\"");
             }
 
             string search = "\"webCommandMetadata\":{\"url\":\"/watch?v=";

@@ -110,11 +110,11 @@ namespace ElroTra.Mobile.Services
             if (result == null)
                 return false;
             //remove from local datastore
-            tags.ForEach(async (tag) =>
+            foreach (var tag in tags)
             {
                 await DataStore.DeleteObject(tag);
 
-            });
+            }
             return true;
         }
 

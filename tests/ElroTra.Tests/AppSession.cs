@@ -134,12 +134,14 @@ namespace ElroTra.Tests
         }
 
         /// <summary>
-        /// The app goes to the background, which writes its store out, before the server stops; the phone's browser
+        /// The app goes to the background, which writes its store out, and its activity is destroyed before the server
+        /// stops; the phone's browser
         /// forgets the Google account chosen in it.
         /// </summary>
         public void Dispose()
         {
             Activity.PerformPause();
+            Activity.PerformDestroy();
             MainLooper.WaitIdle(TimeSpan.FromSeconds(30));
             Run(() => PopupNavigation.Instance.PopAllAsync());
             Server.Dispose();

@@ -161,12 +161,24 @@ namespace ElroTra.Tests
             MobileErrorsService.UploadLogs();
             Eventually(app, () => errors.Any(e => e.Details.Trim() == "first failure"));
             app.Idle();
+            // The sign-in message closed, the user opens the Topic Planner and comes back eleven times.
+            app.Run(() => ((Popup)app.Popup.Page).ViewModel.PopupButton1TapCommand.Execute(null));
+            for (var i = 0; i < 11; i++)
+            {
+                AccountAndMenuJobTests.Menu(app, "TopicPlanner");
+                app.Run(() => app.Activity.OnBackPressed());
+                app.Idle();
+            }
             MobileErrorsService.LogError("Tests", "Second", "second failure");
             MobileErrorsService.UploadLogs();
             Eventually(app, () => errors.Any(e => e.Details.Trim() == "second failure"));
 
             // An entry left pending after the first upload would have gone again with the second.
             Assert.Single(errors, e => e.Details.Trim() == "first failure");
+            // The error names the ten most recent pages.
+            var recentPages = errors.Single(e => e.Details.Trim() == "second failure").RecentPages.Split(",,");
+            Assert.Equal(10, recentPages.Length);
+            Assert.All(recentPages, p => Assert.EndsWith("|Navigate:TopicsList", p.TrimEnd(',')));
         }
 
         [Fact]

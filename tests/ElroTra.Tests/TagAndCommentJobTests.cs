@@ -31,6 +31,12 @@ namespace ElroTra.Tests
             Assert.True(vm.Item.Score > 0);
             Assert.Equal(3, vm.Item.TagScores.Count);
             Assert.Equal(new[] { "sourdough", "sourdough bread", "sourdough for beginners" }, vm.Item.AutoCompleteTags.Select(t => t.Tag));
+
+            // A search that finds nothing leaves no tag selected.
+            app.Run(() => vm.ItemSelectedCommand.Execute(vm.Item.AutoCompleteTags[1]));
+            Search(app, "zzqx");
+            Assert.Equal("No results, please try a new tag.", app.Run(() => vm.Instructions));
+            app.Run(() => Assert.DoesNotContain(vm.Item.AutoCompleteTags, t => t.IsSelected));
         }
 
         [Fact]
@@ -225,6 +231,35 @@ namespace ElroTra.Tests
 
             app.Run(() => Assert.Equal("Thanks", list.Items.Single().Name));
             app.Run(() => Assert.Equal("Thanks", select.Items.Single().Name));
+        }
+
+        [Fact]
+        public void ACannedResponseRenamedAfterTheSelectPageWasOpenedIsRenamedThere()
+        {
+            using var app = AppSession.OnChannelHome();
+            lock (app.Server.Store)
+            {
+                app.Server.Store.CannedResponses.Add(Canned("Thanks", DateTime.UtcNow.AddDays(-1)));
+            }
+            var comments = OpenComments(app);
+            app.Run(() => comments.ItemLongPressedCommand.Execute(comments.Items.First()));
+            app.Idle();
+            var select = app.Run(() => app.Page<CannedResponseSelectPage>().ViewModel);
+            app.Run(() => app.Activity.OnBackPressed());
+            app.Idle();
+            AccountAndMenuJobTests.Menu(app, "CannedResponses");
+            var list = app.Run(() => app.Page<CannedResponsesListPage>().ViewModel);
+            app.Run(() => list.ItemSelectedCommand.Execute(list.Items.Single()));
+            app.Idle();
+            app.Run(() =>
+            {
+                var response = app.Page<CannedResponseEditPage>().ViewModel;
+                response.TemporaryItem.Name = "Thanks a lot";
+                response.SaveCommand.Execute(null);
+            });
+            app.Idle();
+
+            app.Run(() => Assert.Equal("Thanks a lot", select.Items.Single().Name));
         }
 
         [Fact]

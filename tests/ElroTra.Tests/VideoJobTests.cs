@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Android.Net;
 using ElroTra.Mobile.Client;
 using ElroTra.Mobile.Client.UI;
 using ElroTra.Mobile.Data.Models;
@@ -311,6 +312,33 @@ namespace ElroTra.Tests
             Assert.Equal(new[] { "pizza dough" }, App.Instance.ContextVideo.TagsList.Select(t => t.TagValue));
         }
 
+        [Fact]
+        public void SavingTagsWithoutANetworkSaysSoAndKeepsTheEdit()
+        {
+            using var app = AppSession.OnChannelHome();
+            var vm = OpenTags(app, "kLdraftPriv").ViewModel;
+            app.Run(() => ConnectivityManager.SetConnected(false));
+            try
+            {
+                app.Run(() =>
+                {
+                    vm.KeywordText = "pizza dough";
+                    vm.AddKeywordCommand.Execute(null);
+                    vm.Saved();
+                });
+                app.Idle();
+            }
+            finally
+            {
+                app.Run(() => ConnectivityManager.SetConnected(true));
+            }
+
+            Assert.StartsWith("Your device is currently not connected to the internet.", app.Run(() => ((MessageView)((Popup)app.Popup.Page).PopupContent).Message));
+            Assert.False(app.Run(() => vm.IsBusy));
+            Assert.True(app.Run(() => vm.IsEdited));
+            Assert.DoesNotContain("pizza dough", app.Server.Store.Videos.Single(v => v.Id == "kLdraftPriv").Tags);
+        }
+
         /// <summary>
         /// Remove a tag and save, put it back and save, add another and save: the tag put back stays.
         /// </summary>
@@ -358,6 +386,22 @@ namespace ElroTra.Tests
             app.Idle();
 
             Assert.Contains("no knead bread", app.Server.Store.Videos.Single(v => v.Id == "kLsourdough").Tags);
+        }
+
+        [Fact]
+        public void ReopeningSuggestedTagsStartsWithNoTagSelected()
+        {
+            using var app = AppSession.OnChannelHome();
+            var tags = OpenTags(app, "kLsourdough");
+            Tap(app, tags, "SUGGEST");
+            var vm = app.Run(() => app.Page<SuggestedTagsListPage>().ViewModel);
+            app.Run(() => vm.ItemSelectedCommand.Execute(vm.Items.Single(t => t.TagValue == "no knead bread")));
+            Back(app);
+
+            Tap(app, tags, "SUGGEST");
+
+            vm = app.Run(() => app.Page<SuggestedTagsListPage>().ViewModel);
+            app.Run(() => Assert.Equal((0, "NO TAGS SELECTED"), (vm.SelectedItemsCount, vm.FooterButton1Text)));
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using ElroTra.Mobile.Data.Models;
 using ElroTra.Proxies.Enums;
@@ -206,7 +207,7 @@ namespace ElroTra.Mobile.Data.Configuration
                 return null;
             }
 
-            return DateTime.Parse(serialized);
+            return DateTime.Parse(serialized, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         }
 
         private static Guid? GetNullableGuidPreference(string key)
@@ -262,7 +263,7 @@ namespace ElroTra.Mobile.Data.Configuration
             }
             else if (value != null)
             {
-                Preferences.Set(key, value.ToString(), _preferencesSharedName);
+                Preferences.Set(key, value.Value.ToString("o", CultureInfo.InvariantCulture), _preferencesSharedName);
             }
         }
 

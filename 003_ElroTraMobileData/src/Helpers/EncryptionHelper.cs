@@ -86,7 +86,7 @@ namespace ElroTra.Mobile.Data.Helpers
 
         public static int[] GetShuffleExchanges(int size, int key)
         {
-            var exchanges = new int[size - 1];
+            var exchanges = new int[Math.Max(size - 1, 0)];
 
             var random = new Random(key);
 

@@ -171,7 +171,7 @@ namespace ElroTra.Mobile.Data.Helpers
         public static void Move<T>(this List<T> input, int oldIndex, int newIndex)
         {
             var tmp = input[oldIndex];
-            input.Remove(tmp);
+            input.RemoveAt(oldIndex);
             input.Insert(newIndex, tmp);
         }
     }

@@ -34,6 +34,7 @@ namespace ElroTra.Mobile.Data.Helpers
 
         private bool _shouldWatchNetwork = true;
         private bool _isWatchingNetwork;
+        private int _watchCount;
 
         private NetworkHelper()
         {
@@ -65,6 +66,7 @@ namespace ElroTra.Mobile.Data.Helpers
 
             _isWatchingNetwork = true;
             _shouldWatchNetwork = true;
+            var watch = ++_watchCount;
             HasInternetAccess = Connectivity.NetworkAccess == NetworkAccess.Internet;
             HasInternetOrConstrainedAccess =
                     Connectivity.NetworkAccess == NetworkAccess.Internet || Connectivity.NetworkAccess == NetworkAccess.ConstrainedInternet;
@@ -77,7 +79,7 @@ namespace ElroTra.Mobile.Data.Helpers
             Device.StartTimer(TimeSpan.FromSeconds(30), () =>
             {
                 UpdateElroTraAvailability();
-                return _shouldWatchNetwork;
+                return _shouldWatchNetwork && watch == _watchCount;
             });
         }
 

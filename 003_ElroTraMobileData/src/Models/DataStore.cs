@@ -244,14 +244,14 @@ namespace ElroTra.Mobile.Data.Models
 
         public static void Init(bool refreshAllData)
         {
+            Akavache.Registrations.Start("ElroTra");
             if (refreshAllData)
             {
-                // These calls run on BlobCache.Secure directly, before Registrations.Start is
-                // called.
-                BlobCache.Secure.InvalidateAll();
-                BlobCache.Secure.Vacuum();
+                // These calls run on BlobCache.Secure once Registrations.Start has set it up, the
+                // vacuum after the invalidate has finished.
+                BlobCache.Secure.InvalidateAll().Wait();
+                BlobCache.Secure.Vacuum().Wait();
             }
-            Akavache.Registrations.Start("ElroTra");
         }
 
         public static async Task InsertObjectAny<T>(string key, T obj)

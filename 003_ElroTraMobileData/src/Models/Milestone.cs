@@ -58,7 +58,7 @@ namespace ElroTra.Mobile.Data.Models
             get => _milestoneType;
             set => SetField(ref _milestoneType
                 , value
-                , new List<string>() { nameof(MilestoneType), nameof(CertificateUrl), nameof(SharingUrl) });
+                , new List<string>() { nameof(MilestoneType), nameof(CertificateUrl), nameof(SharingUrl), nameof(Summary), nameof(Title), nameof(ThumbnailUrl45) });
         }
 
         public long MilestoneValue

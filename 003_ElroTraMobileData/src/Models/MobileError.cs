@@ -77,8 +77,12 @@ namespace ElroTra.Mobile.Data.Models
         public static void AddRecentPage(string page)
         {
             // The UTC time and invariant culture keep the text independent of device culture. Each
-            // entry looks like "MM/dd/yyyy HH:mm:ss.fff|page,".
+            // entry looks like "MM/dd/yyyy HH:mm:ss.fff|page,". Only the ten most recent are kept.
             _recentPages.Add(DateTime.UtcNow.ToString("MM/dd/yyyy HH:mm:ss.fff", CultureInfo.InvariantCulture) + "|" + page + ",");
+            if (_recentPages.Count > 10)
+            {
+                _recentPages.RemoveAt(0);
+            }
         }
 
         /// <summary>

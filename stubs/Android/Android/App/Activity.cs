@@ -23,6 +23,8 @@ namespace Android.App
 
         public void PerformResume() => MainLooper.Run(OnResume);
 
+        public void PerformDestroy() => MainLooper.Run(OnDestroy);
+
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
         }
@@ -32,6 +34,10 @@ namespace Android.App
         }
 
         protected virtual void OnResume()
+        {
+        }
+
+        protected virtual void OnDestroy()
         {
         }
 

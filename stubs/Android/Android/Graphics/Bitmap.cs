@@ -48,6 +48,13 @@ namespace Android.Graphics
 
         public void Recycle() => pixels = null;
 
+        public Bitmap Copy(Config config, bool isMutable)
+        {
+            var copy = new Bitmap(width, height);
+            pixels.CopyTo(copy.pixels, 0);
+            return copy;
+        }
+
         public void Dispose() => Recycle();
 
         static void WriteChunk(Stream stream, string type, byte[] data)
@@ -75,6 +82,11 @@ namespace Android.Graphics
         public class CompressFormat
         {
             public static CompressFormat Png { get; } = new CompressFormat();
+        }
+
+        public class Config
+        {
+            public static Config Argb8888 { get; } = new Config();
         }
     }
 }

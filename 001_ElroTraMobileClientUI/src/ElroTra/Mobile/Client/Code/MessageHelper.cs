@@ -59,6 +59,7 @@ namespace ElroTra.Mobile.Client.Code
         }
 
         private static bool _showCaptchaMessage { get; set; } = true;
+        private static int _messageShowings;
         private static bool _isMessageVisible
         {
             get
@@ -142,24 +143,30 @@ namespace ElroTra.Mobile.Client.Code
                             messageView.MessageSecondLine = secondLine;
                             popupInstance.IsVisible = true;
                             messageView.IsVisible = true;
-                            await NavigationHelper.PushPopupAsync(popupInstance);
 
                             // A duration of zero or less keeps the message until OK is tapped. For
-                            // example, 3000 closes it after three seconds.
+                            // example, 3000 closes it after three seconds, if this showing of the
+                            // message is still the top popup then.
+                            var showing = ++_messageShowings;
                             if (duration > 0)
                             {
                                 Device.StartTimer(TimeSpan.FromMilliseconds(duration), () =>
                                    {
-                                       popupInstance.IsVisible = false;
-                                       ClosePopup();
+                                       if (showing == _messageShowings && Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.LastOrDefault() == popupInstance)
+                                       {
+                                           popupInstance.IsVisible = false;
+                                           ClosePopup();
+                                       }
                                        return false;
                                    });
                             }
+                            await NavigationHelper.PushPopupAsync(popupInstance);
                         }
                         else if (messageView.MessageType <= messageType)
                         {
                             messageView.MessageType = messageType;
                             messageView.Message = message;
+                            messageView.MessageSecondLine = secondLine;
                         }
                         result.SetResult(true);
                     }
