@@ -210,14 +210,7 @@ namespace ElroTra.Tests
         public void ACannedResponseAddedAfterTheSelectPageWasOpenedIsListed()
         {
             using var app = AppSession.OnChannelHome();
-            var comments = OpenComments(app);
-            app.Run(() => comments.ItemLongPressedCommand.Execute(comments.Items.First()));
-            app.Idle();
-            var select = app.Run(() => app.Page<CannedResponseSelectPage>().ViewModel);
-            app.Run(() => app.Activity.OnBackPressed());
-            app.Idle();
-            AccountAndMenuJobTests.Menu(app, "CannedResponses");
-            var list = app.Run(() => app.Page<CannedResponsesListPage>().ViewModel);
+            var (select, list) = OpenSelectPageThenCannedResponses(app);
             app.Run(() => list.FooterButton1Command.Execute(null));
             app.Idle();
             app.Run(() =>
@@ -241,14 +234,7 @@ namespace ElroTra.Tests
             {
                 app.Server.Store.CannedResponses.Add(Canned("Thanks", DateTime.UtcNow.AddDays(-1)));
             }
-            var comments = OpenComments(app);
-            app.Run(() => comments.ItemLongPressedCommand.Execute(comments.Items.First()));
-            app.Idle();
-            var select = app.Run(() => app.Page<CannedResponseSelectPage>().ViewModel);
-            app.Run(() => app.Activity.OnBackPressed());
-            app.Idle();
-            AccountAndMenuJobTests.Menu(app, "CannedResponses");
-            var list = app.Run(() => app.Page<CannedResponsesListPage>().ViewModel);
+            var (select, list) = OpenSelectPageThenCannedResponses(app);
             app.Run(() => list.ItemSelectedCommand.Execute(list.Items.Single()));
             app.Idle();
             app.Run(() =>
@@ -340,6 +326,23 @@ namespace ElroTra.Tests
             Id = Store.ToGuid(id), YouTubeId = id, ParentThreadId = thread, IsReply = true, VideoId = video, AuthorChannelId = author,
             AuthorChannelName = author, Comment = "Reply " + id, CommentDate = DateTime.UtcNow.AddHours(-hoursAgo)
         };
+
+        /// <summary>
+        /// Long-presses a comment, which opens the canned response select page, goes back and opens Canned Responses from
+        /// the Menu.
+        /// </summary>
+        static (CannedResponseSelectPageViewModel Select, CannedResponsesListPageViewModel List) OpenSelectPageThenCannedResponses(AppSession app)
+        {
+            var comments = OpenComments(app);
+            app.Run(() => comments.ItemLongPressedCommand.Execute(comments.Items.First()));
+            app.Idle();
+            var select = app.Run(() => app.Page<CannedResponseSelectPage>().ViewModel);
+            app.Run(() => app.Activity.OnBackPressed());
+            app.Idle();
+            AccountAndMenuJobTests.Menu(app, "CannedResponses");
+            var list = app.Run(() => app.Page<CannedResponsesListPage>().ViewModel);
+            return (select, list);
+        }
 
         static TagExplorerPageViewModel Explore(AppSession app, string tag)
         {
