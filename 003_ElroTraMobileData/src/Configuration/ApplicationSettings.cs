@@ -229,7 +229,11 @@ namespace ElroTra.Mobile.Data.Configuration
                 {
                     await DataStore.InsertObject(ContextChannelSettings);
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    if (LogLevels.Error >= LogLevel)
+                        await DataStore.InsertObject(MobileError.GetMobileError(ex.ToString(), "", LogLevels.Error, ContextUserId, ContextChannelYouTubeId, null, false, nameof(ApplicationSettings) + "." + nameof(SaveContextChannelSettings)));
+                }
             }).ConfigureAwait(false);
         }
 
