@@ -1,47 +1,34 @@
 using System;
-using System.Threading.Tasks;
-using System.Windows.Input;
 using ElroTra.Mobile.Client.Code;
-using ElroTra.Mobile.Client.UI.Controls;
-using ElroTra.Mobile.Services;
-using Xamarin.Essentials;
-using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace ElroTra.Mobile.Client.UI
 {
-    public class FeedbackPageViewModel : BasePageViewModel
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FeedbackPage : BasePage<FeedbackPageViewModel>
     {
-        /// <summary>
-        /// A new Uri is built on each access.
-        /// </summary>
-        private Uri HelpCenter => new Uri("https://help-center.example/hc/en-us");
 
 
-        public ICommand OpenWebCommand { get; private set; }
-
-        public FeedbackPageViewModel()
+        public override FeedbackPageViewModel ViewModel
         {
-            // The command parameter is ignored, so this always opens the help center.
-            OpenWebCommand = new Command<object>(async (x) => await OpenBrowser(HelpCenter));
+            // Yields null, not an exception, for any other BindingContext.
+            get { return BindingContext as FeedbackPageViewModel; }
+            set { BindingContext = value; }
         }
 
-        async Task OpenBrowser(Uri uri)
+        public FeedbackPage()
         {
+
             try
             {
-                // SystemPreferred uses the platform's in-app browser where available. A failure
-                // is logged and shown.
-                await Browser.OpenAsync(uri, BrowserLaunchMode.SystemPreferred);
+                InitializeComponent();
             }
             catch (Exception ex)
             {
-                Logger.LogError(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName, System.Reflection.MethodBase.GetCurrentMethod().Name, ex, true);
+                // Load failures are only logged; the page is still created, possibly blank and
+                // with a null ViewModel.
+                Logger.LogError(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName, System.Reflection.MethodBase.GetCurrentMethod().Name, ex);
             }
-        }
-
-        public void LoadViewModel()
-        {
-
         }
     }
 }
