@@ -261,11 +261,9 @@ namespace ElroTra.Mobile.Services
             }
         }
 
-        public static async Task<BestPracticeEmailReport> SendBestPracticeEmailAsync(BestPracticeEmailReport viewModel)
+        public static async Task<BestPracticeEmailReport> SendBestPracticeEmailAsync(BestPracticeEmailReport report)
         {
-            var mailReport = await PostRemoteAsync<BestPracticeEmailReport>(ApplicationSettings.GetFullUrl($"/mobileapi/bestpractices/SendEmailReport_v2"), viewModel).ConfigureAwait(continueOnCapturedContext: false);
-
-            return mailReport;
+            return await PostRemoteAsync<BestPracticeEmailReport>(ApplicationSettings.GetFullUrl($"/mobileapi/bestpractices/SendEmailReport_v2"), report).ConfigureAwait(continueOnCapturedContext: false);
         }
     }
 }

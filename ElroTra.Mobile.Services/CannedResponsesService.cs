@@ -85,15 +85,15 @@ namespace ElroTra.Mobile.Services
 					return null;
 
 				//Convert proxy to local
-				var allCannedResponses = remoteCannedResponses
+				var changedCannedResponses = remoteCannedResponses
 					.Select(p => new CannedResponse(p))
 					.ToList();
 
 				//Save to local
-				await DataStore.InsertObjects(allCannedResponses);
+				await DataStore.InsertObjects(changedCannedResponses);
 
 				//Return local
-				return allCannedResponses;
+				return changedCannedResponses;
 			}
 			finally
 			{

@@ -29,9 +29,7 @@ namespace ElroTra.Mobile.Services
 
 		public static async Task<Channel> GetLocalAsync(Guid id)
 		{
-			var list = await DataStore.GetObject<Channel>(key: BaseModel.BuildDataStoreKey(new string[] { id.ToString() }));
-
-			return list;
+			return await DataStore.GetObject<Channel>(key: BaseModel.BuildDataStoreKey(new string[] { id.ToString() }));
 		}
 
 		public static async Task<Channel> GetSubscriberCountRemoteAsync(string channelYouTubeId)
@@ -42,10 +40,10 @@ namespace ElroTra.Mobile.Services
 				return null;
 
 			//Prevent API calls from being maxed out, only allow once every minute per app run
-			int maxTimeInMinutesBetweenSubscriberCheck = 1;
+			int minMinutesBetweenSubscriberChecks = 1;
 			// The timestamp is set before the request, so a failed call still uses up the
 			// one-minute window, and callers get the stale local channel until it ends.
-			if (ApplicationSettings.LiveSubscriberCountLastRefreshed == null || DateTime.UtcNow.Subtract(ApplicationSettings.LiveSubscriberCountLastRefreshed.Value).TotalMinutes > maxTimeInMinutesBetweenSubscriberCheck)
+			if (ApplicationSettings.LiveSubscriberCountLastRefreshed == null || DateTime.UtcNow.Subtract(ApplicationSettings.LiveSubscriberCountLastRefreshed.Value).TotalMinutes > minMinutesBetweenSubscriberChecks)
 			{
 				//Get from remote
 				ApplicationSettings.LiveSubscriberCountLastRefreshed = DateTime.UtcNow;

@@ -32,9 +32,9 @@ namespace ElroTra.Mobile.Services
 
             var searchTagAutocompleteTags = new List<string>();
             var searchTagAutocompleteTasks = new List<Task<string>>();
-            foreach (var vt in videoSearchTags.Tags.Select(t => t.Tag).Take(5))
+            foreach (var searchTag in videoSearchTags.Tags.Select(t => t.Tag).Take(5))
             {
-                var task = TagExplorerService.GetAutoCompleteAsync(vt);
+                var task = TagExplorerService.GetAutoCompleteAsync(searchTag);
                 searchTagAutocompleteTasks.Add(task);
             }
 

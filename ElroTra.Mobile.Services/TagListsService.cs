@@ -61,8 +61,8 @@ namespace ElroTra.Mobile.Services
                 var latest = (await DataStore.GetObjects<TagList>(BaseModel.BuildDataStoreKey(BaseModel.DataStoreChannelId))).OrderByDescending(n => n.DateModified).FirstOrDefault();
                 // The newest local DateModified limits the fetch to changes since then; with no
                 // local lists the literal "null" is sent.
-                var url = latest?.DateModified.ConvertToModifiedSinceUrlParameter() ?? "null";
-                var result = await GetRemoteAsync<List<TagListProxy_v2>>(Data.Configuration.ApplicationSettings.GetFullUrl("/mobileapi/taglists/getall_v3?modifiedSince=" + url)).ConfigureAwait(false);
+                var modifiedSince = latest?.DateModified.ConvertToModifiedSinceUrlParameter() ?? "null";
+                var result = await GetRemoteAsync<List<TagListProxy_v2>>(Data.Configuration.ApplicationSettings.GetFullUrl("/mobileapi/taglists/getall_v3?modifiedSince=" + modifiedSince)).ConfigureAwait(false);
                 if (result == null) return null;
                 var tagLists = result.Select(p => new TagList(p)).ToList();
                 // Only the changed lists returned by the server are stored, and only those are

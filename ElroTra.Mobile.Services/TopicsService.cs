@@ -43,8 +43,8 @@ namespace ElroTra.Mobile.Services
                 var latest = (await DataStore.GetObjects<Topic>(BaseModel.BuildDataStoreKey(BaseModel.DataStoreChannelId))).OrderByDescending(n => n.DateModified).FirstOrDefault();
                 // Sync is incremental from the newest local DateModified, or the literal "null"
                 // when nothing is stored.
-                var url = latest?.DateModified.ConvertToModifiedSinceUrlParameter() ?? "null";
-                var result = await GetRemoteAsync<List<VideoTopicProxy>>(Data.Configuration.ApplicationSettings.GetFullUrl("/mobileapi/topics/getall_v3?modifiedSince=" + url)).ConfigureAwait(false);
+                var modifiedSince = latest?.DateModified.ConvertToModifiedSinceUrlParameter() ?? "null";
+                var result = await GetRemoteAsync<List<VideoTopicProxy>>(Data.Configuration.ApplicationSettings.GetFullUrl("/mobileapi/topics/getall_v3?modifiedSince=" + modifiedSince)).ConfigureAwait(false);
                 if (result == null) return null;
                 var topics = result.Select(p => new Topic(p)).ToList();
                 // Returns only the topics changed since the last sync, not every stored topic.

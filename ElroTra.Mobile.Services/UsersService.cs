@@ -20,8 +20,7 @@ namespace ElroTra.Mobile.Services
             // locally here.
             var result = await GetRemoteAsync<UserProxy_v2>(ApplicationSettings.GetFullUrl("/mobileapi/users/getincludingyoutubechannels_v3"), currentUser).ConfigureAwait(false);
             if (result == null) return null;
-            var user = new User(result);
-            return user;
+            return new User(result);
         }
 
         public static async Task<User> LoginAsync(string accessToken, string refreshToken)

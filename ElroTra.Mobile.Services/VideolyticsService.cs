@@ -13,8 +13,8 @@ namespace ElroTra.Mobile.Services
             {
                 // Example: 1000 views with 40 likes and 10 comments gives "About 1 Comment or Like
                 // per 20 Views".
-                var viewsPerComment = 1.0 * views / (likes + comments);
-                return "About 1 Comment or Like per " + viewsPerComment.ToString("0.#") + " Views";
+                var viewsPerInteraction = 1.0 * views / (likes + comments);
+                return "About 1 Comment or Like per " + viewsPerInteraction.ToString("0.#") + " Views";
             }
             return "No Comments or Likes";
         }
@@ -25,12 +25,12 @@ namespace ElroTra.Mobile.Services
             {
                 // Interactions per view, the reverse of the text version. Example: 50 interactions
                 // over 1000 views is 0.05, orange. Zero views gives infinity, which is green.
-                var viewsPerComment = (likes + comments) / (1.0 * views);
-                if (viewsPerComment >= 0.065)
+                var interactionsPerView = (likes + comments) / (1.0 * views);
+                if (interactionsPerView >= 0.065)
                 {
                     return Color.Green;
                 }
-                else if (viewsPerComment > 0.035)
+                else if (interactionsPerView > 0.035)
                 {
                     return Color.Orange;
                 }

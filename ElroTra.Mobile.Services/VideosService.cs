@@ -147,10 +147,8 @@ namespace ElroTra.Mobile.Services
         public static async Task<List<Video>> GetLocalAsync()
         {
             var path = BaseModel.BuildDataStoreKey(BaseModel.DataStoreChannelId);
-            var res = (await DataStore.GetObjects<Video>(path)
+            return (await DataStore.GetObjects<Video>(path)
                     .ConfigureAwait(false)).Where(v => !v.IsDeleted && !string.IsNullOrWhiteSpace(v.Title)).ToList();
-
-            return res;
         }
 
         public static async Task<GetRemoteResult<Video>> GetRemoteAsync()
