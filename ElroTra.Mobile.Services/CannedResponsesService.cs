@@ -46,7 +46,7 @@ namespace ElroTra.Mobile.Services
 
 		public static async Task<List<CannedResponse>> GetLocalAsync()
 		{
-			return await DataStore.GetObjects<CannedResponse>(key: BaseModel.BuildDataStoreKey(new string[] { BaseModel.DataStoreChannelId }));
+			return await DataStore.GetObjects<CannedResponse>(keyFragment: BaseModel.BuildDataStoreKey(new string[] { BaseModel.DataStoreChannelId }));
 		}
 
 		public static int GetMaxAllowed(User user)
@@ -71,7 +71,7 @@ namespace ElroTra.Mobile.Services
 			{
 				_isGettingRemote = true;
 				//Get last modified date from local
-				var localCannedResponse = (await DataStore.GetObjects<CannedResponse>(key: BaseModel.BuildDataStoreKey(new string[] { BaseModel.DataStoreChannelId })))
+				var localCannedResponse = (await DataStore.GetObjects<CannedResponse>(keyFragment: BaseModel.BuildDataStoreKey(new string[] { BaseModel.DataStoreChannelId })))
 					.OrderByDescending(n => n.DateModified).FirstOrDefault();
 				// The newest local DateModified drives an incremental fetch; with nothing stored
 				// locally, the literal "null" is sent to request everything.

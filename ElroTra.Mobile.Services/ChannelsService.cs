@@ -24,17 +24,17 @@ namespace ElroTra.Mobile.Services
 
 		public static async Task<List<Channel>> GetByUserIdLocalAsync(Guid userId)
 		{
-			return await DataStore.GetObjects<Channel>(key: BaseModel.BuildDataStoreKey(new string[] { userId.ToString() }));
+			return await DataStore.GetObjects<Channel>(keyFragment: BaseModel.BuildDataStoreKey(new string[] { userId.ToString() }));
 		}
 
 		public static async Task<Channel> GetLocalAsync(Guid id)
 		{
-			return await DataStore.GetObject<Channel>(key: BaseModel.BuildDataStoreKey(new string[] { id.ToString() }));
+			return await DataStore.GetObject<Channel>(keyFragment: BaseModel.BuildDataStoreKey(new string[] { id.ToString() }));
 		}
 
 		public static async Task<Channel> GetSubscriberCountRemoteAsync(string channelYouTubeId)
 		{
-			var allChannels = await DataStore.GetObjects<Channel>(key: BaseModel.BuildDataStoreKey(new string[] { BaseModel.DataStoreUserId }));
+			var allChannels = await DataStore.GetObjects<Channel>(keyFragment: BaseModel.BuildDataStoreKey(new string[] { BaseModel.DataStoreUserId }));
 			var localChannel = allChannels.Where(c => c.YouTubeId == channelYouTubeId).FirstOrDefault();
 			if (localChannel == null)
 				return null;
@@ -73,7 +73,7 @@ namespace ElroTra.Mobile.Services
 			//Explicitly setting these as empty string in case exception happens after assignment and we want to log parsed string
 			string subscriberCountString = "";
 
-			var allChannels = await DataStore.GetObjects<Channel>(key: BaseModel.BuildDataStoreKey(new string[] { BaseModel.DataStoreUserId }));
+			var allChannels = await DataStore.GetObjects<Channel>(keyFragment: BaseModel.BuildDataStoreKey(new string[] { BaseModel.DataStoreUserId }));
 			var localChannel = allChannels.Where(c => c.YouTubeId == channelYouTubeId).FirstOrDefault();
 			if (localChannel == null)
 				return null;

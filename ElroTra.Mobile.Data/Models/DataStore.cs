@@ -168,13 +168,13 @@ namespace ElroTra.Mobile.Data.Models
             return results.ToString();
         }
 
-        public static async Task<List<string>> GetValidKeys(List<string> allKeys)
+        public static async Task<List<string>> GetValidKeys(List<string> candidateKeys)
         {
             var existingKeys = await _cache.GetAllKeys();
 
             // Only keys present in the cache are kept, so a batch read or delete never asks for a
             // missing key. Order and duplicates in the input are kept.
-            return allKeys.Where(ak => existingKeys.Contains(ak)).ToList();
+            return candidateKeys.Where(ak => existingKeys.Contains(ak)).ToList();
         }
 
         static async Task<List<string>> GetKeysByFragment<T>(string keyFragment)
@@ -207,22 +207,21 @@ namespace ElroTra.Mobile.Data.Models
 
         public static async Task<T> GetObjectAny<T>(string key)
         {
-            T results = await _cache.GetObject<T>(key);
-            return results;
+            return await _cache.GetObject<T>(key);
         }
 
-        public static async Task<T> GetObject<T>(string key) where T : BaseModel
+        public static async Task<T> GetObject<T>(string keyFragment) where T : BaseModel
         {
-            var results = await GetObjects<T>(key);
+            var results = await GetObjects<T>(keyFragment);
 
             // When several keys match the fragment, which one comes first depends on the order
             // GetObjects returns.
             return results.FirstOrDefault();
         }
 
-        public static async Task<List<T>> GetObjects<T>(string key) where T : BaseModel
+        public static async Task<List<T>> GetObjects<T>(string keyFragment) where T : BaseModel
         {
-            var keys = await GetKeysByFragment<T>(key);
+            var keys = await GetKeysByFragment<T>(keyFragment);
             return await GetObjects<T>(keys);
         }
 

@@ -90,7 +90,7 @@ namespace ElroTra.Mobile.Data.Models
         /// </summary>
         public MobileErrorProxy ConvertToProxy()
         {
-            MobileErrorProxy proxy = new MobileErrorProxy()
+            return new MobileErrorProxy()
             {
                 ClientDateLogged = ClientDateLogged,
                 ClientVersion = ClientVersion,
@@ -110,20 +110,18 @@ namespace ElroTra.Mobile.Data.Models
                 UserId = UserId,
                 YouTubeChannelId = ChannelYouTubeId
             };
-
-            return proxy;
         }
 
         public static MobileError GetMobileError(string details
             , string idForUser
             , LogLevels logLevel
             , Guid? contextUserId
-            , string contextChannelId
+            , string contextChannelYouTubeId
             , Guid? serverErrorId
             , bool displayedToUser
             , string location)
         {
-            MobileError mobileError = new MobileError
+            return new MobileError
             {
                 ClientDateLogged = DateTime.Now,
                 ClientVersion = AppInfo.VersionString,
@@ -142,10 +140,8 @@ namespace ElroTra.Mobile.Data.Models
                 RecentPages = string.Join(",", _recentPages.Take(10).Reverse().ToList()),
                 ServerErrorId = serverErrorId,
                 UserId = contextUserId,
-                ChannelYouTubeId = contextChannelId
+                ChannelYouTubeId = contextChannelYouTubeId
             };
-
-            return mobileError;
         }
 
         #endregion Methods

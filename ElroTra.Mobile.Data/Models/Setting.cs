@@ -205,17 +205,17 @@ namespace ElroTra.Mobile.Data.Models
                 }
                 else if (Milestones_ShowSubscribers || Milestones_ShowUploads || Milestones_ShowViews)
                 {
-                    string fi = "Showing:";
+                    string description = "Showing:";
                     // Fragments always come out in Subs, Views, Uploads order, whatever order the
                     // flags were set in.
-                    fi += Milestones_ShowSubscribers ? " Subs &" : "";
-                    fi += Milestones_ShowViews ? " Views &" : "";
-                    fi += Milestones_ShowUploads ? " Uploads &" : "";
+                    description += Milestones_ShowSubscribers ? " Subs &" : "";
+                    description += Milestones_ShowViews ? " Views &" : "";
+                    description += Milestones_ShowUploads ? " Uploads &" : "";
                     // Every fragment ends in " &", so dropping the last two characters removes the
                     // trailing one. For example, Subs and Views give "Showing: Subs & Views &",
                     // which becomes "Showing: Subs & Views". This branch runs only with at least
                     // one flag set, so the string is always long enough.
-                    return fi.Substring(0, fi.Length - 2);
+                    return description.Substring(0, description.Length - 2);
                 }
                 return "Showing: No Milestones Selected";
             }
@@ -226,17 +226,17 @@ namespace ElroTra.Mobile.Data.Models
             get
             {
                 // How many of the possible news sources are selected...
-                int x = 0;
-                x += News_ShowYouTubeCreatorsBlog == true ? 1 : 0;
-                x += News_ShowElroTraBlog == true ? 1 : 0;
-                x += News_ShowTheVideoInk == true ? 1 : 0;
-                x += News_ShowTubeFilter == true ? 1 : 0;
-                x += News_ShowTubularInsights == true ? 1 : 0;
-                x += News_ShowWeAreTheUnicorns == true ? 1 : 0;
+                int selectedSourceCount = 0;
+                selectedSourceCount += News_ShowYouTubeCreatorsBlog == true ? 1 : 0;
+                selectedSourceCount += News_ShowElroTraBlog == true ? 1 : 0;
+                selectedSourceCount += News_ShowTheVideoInk == true ? 1 : 0;
+                selectedSourceCount += News_ShowTubeFilter == true ? 1 : 0;
+                selectedSourceCount += News_ShowTubularInsights == true ? 1 : 0;
+                selectedSourceCount += News_ShowWeAreTheUnicorns == true ? 1 : 0;
                 // The count covers six flags, but the total is the number of NewsSourceTypes
                 // names, so adding an enum member raises the "of" figure without a new flag here.
                 // Three flags set with N names gives "Showing: 3 of N News Sources".
-                return "Showing: " + x.ToString() + " of " + Enum.GetNames(typeof(NewsSourceTypes)).Length.ToString() + " News Sources";
+                return "Showing: " + selectedSourceCount.ToString() + " of " + Enum.GetNames(typeof(NewsSourceTypes)).Length.ToString() + " News Sources";
             }
         }
 
@@ -272,13 +272,13 @@ namespace ElroTra.Mobile.Data.Models
                 }
                 else if (Videos_ShowPublic || Videos_ShowUnlisted || Videos_ShowPrivate)
                 {
-                    string fi = "Showing: Recent";
-                    fi += Videos_ShowPublic ? " Public &" : "";
-                    fi += Videos_ShowUnlisted ? " Unlisted  &" : "";
-                    fi += Videos_ShowPrivate ? " Private &" : "";
+                    string description = "Showing: Recent";
+                    description += Videos_ShowPublic ? " Public &" : "";
+                    description += Videos_ShowUnlisted ? " Unlisted  &" : "";
+                    description += Videos_ShowPrivate ? " Private &" : "";
                     // This uses the same trim as for milestones: Public alone gives "Showing:
                     // Recent Public &", which becomes "Showing: Recent Public".
-                    return fi.Substring(0, fi.Length - 2);
+                    return description.Substring(0, description.Length - 2);
                 }
                 return "Showing: No Videos Selected";
             }
