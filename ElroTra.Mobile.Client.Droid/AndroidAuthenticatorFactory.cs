@@ -15,9 +15,7 @@ namespace ElroTra.Mobile.Client.Droid
         /// </summary>
         public Authenticator GetAuthenticator(string clientId, string clientSecret, string scope, Uri authorizeUrl, Uri redirectUrl, Uri accessTokenUrl)
         {
-            var cs = clientSecret;
-
-            return new AndroidAuthenticator(clientId, cs, scope, authorizeUrl, redirectUrl, accessTokenUrl);
+            return new AndroidAuthenticator(clientId, clientSecret, scope, authorizeUrl, redirectUrl, accessTokenUrl);
         }
     }
 }

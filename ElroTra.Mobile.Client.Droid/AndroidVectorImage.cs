@@ -4,7 +4,7 @@ using Android.Graphics.Drawables;
 using Plugin.CurrentActivity;
 using ElroTra.Mobile.Client.Code;
 using Xamarin.Forms;
-using Context = AndroidX.Core.Content.ContextCompat;
+using AndroidX.Core.Content;
 
 [assembly: Xamarin.Forms.Dependency(typeof(ElroTra.Mobile.Client.Droid.AndroidVectorImage))]
 namespace ElroTra.Mobile.Client.Droid
@@ -15,8 +15,8 @@ namespace ElroTra.Mobile.Client.Droid
         {
             // The filename argument is ignored; the drawable is always looked up by the fixed name
             // CheckboxChecked25 through reflection on the generated resource class.
-            var thunmbnail = (int)typeof(Resource.Drawable).GetField("CheckboxChecked25").GetValue(null);
-            var drawable = Context.GetDrawable(CrossCurrentActivity.Current.AppContext, thunmbnail);
+            var drawableId = (int)typeof(Resource.Drawable).GetField("CheckboxChecked25").GetValue(null);
+            var drawable = ContextCompat.GetDrawable(CrossCurrentActivity.Current.AppContext, drawableId);
 
             byte[] bitmapData = null;
 

@@ -50,7 +50,7 @@ namespace ElroTra.Mobile.Client.Droid
 
                 CustomTabsConfiguration.CustomTabsClosingMessage = null;
 
-                var cachProvider = new FFImageLoading.Config.Configuration()
+                var imageLoadingConfiguration = new FFImageLoading.Config.Configuration()
                 {
                     ExecuteCallbacksOnUIThread = true,
                     HttpHeadersTimeout = 300,
@@ -64,9 +64,9 @@ namespace ElroTra.Mobile.Client.Droid
             AndroidClientHandler handler = new AndroidClientHandler() { ConnectTimeout = TimeSpan.FromMinutes(5) };
             handler.AutomaticDecompression = System.Net.DecompressionMethods.GZip | System.Net.DecompressionMethods.Deflate;
 
-                cachProvider.HttpClient = new HttpClient(handler);
+                imageLoadingConfiguration.HttpClient = new HttpClient(handler);
 
-                FFImageLoading.ImageService.Instance.Initialize(cachProvider);
+                FFImageLoading.ImageService.Instance.Initialize(imageLoadingConfiguration);
 
                 // The renderer is initialised only after the image service has been given its
                 // configuration.
@@ -179,12 +179,12 @@ namespace ElroTra.Mobile.Client.Droid
                 // Calendars for the current Thai or Saudi Arabic locale are created up front, and
                 // the branch below is never entered at run time, since no working directory has
                 // that name.
-                var unknownLocale = global::Java.Util.Locale.Default.ToString();
-                if (unknownLocale == "th_TH")
+                var currentLocale = global::Java.Util.Locale.Default.ToString();
+                if (currentLocale == "th_TH")
                 {
                     var thaiCalendar = new System.Globalization.ThaiBuddhistCalendar();
                 }
-                else if (unknownLocale == "ar_SA")
+                else if (currentLocale == "ar_SA")
                 {
                     var arabCalendar = new System.Globalization.UmAlQuraCalendar();
                 }
