@@ -54,7 +54,7 @@ namespace ElroTra.Mobile.Client
             // Returns the live context channel when one is set and falls back to this property's
             // own value otherwise. Until a channel is first set, that fallback is the empty
             // default instance. After ChangeContextChannel(null), both are null.
-            get => (Channel)((Channel)GetValue(ContextChannelProperty) ?? (Channel)GetValue(ContextChannelForBindingProperty));
+            get => (Channel)GetValue(ContextChannelProperty) ?? (Channel)GetValue(ContextChannelForBindingProperty);
             private set => SetValue(ContextChannelForBindingProperty, value);
         }
 
@@ -79,7 +79,7 @@ namespace ElroTra.Mobile.Client
 
         public User ContextUserForBinding
         {
-            get => (User)((User)GetValue(ContextUserProperty) ?? (User)GetValue(ContextUserForBindingProperty));
+            get => (User)GetValue(ContextUserProperty) ?? (User)GetValue(ContextUserForBindingProperty);
             private set => SetValue(ContextUserForBindingProperty, value);
         }
 
@@ -103,7 +103,7 @@ namespace ElroTra.Mobile.Client
 
         public Video ContextVideoForBinding
         {
-            get => (Video)((Video)GetValue(ContextVideoProperty) ?? (Video)GetValue(ContextVideoForBindingProperty));
+            get => (Video)GetValue(ContextVideoProperty) ?? (Video)GetValue(ContextVideoForBindingProperty);
             private set => SetValue(ContextVideoForBindingProperty, value);
         }
 

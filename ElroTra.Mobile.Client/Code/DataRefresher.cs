@@ -63,8 +63,8 @@ namespace ElroTra.Mobile.Client.Code
                     // Next time a remote call is allowed: last retrieval plus 10 minutes, or now
                     // when there has been none. Example: last at 12:00 means calls are allowed
                     // from 12:10.
-                    var MinutesSinceLastRetrieval = ApplicationSettings.ApiSubscriberLastRetrieval?.AddMinutes(10) ?? DateTime.UtcNow;
-                    if (DateTime.Compare(MinutesSinceLastRetrieval, DateTime.UtcNow) <= 0)
+                    var nextAllowedRetrieval = ApplicationSettings.ApiSubscriberLastRetrieval?.AddMinutes(10) ?? DateTime.UtcNow;
+                    if (DateTime.Compare(nextAllowedRetrieval, DateTime.UtcNow) <= 0)
                     {
                         // The timestamp is stored before the call, so a failed or null result
                         // still uses up the 10-minute window.

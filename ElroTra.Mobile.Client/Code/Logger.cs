@@ -57,7 +57,7 @@ namespace ElroTra.Mobile.Client.Code
                     return;
                 }
 
-                bool notifyErrorServer = false;
+                bool skipErrorServer = false;
 
                 // The full text of the exception, including inner exceptions and stack trace, is
                 // also used for the text matches below.
@@ -75,19 +75,19 @@ namespace ElroTra.Mobile.Client.Code
                 {
                     userMessage = "Your device currently has a bad internet connection. You may need to restart your device, reset your wifi, or find a stronger connection.";
                     includeId = false;
-                    notifyErrorServer = true;
+                    skipErrorServer = true;
                 }
                 else if (ex is CaptchaException || exceptionMessage.ToLower().Contains("network may be sending automated queries"))
                 {
                     userMessage = "Due to YouTube limitations, you will need to wait approximately 15 - 30 minutes before using Tag Explorer or Suggested Tags again.";
                     includeId = false;
-                    notifyErrorServer = true;
+                    skipErrorServer = true;
                 }
                 else if (ex is NoInternetException)
                 {
                     userMessage = "Your device is currently not connected to the internet. Please connect to the internet and try again.";
                     includeId = false;
-                    notifyErrorServer = true;
+                    skipErrorServer = true;
                 }
                 else if (ex is OAuthException || ex is LocalOAuthException)
                 {
@@ -104,14 +104,14 @@ namespace ElroTra.Mobile.Client.Code
                     userMessage = "You have exceeded the limit of Tag Explorer & Suggested Tag searches allowed in a 24 hour period. Please try again later.";
                     showMessage = true;
                     includeId = false;
-                    notifyErrorServer = true;
+                    skipErrorServer = true;
                 }
                 else if (ex is YouTubeTagQuotaHitException)
                 {
                     userMessage = "You have exceeded YouTube's limit for tag searches. Please wait 20 minutes and try again.";
                     showMessage = true;
                     includeId = false;
-                    notifyErrorServer = true;
+                    skipErrorServer = true;
                 }
                 else if (ex is SslException)
                 {
@@ -147,9 +147,9 @@ namespace ElroTra.Mobile.Client.Code
                     MessageHelper.ShowError(userMessage);
                 }
 
-                // Despite its name, notifyErrorServer stops sending: network, captcha and quota
-                // errors are shown to the user but never sent to the error service.
-                if (ex is CaptchaException || notifyErrorServer)
+                // Network, captcha and quota errors are shown to the user but never sent to the
+                // error service.
+                if (ex is CaptchaException || skipErrorServer)
                 {
                     // Don't log exceptions in our system
                     return;

@@ -454,7 +454,7 @@ namespace ElroTra.Mobile.Client.UI
         {
             try
             {
-                if (!(((Popup)SettingsPopup).PopupContent is ElroTra.Mobile.Client.Code.Interfaces.ICommentsPopUpContentView))
+                if (!(SettingsPopup.PopupContent is ElroTra.Mobile.Client.Code.Interfaces.ICommentsPopUpContentView))
                 {
                     SettingsPopup.ViewModel.PopupButton1TapCommand = null;
                 }
@@ -488,7 +488,7 @@ namespace ElroTra.Mobile.Client.UI
                 {
                     try
                     {
-                        var originalValue = 0;
+                        var displayedCount = 0;
                         // The step size keeps the count-up animation to about fifty ticks, 50 ms
                         // apart. For example, 200 new items gives 200/50 = 4, minus 1 = 3, so the
                         // badge rises by 3 per tick (67 ticks, about 3.4 s). For 10 items, 0.2
@@ -497,20 +497,20 @@ namespace ElroTra.Mobile.Client.UI
                         // step of 1.
                         var step = Math.Max(1, Convert.ToInt32(newItemsCount / 50d) - 1);
 
-                        while (originalValue < newItemsCount)
+                        while (displayedCount < newItemsCount)
                         {
                             // The last step is clamped so the badge never shows more than
                             // newItemsCount.
-                            if ((originalValue + step) <= newItemsCount)
+                            if ((displayedCount + step) <= newItemsCount)
                             {
-                                originalValue = originalValue + step;
+                                displayedCount = displayedCount + step;
                             }
                             else
                             {
-                                originalValue = newItemsCount;
+                                displayedCount = newItemsCount;
                             }
 
-                            NewItemsCount = originalValue.ToString();
+                            NewItemsCount = displayedCount.ToString();
 
                             await Task.Delay(50);
                         }

@@ -95,10 +95,10 @@ namespace ElroTra.Mobile.Client.UI
                 // When the service reports failure, the list stays as it is and no success event
                 // is tracked.
                 if (!response) return;
-                var removedTopic = Items.FirstOrDefault(i => i.Id == item.Id);
-                if (removedTopic != null)
+                var removedCannedResponse = Items.FirstOrDefault(i => i.Id == item.Id);
+                if (removedCannedResponse != null)
                 {
-                    var result = Items.Where(i => i.Id != removedTopic.Id).ToList();
+                    var result = Items.Where(i => i.Id != removedCannedResponse.Id).ToList();
                     // Assigning a new collection, rather than removing in place, replaces the
                     // Items reference; other items keep their order.
                     Items = new System.Collections.ObjectModel.ObservableCollection<CannedResponse>(result);

@@ -51,8 +51,8 @@ namespace ElroTra.Mobile.Client.UI
 
                 // The resource may be absent; the unselected colour then stays at the platform
                 // default.
-                if (Xamarin.Forms.Application.Current.Resources.TryGetValue("TextColorLight_ApplicationBackgroundColor", out var regularBackground) && regularBackground != null)
-                    this.UnselectedTabColor = (Color)regularBackground;
+                if (Xamarin.Forms.Application.Current.Resources.TryGetValue("TextColorLight_ApplicationBackgroundColor", out var unselectedTabColor) && unselectedTabColor != null)
+                    this.UnselectedTabColor = (Color)unselectedTabColor;
 
                 this.SelectedTabColor = Color.FromHex("#C32729");
 

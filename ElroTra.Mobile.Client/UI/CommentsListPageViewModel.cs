@@ -144,9 +144,9 @@ namespace ElroTra.Mobile.Client.UI
 
                 await CommentsService.DeleteAsync(comment);
 
-                var deletedComments = Items.Where(i => i.Id != comment.Id && i.ParentThreadId != comment.YouTubeId).ToList();
+                var remainingComments = Items.Where(i => i.Id != comment.Id && i.ParentThreadId != comment.YouTubeId).ToList();
 
-                Items = new System.Collections.ObjectModel.ObservableCollection<Comment>(deletedComments);
+                Items = new System.Collections.ObjectModel.ObservableCollection<Comment>(remainingComments);
             }
             catch (Exception ex)
             {
@@ -306,8 +306,8 @@ namespace ElroTra.Mobile.Client.UI
             {
                 return new Command((cmd) =>
                 {
-                    ((ICommentsPopUpContentView)(object)FilterPopup?.PopupContent).SaveChanges();
-                    FilterDialogClosed((IFilterView)(object)FilterPopup.PopupContent);
+                    ((ICommentsPopUpContentView)FilterPopup?.PopupContent).SaveChanges();
+                    FilterDialogClosed((IFilterView)FilterPopup.PopupContent);
                 });
             }
         }
@@ -315,7 +315,7 @@ namespace ElroTra.Mobile.Client.UI
         void FilterPopup_Disappearing(object sender, EventArgs e)
         {
             if (sender is Popup)
-                FilterDialogClosed((IFilterView)(object)FilterPopup.PopupContent);
+                FilterDialogClosed((IFilterView)FilterPopup.PopupContent);
         }
 
         async void ShowSettings()
@@ -336,7 +336,7 @@ namespace ElroTra.Mobile.Client.UI
             {
                 return new Command((cmd) =>
                 {
-                    ((ICommentsPopUpContentView)(object)SettingsPopup?.PopupContent).SaveChanges();
+                    ((ICommentsPopUpContentView)SettingsPopup?.PopupContent).SaveChanges();
                     SettingsDialogClosed();
                 });
             }

@@ -22,11 +22,11 @@ namespace ElroTra.Mobile.Client.UI
 
 		public bool AutoIncludeChannelInReply
 		{
-			get { return (bool)GetValue(AutoIncludeChannelInReplyToProperty); }
-			set { SetValue(AutoIncludeChannelInReplyToProperty, value); }
+			get { return (bool)GetValue(AutoIncludeChannelInReplyProperty); }
+			set { SetValue(AutoIncludeChannelInReplyProperty, value); }
 		}
 
-		public static readonly BindableProperty AutoIncludeChannelInReplyToProperty = BindableProperty.Create(nameof(AutoIncludeChannelInReply), typeof(bool), typeof(CommentsSettingsView));
+		public static readonly BindableProperty AutoIncludeChannelInReplyProperty = BindableProperty.Create(nameof(AutoIncludeChannelInReply), typeof(bool), typeof(CommentsSettingsView));
 
 		public bool LongPressDisabled
 		{

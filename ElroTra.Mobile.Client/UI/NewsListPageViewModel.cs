@@ -137,7 +137,7 @@ namespace ElroTra.Mobile.Client.UI
                 // expected to apply the chosen sources.
                 FilterPopup.ViewModel.PopupButton1TapCommand = new Command(async (cmd) =>
                 {
-                    await FilterDialogClosed((IFilterView)(object)FilterPopup.PopupContent);
+                    await FilterDialogClosed((IFilterView)FilterPopup.PopupContent);
                 });
 
                 await NavigationHelper.PushPopupAsync(FilterPopup);
