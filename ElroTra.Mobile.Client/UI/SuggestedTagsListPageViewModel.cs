@@ -28,7 +28,7 @@ namespace ElroTra.Mobile.Client.UI
             get { return (ICommand)GetValue(UpgradeCommandProperty); }
             set { SetValue(UpgradeCommandProperty, value); }
         }
-        CopyTagsPopup _copyTagsPage;
+        CopyTagsPopup _copyTagsPopup;
 
         public SuggestedTagsListPageViewModel()
         {
@@ -59,16 +59,16 @@ namespace ElroTra.Mobile.Client.UI
 
                 // The popup is built once and reused, while its video and tag list are refreshed
                 // on every open so it reflects the current selection.
-                if (_copyTagsPage == null)
+                if (_copyTagsPopup == null)
                 {
-                    _copyTagsPage = new CopyTagsPopup();
-                    _copyTagsPage.ViewModel.OriginatingPage = CopyTagsPopupViewModel.OriginatingPages.SuggestedTags;
+                    _copyTagsPopup = new CopyTagsPopup();
+                    _copyTagsPopup.ViewModel.OriginatingPage = CopyTagsPopupViewModel.OriginatingPages.SuggestedTags;
                 }
-                _copyTagsPage.ViewModel.PageVideo = App.Instance.ContextVideo;
+                _copyTagsPopup.ViewModel.PageVideo = App.Instance.ContextVideo;
                 // Tags are passed as plain strings in list order, which follows SortItems, so
                 // three selected tags reach the popup alphabetically.
-                _copyTagsPage.ViewModel.Tags = selectedTags.Select(t => t.TagValue).ToList();
-                await NavigationHelper.PushPopupAsync(_copyTagsPage);
+                _copyTagsPopup.ViewModel.Tags = selectedTags.Select(t => t.TagValue).ToList();
+                await NavigationHelper.PushPopupAsync(_copyTagsPopup);
             }
             catch (Exception ex)
             {

@@ -9,7 +9,7 @@ namespace ElroTra.Mobile.Client.UI
     public partial class TagExplorerPage : BasePage<TagExplorerPageViewModel>, IDisposable
     {
         private TagExplorerPage TagExplorer;
-        private SearchBar TempTest;
+        private SearchBar TagSearchBar;
 
         /// <summary>
         /// Looks up the page's own resources first, then falls back to the application's. A missing
@@ -51,19 +51,19 @@ namespace ElroTra.Mobile.Client.UI
             grid.RowDefinitions.Add(new RowDefinition { Height = 68 });
 
             // Search bar
-            TempTest = new SearchBar
+            TagSearchBar = new SearchBar
             {
                 Placeholder = "Tag",
                 TextColor = Color.White,
                 CancelButtonColor = Color.White
             };
-            Grid.SetColumnSpan(TempTest, 3);
-            TempTest.SetBinding(SearchBar.TextProperty, "SearchPhrase", BindingMode.TwoWay);
-            TempTest.SetDynamicResource(BackgroundColorProperty, "DarkHeaderBackgroundColor");
-            TempTest.SetBinding(SearchBar.SearchCommandProperty, "SearchCommand");
-            TempTest.SetDynamicResource(SearchBar.PlaceholderColorProperty, "PlaceholderColor_DarkHeaderBackgroundColor");
-            TempTest.Effects.Add(new SearchBarBackgroundColorEffect());
-            grid.Children.Add(TempTest);
+            Grid.SetColumnSpan(TagSearchBar, 3);
+            TagSearchBar.SetBinding(SearchBar.TextProperty, "SearchPhrase", BindingMode.TwoWay);
+            TagSearchBar.SetDynamicResource(BackgroundColorProperty, "DarkHeaderBackgroundColor");
+            TagSearchBar.SetBinding(SearchBar.SearchCommandProperty, "SearchCommand");
+            TagSearchBar.SetDynamicResource(SearchBar.PlaceholderColorProperty, "PlaceholderColor_DarkHeaderBackgroundColor");
+            TagSearchBar.Effects.Add(new SearchBarBackgroundColorEffect());
+            grid.Children.Add(TagSearchBar);
 
             // Scores
             var searchVolumeScore = new TagExplorerScoreView();

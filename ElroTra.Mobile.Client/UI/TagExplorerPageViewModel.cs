@@ -29,7 +29,7 @@ public class TagExplorerPageViewModel : BasePageViewModel, IPageOrientationAware
     /// <summary>
     /// Registered under the name of Item, so bindings to Item use this property.
     /// </summary>
-    public static readonly BindableProperty CompetitionScoreValueProperty = BindableProperty.Create(
+    public static readonly BindableProperty ItemProperty = BindableProperty.Create(
         nameof(Item), typeof(TagExplorer), typeof(TagExplorerPageViewModel), null, BindingMode.TwoWay);
 
     public static readonly BindableProperty ItemSelectedCommandProperty =
@@ -64,7 +64,7 @@ public class TagExplorerPageViewModel : BasePageViewModel, IPageOrientationAware
     /// </summary>
     public VideoTagsPageViewModel _videoTagsPageViewModel;
 
-    private CopyTagsPopup _copyTagsPage;
+    private CopyTagsPopup _copyTagsPopup;
 
     public bool HasPerformedSearch
     {
@@ -80,8 +80,8 @@ public class TagExplorerPageViewModel : BasePageViewModel, IPageOrientationAware
 
     public TagExplorer Item
     {
-        get => (TagExplorer)GetValue(CompetitionScoreValueProperty);
-        set => SetValue(CompetitionScoreValueProperty, value);
+        get => (TagExplorer)GetValue(ItemProperty);
+        set => SetValue(ItemProperty, value);
     }
 
     public ICommand ItemSelectedCommand
@@ -250,9 +250,9 @@ public class TagExplorerPageViewModel : BasePageViewModel, IPageOrientationAware
             }
 
             // The popup is built once and reused. Its Tags are replaced on each copy.
-            if (_copyTagsPage == null)
+            if (_copyTagsPopup == null)
             {
-                _copyTagsPage = new CopyTagsPopup()
+                _copyTagsPopup = new CopyTagsPopup()
                 {
                     ViewModel =
                     {
@@ -263,9 +263,9 @@ public class TagExplorerPageViewModel : BasePageViewModel, IPageOrientationAware
 
             tagsToCopy.AddRange(Item.AutoCompleteTags.Where(i => i.IsSelected));
 
-            _copyTagsPage.ViewModel.Tags = tagsToCopy.Select(s => s.Tag).Distinct().ToList();
+            _copyTagsPopup.ViewModel.Tags = tagsToCopy.Select(s => s.Tag).Distinct().ToList();
 
-            await NavigationHelper.PushPopupAsync(_copyTagsPage);
+            await NavigationHelper.PushPopupAsync(_copyTagsPopup);
         }
         catch (Exception e)
         {

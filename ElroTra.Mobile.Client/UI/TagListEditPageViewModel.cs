@@ -71,9 +71,9 @@ namespace ElroTra.Mobile.Client.UI
 					return;
 				}
 
-				var tagList = await TagListsService.SaveAsync(this.TemporaryItem);
+				var saved = await TagListsService.SaveAsync(this.TemporaryItem);
 				// Item is changed only after the save reports success.
-				if (tagList)
+				if (saved)
 				{
 					this.Item.Id = this.TemporaryItem.Id;
 					this.Item.Name = this.TemporaryItem.Name;

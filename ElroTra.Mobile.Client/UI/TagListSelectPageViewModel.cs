@@ -88,15 +88,12 @@ namespace ElroTra.Mobile.Client.UI
 			if (App.Instance.ContextChannel == null)
 				return null;
 
-			var items = await TagListsService.GetLocalAsync().ConfigureAwait(false);
-
-			return items;
+			return await TagListsService.GetLocalAsync().ConfigureAwait(false);
 		}
 
 		protected override async Task<List<TagList>> GetRemoteItems()
 		{
-			var items = await TagListsService.GetRemoteAsync().ConfigureAwait(false);
-			return items;
+			return await TagListsService.GetRemoteAsync().ConfigureAwait(false);
 		}
 
 		protected override List<TagList> SortItems(List<TagList> items)

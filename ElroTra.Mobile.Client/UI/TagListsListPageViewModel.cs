@@ -54,14 +54,14 @@ namespace ElroTra.Mobile.Client.UI
 
 						// The new list is not saved here; IsNew marks it for the edit page, and it
 						// is tied to the current channel's YouTube id.
-						TagList cannedResponse = new TagList
+						TagList newTagList = new TagList
 						{
 							DateCreated = DateTime.UtcNow,
 							DateModified = DateTime.UtcNow,
 							IsNew = true,
 							ChannelYouTubeId = App.Instance.ContextChannel.YouTubeId
 						};
-						await NavigationHelper.NavigateToTagListEditPage(cannedResponse);
+						await NavigationHelper.NavigateToTagListEditPage(newTagList);
 					}
 					catch (Exception e)
 					{

@@ -90,10 +90,10 @@ namespace ElroTra.Mobile.Client.UI
                 foreach (var item in savedThumbnailAnalyzers)
                 {
 
-                    double currentScore = ViewModel.GetRelativeScore(item.Score, savedThumbnailAnalyzers.FirstOrDefault(x => x.CurrentThumbnail == true).Score);
+                    double relativeScore = ViewModel.GetRelativeScore(item.Score, savedThumbnailAnalyzers.FirstOrDefault(x => x.CurrentThumbnail == true).Score);
 
 
-                    var positiveScore = currentScore < 0 ? Math.Abs(currentScore) : currentScore;
+                    var positiveScore = relativeScore < 0 ? Math.Abs(relativeScore) : relativeScore;
                     viewModel.ThumbnailAnalyzers.Add(new ThumbnailAnalyzerModel
                     {
                         Id = item.Id,
@@ -101,15 +101,15 @@ namespace ElroTra.Mobile.Client.UI
                         BitmapImage = item.Thumbnail,
 
                         HighRank = " ",
-                        StringScore = item.CurrentThumbnail == true ? " Current Thumbnail" : currentScore > 0 ? " " + positiveScore + "% Improvement" : " " + positiveScore + "% Less Effective",
-                        OrganizerScore = item.CurrentThumbnail == true ? 0 : currentScore,
-                        Score = item.CurrentThumbnail == true ? item.Score : currentScore,
+                        StringScore = item.CurrentThumbnail == true ? " Current Thumbnail" : relativeScore > 0 ? " " + positiveScore + "% Improvement" : " " + positiveScore + "% Less Effective",
+                        OrganizerScore = item.CurrentThumbnail == true ? 0 : relativeScore,
+                        Score = item.CurrentThumbnail == true ? item.Score : relativeScore,
                         HeatImage = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(item.Heatmap))),
                         Image = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(item.Thumbnail))),
                         ShowImage = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(item.Heatmap))),
                         IsCurrent = item.CurrentThumbnail == true ? true : false,
-                        LowRankImage = (currentScore < 0 && item.CurrentThumbnail != true) ? true : false,
-                        HighRankImage = (currentScore > 0 && item.CurrentThumbnail != true) ? true : false
+                        LowRankImage = (relativeScore < 0 && item.CurrentThumbnail != true) ? true : false,
+                        HighRankImage = (relativeScore > 0 && item.CurrentThumbnail != true) ? true : false
 
                     });
 

@@ -47,9 +47,9 @@ namespace ElroTra.Mobile.Client.UI
         public Video _video = null;
         private ObservableCollection<ThumbnailAnalyzerModel> _thumbnailAnalyzerList = new ObservableCollection<ThumbnailAnalyzerModel>();
 
-        private ObservableCollection<ThumbnailAnalyzerModel> _thumbnailAnalyzerList2 = new ObservableCollection<ThumbnailAnalyzerModel>();
+        private ObservableCollection<ThumbnailAnalyzerModel> _thumbnailAnalyzersCopy = new ObservableCollection<ThumbnailAnalyzerModel>();
 
-        private bool _deleteBool = false;
+        private bool _deleteCancelled = false;
         public Guid channelToken = ApplicationSettings.ContextChannelToken.Value;
 
         public ThumbnailAnalyzerViewModel()
@@ -98,13 +98,13 @@ namespace ElroTra.Mobile.Client.UI
             }
         }
 
-        public ObservableCollection<ThumbnailAnalyzerModel> ThumbnailAnalyzers2
+        public ObservableCollection<ThumbnailAnalyzerModel> ThumbnailAnalyzersCopy
         {
-            get => _thumbnailAnalyzerList2;
+            get => _thumbnailAnalyzersCopy;
             set
             {
-                _thumbnailAnalyzerList2 = value;
-                OnPropertyChanged(nameof(ThumbnailAnalyzers2));
+                _thumbnailAnalyzersCopy = value;
+                OnPropertyChanged(nameof(ThumbnailAnalyzersCopy));
             }
         }
         public string ShowHeatMap
@@ -134,17 +134,17 @@ namespace ElroTra.Mobile.Client.UI
             }
         }
 
-        public bool DeleteBool
+        public bool DeleteCancelled
         {
-            get => _deleteBool;
+            get => _deleteCancelled;
             set
             {
-                if (_deleteBool == value)
+                if (_deleteCancelled == value)
                 {
                     return;
                 }
-                _deleteBool = value;
-                OnPropertyChanged(nameof(DeleteBool));
+                _deleteCancelled = value;
+                OnPropertyChanged(nameof(DeleteCancelled));
             }
         }
 
@@ -202,10 +202,10 @@ namespace ElroTra.Mobile.Client.UI
                     PopupButton2Text = "Yes, delete",
                     PopupButton1TapCommand = new Command(async () =>
                     {
-                        // Button 1 is "No, cancel". DeleteBool true means the user cancelled, not
+                        // Button 1 is "No, cancel". DeleteCancelled true means the user cancelled, not
                         // that a delete is wanted.
                         buttonClicked = true;
-                        DeleteBool = true;
+                        DeleteCancelled = true;
                         await NavigationHelper.PopPopupAsync();
                     }),
                     PopupButton2TapCommand = new Command(async () =>
@@ -216,11 +216,11 @@ namespace ElroTra.Mobile.Client.UI
                 }
             });
             // Continues only when the "Yes, delete" button was tapped. "No, cancel" sets
-            // DeleteBool, and leaving the popup without tapping either button leaves buttonClicked
-            // false. DeleteBool is reset here so the next delete starts from a clean state.
-            if (DeleteBool || !buttonClicked)
+            // DeleteCancelled, and leaving the popup without tapping either button leaves buttonClicked
+            // false. DeleteCancelled is reset here so the next delete starts from a clean state.
+            if (DeleteCancelled || !buttonClicked)
             {
-                DeleteBool = false;
+                DeleteCancelled = false;
                 return;
             }
             async Task PushDelete()
@@ -253,7 +253,7 @@ namespace ElroTra.Mobile.Client.UI
                     IsBusy = true;
                     // Works on a copy so that clearing ThumbnailAnalyzers does not lose the items
                     // that are re-added below.
-                    ThumbnailAnalyzers2 =
+                    ThumbnailAnalyzersCopy =
                         new ObservableCollection<ThumbnailAnalyzerModel>(ThumbnailAnalyzers);
                     if (await Task.Run(() =>
                     {
@@ -265,27 +265,27 @@ namespace ElroTra.Mobile.Client.UI
                             await Task.Delay(100);
                         }
 
-                        ThumbnailAnalyzers2.Remove(e);
+                        ThumbnailAnalyzersCopy.Remove(e);
                         ThumbnailAnalyzers.Clear();
 
                         // OrderBy is ascending, so Last is the highest OrganizerScore. When scores
                         // tie, the stable sort makes the item listed last among them the one
                         // marked "Recommended".
-                        var firstDs2 = ThumbnailAnalyzers2.OrderBy(x => x.OrganizerScore).Last();
-                        foreach (var item in ThumbnailAnalyzers2)
+                        var recommended = ThumbnailAnalyzersCopy.OrderBy(x => x.OrganizerScore).Last();
+                        foreach (var item in ThumbnailAnalyzersCopy)
                         {
                             // Exactly one item carries "Recommended". Every other item is reset to
                             // an empty string, so a mark left on the deleted or previous best item
                             // is cleared.
                             item.HighRank = "";
-                            if (item.Id == firstDs2.Id)
+                            if (item.Id == recommended.Id)
                             {
                                 item.HighRank = "Recommended";
                             }
                         }
 
-                        ThumbnailAnalyzers2.OrderBy(x => x.Score).ToList();
-                        ThumbnailAnalyzers.AddRange(ThumbnailAnalyzers2);
+                        ThumbnailAnalyzersCopy.OrderBy(x => x.Score).ToList();
+                        ThumbnailAnalyzers.AddRange(ThumbnailAnalyzersCopy);
                     }
                     else
                     {
@@ -324,7 +324,7 @@ namespace ElroTra.Mobile.Client.UI
 
             // Snapshot of the items, taken before ThumbnailAnalyzers is cleared on the main
             // thread.
-            ThumbnailAnalyzers2 = new ObservableCollection<ThumbnailAnalyzerModel>(ThumbnailAnalyzers);
+            ThumbnailAnalyzersCopy = new ObservableCollection<ThumbnailAnalyzerModel>(ThumbnailAnalyzers);
             Device.BeginInvokeOnMainThread(() =>
             {
                 try
@@ -332,27 +332,19 @@ namespace ElroTra.Mobile.Client.UI
                     if (ShowHeatMapBool)
                     {
                         ShowHeatMap = "Hide Heatmaps";
-                        foreach (var item in ThumbnailAnalyzers2)
+                        foreach (var item in ThumbnailAnalyzersCopy)
                         {
                             // The factory runs each time the image source is loaded, so the base64
                             // string is decoded into a new stream on every load.
-                            item.ShowImage = ImageSource.FromStream(() =>
-                            {
-                                var stream = new MemoryStream(Convert.FromBase64String(item.HeatBitmapImage));
-                                return stream;
-                            });
+                            item.ShowImage = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(item.HeatBitmapImage)));
                         }
                     }
                     else
                     {
                         ShowHeatMap = "Show Heatmaps";
-                        foreach (var item in ThumbnailAnalyzers2)
+                        foreach (var item in ThumbnailAnalyzersCopy)
                         {
-                            item.ShowImage = ImageSource.FromStream(() =>
-                            {
-                                var stream = new MemoryStream(Convert.FromBase64String(item.BitmapImage));
-                                return stream;
-                            });
+                            item.ShowImage = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(item.BitmapImage)));
                         }
                     }
 
@@ -360,8 +352,8 @@ namespace ElroTra.Mobile.Client.UI
                     // up the new ShowImage sources.
                     ThumbnailAnalyzers.Clear();
 
-                    ThumbnailAnalyzers2.OrderBy(x => x.Score).ToList();
-                    ThumbnailAnalyzers.AddRange(ThumbnailAnalyzers2);
+                    ThumbnailAnalyzersCopy.OrderBy(x => x.Score).ToList();
+                    ThumbnailAnalyzers.AddRange(ThumbnailAnalyzersCopy);
                 }
                 catch (Exception e)
                 {
@@ -418,16 +410,12 @@ namespace ElroTra.Mobile.Client.UI
                 return;
             }
 
-            var bit64Image = ConvertImageTo64(image.Path);
-            var heatMapDown = new CachedImage
+            var pickedImageBase64 = ConvertImageToBase64(image.Path);
+            var pickedImage = new CachedImage
             {
-                Source = ImageSource.FromStream(() =>
-                {
-                    var stream = new MemoryStream(Convert.FromBase64String(bit64Image));
-                    return stream;
-                })
+                Source = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(pickedImageBase64)))
             };
-            if (heatMapDown == null)
+            if (pickedImage == null)
             {
                 await NavigationHelper.PushPopupAsync(new DeletePopup()
                 {
@@ -451,7 +439,7 @@ namespace ElroTra.Mobile.Client.UI
             // Accepts widths of 1920 or 1200. A width of 0 or less also passes, because the
             // CachedImage has not been laid out yet and reports no size. Any other positive width
             // is rejected with the size message.
-            if (1920 != heatMapDown.Width && heatMapDown.Width > 0 && 1200 != heatMapDown.Width)
+            if (1920 != pickedImage.Width && pickedImage.Width > 0 && 1200 != pickedImage.Width)
             {
                 await NavigationHelper.PushPopupAsync(new DeletePopup
                 {
@@ -471,7 +459,7 @@ namespace ElroTra.Mobile.Client.UI
                 return;
             }
 
-            var result = await ThumbnailService.GetThumbnailHeatmap(_video, channelToken.ToString(), bit64Image);
+            var result = await ThumbnailService.GetThumbnailHeatmap(_video, channelToken.ToString(), pickedImageBase64);
             if (result == null)
             {
                 await NavigationHelper.PushPopupAsync(new DeletePopup()
@@ -521,50 +509,34 @@ namespace ElroTra.Mobile.Client.UI
                     // Scores are stored relative to the thumbnail flagged IsCurrent. If no item is
                     // current, FirstOrDefault returns null and the catch below logs and shows the
                     // error, so nothing is added.
-                    var currentScore = GetRelativeScore(result.Score,
+                    var relativeScore = GetRelativeScore(result.Score,
                         ThumbnailAnalyzers.FirstOrDefault(x => x.IsCurrent).Score);
                     // The magnitude is used only for display text, since the sign is conveyed by
                     // the wording.
-                    var absScore = currentScore < 0 ? Math.Abs(currentScore) : currentScore;
-                    var bitImage = ConvertImageTo64(image.Path);
+                    var absScore = relativeScore < 0 ? Math.Abs(relativeScore) : relativeScore;
+                    var imageBase64 = ConvertImageToBase64(image.Path);
                     ThumbnailAnalyzers.Add(new ThumbnailAnalyzerModel
                     {
                         Id = result.Id,
                         HeatBitmapImage = result.Heatmap,
-                        BitmapImage = bitImage,
+                        BitmapImage = imageBase64,
                         HighRank = " ",
-                        LowRankImage = currentScore < 0,
-                        HighRankImage = currentScore > 0,
-                        HeatImage = ImageSource.FromStream(() =>
-                        {
-                            var stream = new MemoryStream(Convert.FromBase64String(result.Heatmap));
-                            return stream;
-                        }),
-                        Image = ImageSource.FromStream(() =>
-                        {
-                            var stream = new MemoryStream(Convert.FromBase64String(bitImage));
-                            return stream;
-                        }),
-                        Score = currentScore,
-                        StringScore = currentScore > 0 ? absScore + "% Improvement" : absScore + "% Less Effective",
+                        LowRankImage = relativeScore < 0,
+                        HighRankImage = relativeScore > 0,
+                        HeatImage = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(result.Heatmap))),
+                        Image = ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(imageBase64))),
+                        Score = relativeScore,
+                        StringScore = relativeScore > 0 ? absScore + "% Improvement" : absScore + "% Less Effective",
                         ShowImage = ShowHeatMapBool
-                            ? ImageSource.FromStream(() =>
-                            {
-                                var stream = new MemoryStream(Convert.FromBase64String(result.Heatmap));
-                                return stream;
-                            })
-                            : ImageSource.FromStream(() =>
-                            {
-                                var stream = new MemoryStream(Convert.FromBase64String(bitImage));
-                                return stream;
-                            }),
-                        OrganizerScore = currentScore
+                            ? ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(result.Heatmap)))
+                            : ImageSource.FromStream(() => new MemoryStream(Convert.FromBase64String(imageBase64))),
+                        OrganizerScore = relativeScore
                     });
-                    var firstDs = ThumbnailAnalyzers.OrderBy(x => x.OrganizerScore).Last();
+                    var recommended = ThumbnailAnalyzers.OrderBy(x => x.OrganizerScore).Last();
                     foreach (var item in ThumbnailAnalyzers)
                     {
                         item.HighRank = "";
-                        if (item.Id == firstDs.Id)
+                        if (item.Id == recommended.Id)
                         {
                             item.HighRank = "Recommended";
                         }
@@ -593,11 +565,11 @@ namespace ElroTra.Mobile.Client.UI
         #endregion Methods
 
 
-        private string ConvertImageTo64(string image)
+        private string ConvertImageToBase64(string imagePath)
         {
             // Reads the whole file into memory and returns its base64 form, which is what the
             // service and the image sources consume.
-            return Convert.ToBase64String(File.ReadAllBytes(image));
+            return Convert.ToBase64String(File.ReadAllBytes(imagePath));
         }
         
         public double GetRelativeScore(double rawScore, double currentScore)

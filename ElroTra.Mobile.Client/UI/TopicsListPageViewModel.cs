@@ -109,11 +109,11 @@ namespace ElroTra.Mobile.Client.UI
 
                 if (removedTopic != null)
                 {
-                    var temp = Items.Where(i => i.Id != removedTopic.Id).ToList();
+                    var remainingTopics = Items.Where(i => i.Id != removedTopic.Id).ToList();
 
                     // The collection is replaced rather than modified, so the Items setter fires
                     // and bindings refresh.
-                    Items = new ObservableCollection<Topic>(temp);
+                    Items = new ObservableCollection<Topic>(remainingTopics);
                 }
                 EventTracker.TrackEvent(MobileActionTypes.VideoTopics_List_Delete);
             }

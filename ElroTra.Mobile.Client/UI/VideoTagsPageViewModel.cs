@@ -42,11 +42,11 @@ namespace ElroTra.Mobile.Client.UI
 			set
 			{
 				SetValue(IsAddingNewKeywordProperty, value);
-				// ShowSaveButton and IsHideActionBtns are derived from this flag, so their
+				// ShowSaveButton and ShowActionButtons are derived from this flag, so their
 				// bindings must be told to re-read.
 				OnPropertyChanged(nameof(ShowSaveButton));
-				IsHideActionBtns = false;
-				OnPropertyChanged(nameof(IsHideActionBtns));
+				ShowActionButtons = false;
+				OnPropertyChanged(nameof(ShowActionButtons));
 			}
 		}
 		public static readonly BindableProperty KeywordTextProperty = BindableProperty.Create(nameof(KeywordText),
@@ -62,32 +62,32 @@ namespace ElroTra.Mobile.Client.UI
 				SetValue(KeywordTextProperty, value);
 			}
 		}
-		private bool _hideActionBtns = true;
+		private bool _showActionButtons = true;
 
 		public bool _fromTagExplorer = false;
 		/// <summary>
-		/// The assigned value is ignored. The buttons stay visible while the editor is open or
-		/// there are unsaved edits, and hide only when neither is true.
+		/// The assigned value is ignored. The buttons hide while the editor is open or there are
+		/// unsaved edits, and show only when neither is true.
 		/// </summary>
-		public bool IsHideActionBtns
+		public bool ShowActionButtons
 		{
 			get
 			{
-				return _hideActionBtns;
+				return _showActionButtons;
 			}
 			set
 			{
 				if (IsAddingNewKeyword)
 				{
-					_hideActionBtns = false;
+					_showActionButtons = false;
 					return;
 				}
 				if (_isEdited)
 				{
-					_hideActionBtns = false;
+					_showActionButtons = false;
 					return;
 				}
-				_hideActionBtns = true;
+				_showActionButtons = true;
 			}
 		}
 		private int _tagCount = 0;
@@ -460,9 +460,9 @@ namespace ElroTra.Mobile.Client.UI
 			{
 				_isEdited = value;
 				// Assigning any value makes the visibility be recomputed from the new edit state.
-				IsHideActionBtns = false;
+				ShowActionButtons = false;
 				OnPropertyChanged(nameof(ShowSaveButton));
-				OnPropertyChanged(nameof(IsHideActionBtns));
+				OnPropertyChanged(nameof(ShowActionButtons));
 			}
 		}
 
@@ -476,16 +476,16 @@ namespace ElroTra.Mobile.Client.UI
 			}
 		}
 
-		private bool _isSaving;
+		private bool _isBusy;
 		public bool IsBusy
 		{
 			get
 			{
-				return _isSaving;
+				return _isBusy;
 			}
 			set
 			{
-				_isSaving = value;
+				_isBusy = value;
 				OnPropertyChanged(nameof(IsBusy));
 			}
 		}

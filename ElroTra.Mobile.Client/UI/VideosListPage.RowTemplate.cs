@@ -30,27 +30,27 @@ namespace ElroTra.Mobile.Client.UI
             Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
             Xamarin.Forms.Internals.NameScope.SetNameScope(grid, nameScope);
 
-            StackLayout ElroTraGestureThumbIamge = new StackLayout();
+            StackLayout thumbnailTapStack = new StackLayout();
             // The source is the list, so this path reaches the page view model's command rather
             // than the row item. The row item itself goes in as the parameter through the "."
             // binding below.
-            ElroTraGestureThumbIamge.SetBinding(Gesture.TapCommandProperty, new Binding("BindingContext.ItemSelectedCommand", source: VideosList));
-            ElroTraGestureThumbIamge.SetBinding(Gesture.TapCommandParameterProperty, new Binding("."));
+            thumbnailTapStack.SetBinding(Gesture.TapCommandProperty, new Binding("BindingContext.ItemSelectedCommand", source: VideosList));
+            thumbnailTapStack.SetBinding(Gesture.TapCommandParameterProperty, new Binding("."));
 
-            CachedImage VideoCachedImageExtended = new CachedImage();
-            nameScope.RegisterName("VideoCachedImage", VideoCachedImageExtended);
-            VideoCachedImageExtended.StyleId = "VideoCachedImage";
-            ElroTraGestureThumbIamge.SetValue(Grid.RowProperty, 1);
-            VideoCachedImageExtended.WidthRequest = 59;
-            VideoCachedImageExtended.HorizontalOptions = LayoutOptions.Center;
-            VideoCachedImageExtended.VerticalOptions = LayoutOptions.Start;
+            CachedImage thumbnailImage = new CachedImage();
+            nameScope.RegisterName("VideoCachedImage", thumbnailImage);
+            thumbnailImage.StyleId = "VideoCachedImage";
+            thumbnailTapStack.SetValue(Grid.RowProperty, 1);
+            thumbnailImage.WidthRequest = 59;
+            thumbnailImage.HorizontalOptions = LayoutOptions.Center;
+            thumbnailImage.VerticalOptions = LayoutOptions.Start;
             // The thumbnail is decoded without being downsampled to its 59-wide view size.
-            VideoCachedImageExtended.DownsampleToViewSize = false;
-            VideoCachedImageExtended.Margin = new Thickness(0, 5, 0, 10);
-            VideoCachedImageExtended.SetBinding(CachedImage.SourceProperty, new Binding("ThumbnailOrDefault", converter: (IValueConverter)GetStaticResource("ffImageSourceConverter")));
+            thumbnailImage.DownsampleToViewSize = false;
+            thumbnailImage.Margin = new Thickness(0, 5, 0, 10);
+            thumbnailImage.SetBinding(CachedImage.SourceProperty, new Binding("ThumbnailOrDefault", converter: (IValueConverter)GetStaticResource("ffImageSourceConverter")));
 
-            ElroTraGestureThumbIamge.Children.Add(VideoCachedImageExtended);
-            grid.Children.Add(ElroTraGestureThumbIamge);
+            thumbnailTapStack.Children.Add(thumbnailImage);
+            grid.Children.Add(thumbnailTapStack);
 
             StackLayout ElroTraGesturedetailstack = new StackLayout();
             ElroTraGesturedetailstack.SetValue(Grid.ColumnProperty, 1);
@@ -70,51 +70,51 @@ namespace ElroTra.Mobile.Client.UI
             ElroTraGesturedetailstack.Children.Add(ElroTraVideoTitleLabel);
 
             StackLayout videoInfoSP = new StackLayout();
-            // Hidden when Privacy is "Private". The stacks at 110 and 180 use the same rule, and
-            // the status label at 231 uses the inverse, so a row shows either the statistics or
-            // the privacy text, never both. Change the literal in all four bindings together.
+            // Hidden when Privacy is "Private". LikeDetailstackLayout and ElroTraVideoDetailstack
+            // use the same rule, and statusLabel uses the inverse, so a row shows either the
+            // statistics or the privacy text, never both. Change the literal in all four bindings together.
             videoInfoSP.SetBinding(IsVisibleProperty, new Binding("Privacy", converter: (IValueConverter)GetStaticResource("stringIsNotEqualToConverter"), converterParameter: "Private"));
             videoInfoSP.Orientation = StackOrientation.Horizontal;
             videoInfoSP.HorizontalOptions = LayoutOptions.StartAndExpand;
 
-            Image ElroTraCommentSymbol = new Image();
-            ElroTraCommentSymbol.Opacity = 0.80;
-            ElroTraCommentSymbol.HorizontalOptions = LayoutOptions.Start;
-            ElroTraCommentSymbol.Margin = new Thickness(0, 5, 2, 0);
-            ElroTraCommentSymbol.WidthRequest = 34;
-            ElroTraCommentSymbol.HeightRequest = 34;
-            ElroTraCommentSymbol.VerticalOptions = LayoutOptions.Center;
-            ElroTraCommentSymbol.Source = ImageSource.FromFile("ColumnChart");
+            Image viewsIcon = new Image();
+            viewsIcon.Opacity = 0.80;
+            viewsIcon.HorizontalOptions = LayoutOptions.Start;
+            viewsIcon.Margin = new Thickness(0, 5, 2, 0);
+            viewsIcon.WidthRequest = 34;
+            viewsIcon.HeightRequest = 34;
+            viewsIcon.VerticalOptions = LayoutOptions.Center;
+            viewsIcon.Source = ImageSource.FromFile("ColumnChart");
 
-            videoInfoSP.Children.Add(ElroTraCommentSymbol);
+            videoInfoSP.Children.Add(viewsIcon);
 
             StackLayout viewsStackLayout = new StackLayout();
 
-            Label viewChangeLabel = new Label();
-            nameScope.RegisterName("ViewsLabel", viewChangeLabel);
-            viewChangeLabel.StyleId = "ViewsLabel";
-            viewChangeLabel.SetBinding(BindableObject.BindingContextProperty, new Binding("."));
+            Label viewsLabel = new Label();
+            nameScope.RegisterName("ViewsLabel", viewsLabel);
+            viewsLabel.StyleId = "ViewsLabel";
+            viewsLabel.SetBinding(BindableObject.BindingContextProperty, new Binding("."));
             // "N0" is the .NET numeric format with group separators and no decimals. If the
             // converter applies it as such, 1234567 shows as "1,234,567" under an en-US culture.
-            viewChangeLabel.SetBinding(Label.TextProperty, new Binding("Views", converter: (IValueConverter)GetStaticResource("numberToFormattedStringConverter"), converterParameter: "N0"));
+            viewsLabel.SetBinding(Label.TextProperty, new Binding("Views", converter: (IValueConverter)GetStaticResource("numberToFormattedStringConverter"), converterParameter: "N0"));
 
             // A dynamic resource keeps the colour tied to the resource key, so swapping the key's
             // value at runtime recolours existing rows. A one-time lookup would not.
-            viewChangeLabel.SetDynamicResource(Label.TextColorProperty, "TextColorDarkest_ApplicationBackgroundColor");
+            viewsLabel.SetDynamicResource(Label.TextColorProperty, "TextColorDarkest_ApplicationBackgroundColor");
 
-            viewChangeLabel.Margin = new Thickness(0, 0, 4, 0); viewChangeLabel.FontSize = 34;
-            viewChangeLabel.FontAttributes = FontAttributes.Bold;
-            viewChangeLabel.VerticalOptions = LayoutOptions.FillAndExpand;
-            viewChangeLabel.HorizontalOptions = LayoutOptions.End;
+            viewsLabel.Margin = new Thickness(0, 0, 4, 0); viewsLabel.FontSize = 34;
+            viewsLabel.FontAttributes = FontAttributes.Bold;
+            viewsLabel.VerticalOptions = LayoutOptions.FillAndExpand;
+            viewsLabel.HorizontalOptions = LayoutOptions.End;
             // At 34 points a long count may not fit the space it gets. Character wrap lets the
             // digits break across lines.
-            viewChangeLabel.LineBreakMode = LineBreakMode.CharacterWrap;
+            viewsLabel.LineBreakMode = LineBreakMode.CharacterWrap;
             // The behavior's Property string must name the same item property as the Text binding
             // above. Rename both together. The same applies to the comment, like and dislike
             // labels.
-            viewChangeLabel.Behaviors.Add(new LabelHighlightAndStepOnChangeBehavior() { Property = "Views" });
+            viewsLabel.Behaviors.Add(new LabelHighlightAndStepOnChangeBehavior() { Property = "Views" });
 
-            viewsStackLayout.Children.Add(viewChangeLabel);
+            viewsStackLayout.Children.Add(viewsLabel);
 
             Label viewChangeIncreaseLabel = new Label();
             // With ViewChange = 12 this reads "+12 views". The plus sign comes from the format,
@@ -145,15 +145,15 @@ namespace ElroTra.Mobile.Client.UI
 
             LikeDetailstackLayout.Children.Add(commentInfoIcon);
 
-            Label commentChange = new Label();
-            commentChange.SetBinding(Label.TextProperty, new Binding("CommentCount", converter: (IValueConverter)GetStaticResource("numberToFriendlyStringConverter")));
-            commentChange.SetDynamicResource(Label.TextColorProperty, "TextColorDark_ApplicationBackgroundColor");
-            commentChange.Margin = new Thickness(2, 0, 10, 8);
-            commentChange.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
-            commentChange.VerticalOptions = LayoutOptions.FillAndExpand;
-            commentChange.HorizontalOptions = LayoutOptions.Start;
-            commentChange.Behaviors.Add(new LabelHighlightAndStepOnChangeBehavior() { Property = "CommentCount" });
-            LikeDetailstackLayout.Children.Add(commentChange);
+            Label commentCountLabel = new Label();
+            commentCountLabel.SetBinding(Label.TextProperty, new Binding("CommentCount", converter: (IValueConverter)GetStaticResource("numberToFriendlyStringConverter")));
+            commentCountLabel.SetDynamicResource(Label.TextColorProperty, "TextColorDark_ApplicationBackgroundColor");
+            commentCountLabel.Margin = new Thickness(2, 0, 10, 8);
+            commentCountLabel.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
+            commentCountLabel.VerticalOptions = LayoutOptions.FillAndExpand;
+            commentCountLabel.HorizontalOptions = LayoutOptions.Start;
+            commentCountLabel.Behaviors.Add(new LabelHighlightAndStepOnChangeBehavior() { Property = "CommentCount" });
+            LikeDetailstackLayout.Children.Add(commentCountLabel);
 
             Image likeInfoIcon = new Image();
             likeInfoIcon.Opacity = 0.60;
@@ -166,16 +166,16 @@ namespace ElroTra.Mobile.Client.UI
 
             LikeDetailstackLayout.Children.Add(likeInfoIcon);
 
-            Label likesChange = new Label();
-            likesChange.SetBinding(Label.TextProperty, new Binding("Likes", converter: (IValueConverter)GetStaticResource("numberToFriendlyStringConverter")));
-            likesChange.SetDynamicResource(Label.TextColorProperty, "TextColorDark_ApplicationBackgroundColor");
-            likesChange.Margin = new Thickness(2, 0, 10, 8);
-            likesChange.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
-            likesChange.VerticalOptions = LayoutOptions.FillAndExpand;
-            likesChange.HorizontalOptions = LayoutOptions.Start;
-            likesChange.Behaviors.Add(new LabelHighlightAndStepOnChangeBehavior() { Property = "Likes" });
+            Label likesLabel = new Label();
+            likesLabel.SetBinding(Label.TextProperty, new Binding("Likes", converter: (IValueConverter)GetStaticResource("numberToFriendlyStringConverter")));
+            likesLabel.SetDynamicResource(Label.TextColorProperty, "TextColorDark_ApplicationBackgroundColor");
+            likesLabel.Margin = new Thickness(2, 0, 10, 8);
+            likesLabel.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
+            likesLabel.VerticalOptions = LayoutOptions.FillAndExpand;
+            likesLabel.HorizontalOptions = LayoutOptions.Start;
+            likesLabel.Behaviors.Add(new LabelHighlightAndStepOnChangeBehavior() { Property = "Likes" });
 
-            LikeDetailstackLayout.Children.Add(likesChange);
+            LikeDetailstackLayout.Children.Add(likesLabel);
 
             Image dislikeInfoIcon = new Image();
             dislikeInfoIcon.Opacity = 0.60;
@@ -188,26 +188,26 @@ namespace ElroTra.Mobile.Client.UI
 
             LikeDetailstackLayout.Children.Add(dislikeInfoIcon);
 
-            Label dislikeChange = new Label();
-            dislikeChange.SetBinding(Label.TextProperty, new Binding("Dislikes", converter: (IValueConverter)GetStaticResource("numberToFriendlyStringConverter")));
-            dislikeChange.SetDynamicResource(Label.TextColorProperty, "TextColorDark_ApplicationBackgroundColor");
-            dislikeChange.Margin = new Thickness(2, 0, 2, 9);
-            dislikeChange.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
-            dislikeChange.VerticalOptions = LayoutOptions.FillAndExpand;
-            dislikeChange.HorizontalOptions = LayoutOptions.Start;
-            dislikeChange.Behaviors.Add(new LabelHighlightAndStepOnChangeBehavior() { Property = "Dislikes" });
+            Label dislikesLabel = new Label();
+            dislikesLabel.SetBinding(Label.TextProperty, new Binding("Dislikes", converter: (IValueConverter)GetStaticResource("numberToFriendlyStringConverter")));
+            dislikesLabel.SetDynamicResource(Label.TextColorProperty, "TextColorDark_ApplicationBackgroundColor");
+            dislikesLabel.Margin = new Thickness(2, 0, 2, 9);
+            dislikesLabel.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
+            dislikesLabel.VerticalOptions = LayoutOptions.FillAndExpand;
+            dislikesLabel.HorizontalOptions = LayoutOptions.Start;
+            dislikesLabel.Behaviors.Add(new LabelHighlightAndStepOnChangeBehavior() { Property = "Dislikes" });
 
-            LikeDetailstackLayout.Children.Add(dislikeChange);
+            LikeDetailstackLayout.Children.Add(dislikesLabel);
 
             ElroTraGesturedetailstack.Children.Add(LikeDetailstackLayout);
 
             StackLayout ElroTraVideoDetailstack = new StackLayout();
             ElroTraVideoDetailstack.SetBinding(IsVisibleProperty, new Binding("Privacy", converter: (IValueConverter)GetStaticResource("stringIsNotEqualToConverter"), converterParameter: "Private"));
 
-            StackLayout ElroTrastacklayoutPrivacyPrivate = new StackLayout();
-            ElroTrastacklayoutPrivacyPrivate.Orientation = StackOrientation.Horizontal;
-            ElroTrastacklayoutPrivacyPrivate.VerticalOptions = LayoutOptions.StartAndExpand;
-            ElroTrastacklayoutPrivacyPrivate.Margin = new Thickness(3, 0, 0, 0);
+            StackLayout engagementRateRow = new StackLayout();
+            engagementRateRow.Orientation = StackOrientation.Horizontal;
+            engagementRateRow.VerticalOptions = LayoutOptions.StartAndExpand;
+            engagementRateRow.Margin = new Thickness(3, 0, 0, 0);
 
             BoxView EngagementRatePillBoxView = new BoxView();
             // With a 10×10 box, a corner radius of 5 is half the side, so the indicator draws as a
@@ -218,37 +218,37 @@ namespace ElroTra.Mobile.Client.UI
             EngagementRatePillBoxView.WidthRequest = 10;
             EngagementRatePillBoxView.VerticalOptions = LayoutOptions.Center;
 
-            ElroTrastacklayoutPrivacyPrivate.Children.Add(EngagementRatePillBoxView);
+            engagementRateRow.Children.Add(EngagementRatePillBoxView);
 
-            Label engagementRateChangeLabel = new Label();
-            engagementRateChangeLabel.SetBinding(Label.TextProperty, new Binding("EngagementRateDescription"));
-            engagementRateChangeLabel.SetDynamicResource(Label.TextColorProperty, "TextColorDark_ApplicationBackgroundColor");
-            engagementRateChangeLabel.Margin = new Thickness(3, 0, 3, 0); engagementRateChangeLabel.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
-            engagementRateChangeLabel.VerticalOptions = LayoutOptions.Start;
-            ElroTrastacklayoutPrivacyPrivate.Children.Add(engagementRateChangeLabel);
+            Label engagementRateLabel = new Label();
+            engagementRateLabel.SetBinding(Label.TextProperty, new Binding("EngagementRateDescription"));
+            engagementRateLabel.SetDynamicResource(Label.TextColorProperty, "TextColorDark_ApplicationBackgroundColor");
+            engagementRateLabel.Margin = new Thickness(3, 0, 3, 0); engagementRateLabel.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+            engagementRateLabel.VerticalOptions = LayoutOptions.Start;
+            engagementRateRow.Children.Add(engagementRateLabel);
 
-            ElroTraVideoDetailstack.Children.Add(ElroTrastacklayoutPrivacyPrivate);
+            ElroTraVideoDetailstack.Children.Add(engagementRateRow);
 
-            StackLayout ElroTrastackLayoutengagementRate = new StackLayout();
-            ElroTrastackLayoutengagementRate.Orientation = StackOrientation.Horizontal;
-            ElroTrastackLayoutengagementRate.VerticalOptions = LayoutOptions.StartAndExpand;
-            ElroTrastackLayoutengagementRate.Margin = new Thickness(3, 0, 0, 0);
+            StackLayout likePercentRow = new StackLayout();
+            likePercentRow.Orientation = StackOrientation.Horizontal;
+            likePercentRow.VerticalOptions = LayoutOptions.StartAndExpand;
+            likePercentRow.Margin = new Thickness(3, 0, 0, 0);
 
             BoxView LikePillBoxView = new BoxView();
             LikePillBoxView.CornerRadius = new CornerRadius(5);
             LikePillBoxView.SetBinding(BoxView.BackgroundColorProperty, new Binding("LikePercentColor"));
             LikePillBoxView.HeightRequest = 10;
             LikePillBoxView.WidthRequest = 10; LikePillBoxView.VerticalOptions = LayoutOptions.Center;
-            ElroTrastackLayoutengagementRate.Children.Add(LikePillBoxView);
+            likePercentRow.Children.Add(LikePillBoxView);
 
-            Label likeRateChangeLabel = new Label();
-            likeRateChangeLabel.SetBinding(Label.TextProperty, new Binding("LikePercentDescription"));
-            likeRateChangeLabel.SetDynamicResource(Label.TextColorProperty, "TextColorDark_ApplicationBackgroundColor");
-            likeRateChangeLabel.Margin = new Thickness(3, 0, 3, 0); likeRateChangeLabel.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
-            likeRateChangeLabel.VerticalOptions = LayoutOptions.FillAndExpand;
+            Label likePercentLabel = new Label();
+            likePercentLabel.SetBinding(Label.TextProperty, new Binding("LikePercentDescription"));
+            likePercentLabel.SetDynamicResource(Label.TextColorProperty, "TextColorDark_ApplicationBackgroundColor");
+            likePercentLabel.Margin = new Thickness(3, 0, 3, 0); likePercentLabel.FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label));
+            likePercentLabel.VerticalOptions = LayoutOptions.FillAndExpand;
 
-            ElroTrastackLayoutengagementRate.Children.Add(likeRateChangeLabel);
-            ElroTraVideoDetailstack.Children.Add(ElroTrastackLayoutengagementRate);
+            likePercentRow.Children.Add(likePercentLabel);
+            ElroTraVideoDetailstack.Children.Add(likePercentRow);
 
             ElroTraGesturedetailstack.Children.Add(ElroTraVideoDetailstack);
 

@@ -174,7 +174,7 @@ namespace ElroTra.Mobile.Client.UI
             {
                 InitializeComponent();
 
-                Appearing += WebViewPage_Appearing;
+                Appearing += WebPage_Appearing;
             }
             catch (System.Exception ex)
             {
@@ -182,7 +182,7 @@ namespace ElroTra.Mobile.Client.UI
             }
         }
 
-        private void WebViewPage_Appearing(object sender, System.EventArgs e)
+        private void WebPage_Appearing(object sender, System.EventArgs e)
         {
             try
             {
@@ -211,7 +211,7 @@ namespace ElroTra.Mobile.Client.UI
             // is detached and the base page is disposed.
             MainWebView.Source = "about:blank";
 
-            Appearing -= WebViewPage_Appearing;
+            Appearing -= WebPage_Appearing;
 
             base.Dispose();
         }
