@@ -67,7 +67,7 @@ namespace ElroTra.Mobile.Client.UI
                 HorizontalOptions = LayoutOptions.Start,
                 HeightRequest = 20,
                 DownsampleToViewSize = true,
-                Source = (ImageSource)new ImageResourceExtension { Source = "ElroTra.Mobile.Client.Resources.Images.UnlimitedFull.png" }.ProvideValue(null)
+                Source = new ImageResourceExtension { Source = "ElroTra.Mobile.Client.Resources.Images.UnlimitedFull.png" }.ProvideValue(null)
             };
             // The badge reflects the signed-in user from App.Instance, not the channel. That means
             // every row shows it or hides it together.

@@ -55,7 +55,7 @@ namespace ElroTra.Mobile.Client.Code
         private double? ReadValue()
         {
             var value = _item?.GetType().GetProperty(Property)?.GetValue(_item);
-            return value == null ? (double?)null : Convert.ToDouble(value);
+            return value == null ? null : Convert.ToDouble(value);
         }
 
         private async void Item_PropertyChanged(object sender, PropertyChangedEventArgs e)
