@@ -202,8 +202,7 @@ namespace ElroTra.Mobile.Client.UI
                     PopupButton2Text = "Yes, delete",
                     PopupButton1TapCommand = new Command(async () =>
                     {
-                        // Button 1 is "No, cancel". DeleteCancelled true means the user cancelled, not
-                        // that a delete is wanted.
+                        // Button 1 is "No, cancel".
                         buttonClicked = true;
                         DeleteCancelled = true;
                         await NavigationHelper.PopPopupAsync();
@@ -216,8 +215,9 @@ namespace ElroTra.Mobile.Client.UI
                 }
             });
             // Continues only when the "Yes, delete" button was tapped. "No, cancel" sets
-            // DeleteCancelled, and leaving the popup without tapping either button leaves buttonClicked
-            // false. DeleteCancelled is reset here so the next delete starts from a clean state.
+            // DeleteCancelled, and leaving the popup without tapping either button leaves
+            // buttonClicked false. DeleteCancelled is reset here so the next delete starts from a
+            // clean state.
             if (DeleteCancelled || !buttonClicked)
             {
                 DeleteCancelled = false;

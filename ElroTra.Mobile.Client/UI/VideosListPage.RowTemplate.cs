@@ -72,7 +72,8 @@ namespace ElroTra.Mobile.Client.UI
             StackLayout videoInfoSP = new StackLayout();
             // Hidden when Privacy is "Private". LikeDetailstackLayout and ElroTraVideoDetailstack
             // use the same rule, and statusLabel uses the inverse, so a row shows either the
-            // statistics or the privacy text, never both. Change the literal in all four bindings together.
+            // statistics or the privacy text, never both. Change the literal in all four bindings
+            // together.
             videoInfoSP.SetBinding(IsVisibleProperty, new Binding("Privacy", converter: (IValueConverter)GetStaticResource("stringIsNotEqualToConverter"), converterParameter: "Private"));
             videoInfoSP.Orientation = StackOrientation.Horizontal;
             videoInfoSP.HorizontalOptions = LayoutOptions.StartAndExpand;
